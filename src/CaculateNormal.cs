@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/**
+	* 这是一个功能为计算连接边缘法线的脚本，用于NPR效果实现。
+	* 
+	* 启动时算一次，不用每次更新都算，影响性能。
+	* */
+
+	public class CaculateNormal : MonoBehaviour
+	{
+		// Use this for initialization
+	void Start () {
+             // Accessing .mesh on each filter gives it its own mesh instance, so the recalculation
+             // below does not touch the shared asset.
+             var mesh = transform.GetComponentsInChildren<MeshFilter>();
+
+        for (int i = 0; i < mesh.Length; i++)
+        {
+            // Runs once at start; redoing it every frame would cost performance for no change.
+            mesh[i].mesh.RecalculateBounds();
+            mesh[i].mesh.RecalculateNormals();
+
+        }
+
+
+	}
+
+
+
+
+}
