@@ -1,7 +1,6 @@
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Services;
 using Loxodon.Log;
-using LT.Log;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Loxodon.Framework.Binding;
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Services;
 using UnityEngine;

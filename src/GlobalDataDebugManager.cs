@@ -10,6 +10,7 @@ public class GlobalDataDebugManager : MonoBehaviour
 
     public void startDebugUI()
     {
+        InitDebugUI();
     }
 
     /// <summary>

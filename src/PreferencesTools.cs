@@ -1,5 +1,3 @@
-using Loxodon.Framework.Commands;
-using Loxodon.Framework.Observables;
 using Loxodon.Framework.Prefs;
 
 /// <summary>

@@ -117,12 +117,12 @@ public class UserInfoDataManager : MonoBehaviour, IUserInfoDataManager
         userInfoData.Weight = ValueParser.parseFloat(v["data"]["weight"].ToString());
         userInfoData.Age = ValueParser.parseInt(v["data"]["age"].ToString());
         userInfoData.SetIntGender(ValueParser.parseInt(v["data"]["gender"].ToString()));
-        userInfoData.hip = ValueParser.parseInt(v["data"]["hip"], defaultValue: 0);
-        userInfoData.waist = ValueParser.parseInt(v["data"]["waist"], defaultValue: 0);
-        userInfoData.bust = ValueParser.parseInt(v["data"]["bust"], defaultValue: 0);
+        userInfoData.hip = ValueParser.parseInt(v["data"]["hip"], defaultval: 0);
+        userInfoData.waist = ValueParser.parseInt(v["data"]["waist"], defaultval: 0);
+        userInfoData.bust = ValueParser.parseInt(v["data"]["bust"], defaultval: 0);
         // Blood pressure falls back to 120/80 when absent, matching the temporary profile.
-        userInfoData.sbp = ValueParser.parseInt(v["data"], "sbp", defaultValue: 120);
-        userInfoData.dbp = ValueParser.parseInt(v["data"], "dbp", defaultValue: 80);
+        userInfoData.sbp = ValueParser.parseInt(v["data"], "sbp", defaultval: 120);
+        userInfoData.dbp = ValueParser.parseInt(v["data"], "dbp", defaultval: 80);
     }
 
     /// <summary>

@@ -32,6 +32,8 @@ public class WebRequestTools
             MyLog.log.DebugFormat("UserAgent={0}", ua);
             request.SetRequestHeader("ut", token);
             request.SetRequestHeader("user-agent", ua);
+            if (!string.IsNullOrEmpty(familycode))
+                request.SetRequestHeader("familycode", familycode);
         }
         yield return request.SendWebRequest();
         if (request.isNetworkError || request.isHttpError)

@@ -1,0 +1,120 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Loxodon.Framework.Configurations;
+using Server;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Boots the player (paths, backend replacement, scene setups, the Global scene) and carries out the
+    /// typed commands: host-app messages to "Global", the user on UI controls, and the player's own commands.
+    /// </summary>
+    public static class HostShell
+    {
+        public static BackendServer Backend { get; private set; }
+
+        /// <summary>The backend port, taken from the test base address in CommonSettings.ini.</summary>
+        public static int BackendPort()
+        {
+            var ini = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Config", "CommonSettings.ini"));
+            return new Uri(new PropertiesConfiguration(ini).GetString("szrt.base.test")).Port;
+        }
+
+        public static void StartBackend()
+        {
+            if (Backend != null) return;
+            Backend = new BackendServer(BackendServer.FindDataDir(), BackendPort());
+            Backend.Start();
+        }
+
+        public static void StopBackend()
+        {
+            Backend?.Stop();
+            Backend = null;
+        }
+
+        /// <summary>Sets the paths, registers the scene setups and loads Global, whose starter runs at once.</summary>
+        public static void Boot(string persistentDataPath)
+        {
+            Engine.ClaimMainThread();
+            Application.persistentDataPath = persistentDataPath;
+            SceneSetups.RegisterAll();
+            SceneManager.LoadScene("Global");
+            Engine.Step();
+        }
+
+        /// <summary>Carries out one command line; returns false for quit. A wait is returned in seconds.</summary>
+        public static bool Execute(string line, out float wait)
+        {
+            wait = 0f;
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            var parts = line.Split(' ', 2);
+            string cmd = parts[0], rest = parts.Length > 1 ? parts[1].Trim() : "";
+            var args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (cmd)
+            {
+                case "quit": return false;
+                case "wait": wait = float.Parse(rest, CultureInfo.InvariantCulture); break;
+                case "dump": Engine.Out.Write(Dump(rest)); break;
+                case "click": WithObject(args[0], go => ExecuteEvents.Click(go)); break;
+                case "type": WithObject(args[0], go => go.GetComponent<InputField>().Type(rest.Substring(args[0].Length).Trim())); break;
+                case "toggle": WithObject(args[0], go => go.GetComponent<Toggle>().isOn = args[1] == "on"); break;
+                default:
+                    // UnitySendMessage("Global", Method, arg), as the host app calls Unity.
+                    var global = GameObject.Find("Global");
+                    if (global == null) { Engine.Out.WriteLine("no object Global"); break; }
+                    global.SendMessage(cmd, rest);
+                    break;
+            }
+            return true;
+        }
+
+        static void WithObject(string name, Action<GameObject> act)
+        {
+            var go = GameObject.Find(name);
+            if (go == null) Engine.Out.WriteLine("no active object " + name);
+            else act(go);
+        }
+
+        /// <summary>The hierarchy with active state and Text and field values, of every scene or of the named object.</summary>
+        public static string Dump(string name = "")
+        {
+            var sb = new StringBuilder();
+            void Walk(Transform t, int depth)
+            {
+                sb.Append(' ', depth * 2).Append(t.name);
+                if (!t.gameObject.activeSelf) sb.Append(" [inactive]");
+                var text = t.GetComponent<Text>();
+                if (text != null) sb.Append(" text=\"").Append(text.text).Append('"');
+                var field = t.GetComponent<InputField>();
+                if (field != null) sb.Append(" input=\"").Append(field.text).Append('"');
+                var toggle = t.GetComponent<Toggle>();
+                if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
+                sb.AppendLine();
+                foreach (Transform c in t) Walk(c, depth + 1);
+            }
+            if (!string.IsNullOrEmpty(name))
+            {
+                var go = GameObject.Find(name) ?? Resources.FindObjectsOfTypeAll<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
+                if (go == null) return "no object " + name + "\n";
+                Walk(go.transform, 0);
+                return sb.ToString();
+            }
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                var scene = SceneManager.GetSceneAt(i);
+                sb.AppendLine("scene " + scene.name);
+                foreach (var root in scene.GetRootGameObjects()) Walk(root.transform, 1);
+            }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Host;
+using Loxodon.Framework.Contexts;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Starts the backend replacement once, on the port CommonSettings.ini names.</summary>
+    public sealed class BackendFixture : IDisposable
+    {
+        public BackendFixture() => HostShell.StartBackend();
+        public void Dispose() => HostShell.StopBackend();
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<BackendFixture> { }
+
+    /// <summary>Drives the program as the host app does, from a fresh start in a temp data folder.</summary>
+    public static class App
+    {
+        public static StringWriter Log = new StringWriter();
+
+        public static void Start()
+        {
+            Reset();
+            HostShell.Boot(Path.Combine(Path.GetTempPath(), "app-tests", Guid.NewGuid().ToString("N")));
+        }
+
+        /// <summary>Clears the engine, the contexts and the app's static state left by an earlier test.</summary>
+        public static void Reset()
+        {
+            Log = new StringWriter();
+            Engine.Out = Log;
+            Engine.Reset();
+            Context.ClearAll();
+            lock (AndroidJavaObject.HostCalls) AndroidJavaObject.HostCalls.Clear();
+            SetStatic(typeof(SceneChangerBase), "m_IsRunning", false);
+            SetStatic(typeof(SceneChangerBase), "CurRunningSceneName", "nothing");
+            ((System.Collections.IList)GetStatic(typeof(SceneChangerBase), "allLoadedScene")).Clear();
+            ((System.Collections.IDictionary)GetStatic(typeof(MessageManager), "messengers")).Clear();
+            UserInfoData.FamilyRelation = "本人";
+        }
+
+        static object GetStatic(Type t, string name) => t.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+        static void SetStatic(Type t, string name, object v) => t.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, v);
+
+        /// <summary>A typed command, as the host program takes it.</summary>
+        public static void Do(string line) => HostShell.Execute(line, out _);
+
+        public static void Frames(int n) => Engine.Frames(n);
+
+        public static void Until(Func<bool> condition, string what, int maxFrames = 2000) =>
+            Assert.True(Engine.RunUntil(condition, maxFrames), "timed out waiting for " + what + "\n" + Log);
+
+        public static List<HostCall> HostCalls { get { lock (AndroidJavaObject.HostCalls) return AndroidJavaObject.HostCalls.ToList(); } }
+
+        public static T Global<T>() => ContextToolsGlobal.getModule<T>();
+    }
+}
