@@ -54,8 +54,8 @@ namespace Tests
 
         public static void Frames(int n) => Engine.Frames(n);
 
-        public static void Until(Func<bool> condition, string what, int maxFrames = 2000) =>
-            Assert.True(Engine.RunUntil(condition, maxFrames), "timed out waiting for " + what + "\n" + Log);
+        public static void Until(Func<bool> condition, string what) =>
+            Assert.True(Engine.RunUntil(condition), "timed out waiting for " + what + "\n" + Log);
 
         public static List<HostCall> HostCalls { get { lock (AndroidJavaObject.HostCalls) return AndroidJavaObject.HostCalls.ToList(); } }
 

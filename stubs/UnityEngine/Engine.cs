@@ -46,10 +46,12 @@ namespace UnityEngine
         }
         public static void Frames(int n) { for (int i = 0; i < n; i++) Step(); }
         public static void Seconds(float s) { int n = Math.Max(1, (int)Math.Ceiling(s / FrameTime)); Frames(n); }
-        /// <summary>Steps frames until the condition holds or the frame limit is reached; returns whether it held.</summary>
-        public static bool RunUntil(Func<bool> condition, int maxFrames = 2000)
+        /// <summary>Steps frames, pausing a little between them so replies from other threads arrive, until the
+        /// condition holds or the wall-clock limit passes; returns whether it held.</summary>
+        public static bool RunUntil(Func<bool> condition, double seconds = 15)
         {
-            for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Step(); if (i % 20 == 19) System.Threading.Thread.Sleep(1); }
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds) { if (condition()) return true; Step(); System.Threading.Thread.Sleep(2); }
             return condition();
         }
 
