@@ -7,13 +7,20 @@ namespace Host
     /// What each scene holds, since engine scenes are not written: only the root objects and components
     /// that the scene's code finds by name or type, with the inspector values its code needs.
     /// </summary>
-    public static class SceneSetups
+    [System.AttributeUsage(System.AttributeTargets.Method)]
+    public sealed class SceneSetupAttribute : System.Attribute { public string Scene { get; } public SceneSetupAttribute(string scene) { Scene = scene; } }
+
+    public static partial class SceneSetups
     {
+        /// <summary>Registers every [SceneSetup] method of the partial class files under its scene name.</summary>
         public static void RegisterAll()
         {
-            SceneManager.RegisterSceneSetup("Global", Global);
+            foreach (var m in typeof(SceneSetups).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                foreach (SceneSetupAttribute a in m.GetCustomAttributes(typeof(SceneSetupAttribute), false))
+                    SceneManager.RegisterSceneSetup(a.Scene, (System.Action)m.CreateDelegate(typeof(System.Action)));
         }
 
+        [SceneSetup("Global")]
         static void Global()
         {
             var global = new GameObject("Global");

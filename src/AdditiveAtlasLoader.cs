@@ -212,7 +212,7 @@ public class AdditiveAtlasLoader : MonoBehaviour, IAdditiveAtlasLoader
         MyLog.log.DebugFormat("开始读取AB包,ABName={0}", abname);
 
         // first,check
-        AssetBundle[] abarr = AssetBundle.GetAllLoadedAssetBundles();
+        AssetBundle[] abarr = System.Linq.Enumerable.ToArray(AssetBundle.GetAllLoadedAssetBundles());
         foreach (AssetBundle ab in abarr)
         {
             // Matches on a substring of the bundle's string form, so a name contained in another

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using toolsLib;
 using LitJson;
 using System;
 /// <summary>
@@ -427,7 +426,7 @@ public class CommonModelParams
 
 
 
-public class ChangeVerticesDat
+public class StaticMeshChangeVertices
 {
     /// <summary>
     /// Each entry holds a scene mesh and the vertices it will get; Add throws if the same object

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Loxodon.Framework.Asynchronous;
-using Loxodon.Framework.Iocs;
 using Loxodon.Framework.Messaging;
 using Loxodon.Framework.Services;
 using UnityEngine;

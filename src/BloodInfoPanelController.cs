@@ -1,6 +1,3 @@
-using LM.Business.Network.Pracel;
-using Loxodon.Framework.MVVM;
-using LT.Business.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

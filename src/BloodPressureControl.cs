@@ -1,5 +1,4 @@
 using Loxodon.Framework.Messaging;
-using Loxodon.Framework.Observables;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
-using LT.Business.Tools;
-using LT.VR.Managers;
-using Vectrosity;
-using LT.Business.Network.Pracel;
 using UnityEngine.UI;
 
 /// <summary>

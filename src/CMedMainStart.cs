@@ -76,7 +76,7 @@ public class CMedMainStart : MonoBehaviour
 		// The atlas names and version come from the SceneLoader_Pedia in the scene, so one must
 		// exist or this throws.
 		string[] names = sceneloader.PediaAtlasNames;
-		int version = sceneloader.PediaVersion;
+		string version = sceneloader.PediaVersion;
         container.Resolve<IAtlasDataManager>().loadAtlasData(names,version);
 	}
 }

@@ -1,4 +1,3 @@
-using Loxodon.Framework.Observables;
 using Loxodon.Framework.Messaging;
 using System.Collections.Generic;
 using UnityEngine;

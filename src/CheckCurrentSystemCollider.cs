@@ -72,7 +72,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
         if ("generalStatus,healthHistory,other".Contains(smallerController.name))
         {
             spcecialEffect.restoreHiddenstat();
-            spcecialEffect.restoreDefaultMtrs();
+            spcecialEffect.restoreDefaultMtrs(null);
             stencilController.fadeout();
 
              return;

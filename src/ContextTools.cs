@@ -1,5 +1,4 @@
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Views;
 using UnityEngine;
 
 public class ContextTools

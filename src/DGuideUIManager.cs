@@ -2,8 +2,6 @@ using Loxodon.Framework.Messaging;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UIParse;
-using XmindModel;
 
 /// <summary>
 /// Routes messages to the pain-point UIs and runs the loading progress panel.

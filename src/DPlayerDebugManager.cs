@@ -1,7 +1,6 @@
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
 using Loxodon.Framework.Services;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 

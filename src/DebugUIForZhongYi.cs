@@ -56,8 +56,8 @@ public class DebugUIForZhongYi : MonoBehaviour
 
     public void OnReturnToMain()
     {
-        // Scene change is delegated to FromPrimaryAPI on PediaRoot, which must be present.
-        GameObject.Find("PediaRoot").GetComponent<FromPrimaryAPI>().ChangeScene();
+        // Back to the home scene through FromPrimaryCall on Global, as the host app does.
+        GameObject.Find("Global").GetComponent<FromPrimaryCall>().ChangeScene("individual");
 
         PropertiesConfiguration configuration = new PropertiesConfiguration("");
     }

@@ -1,9 +1,4 @@
-using LM.Business.Network.Pracel;
 using Loxodon.Framework.Messaging;
-using LT.Business.Tools;
-using LT.Common;
-using LT.Log;
-using LT.VR.Managers;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

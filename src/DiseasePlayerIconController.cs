@@ -1,6 +1,4 @@
 using LitJson;
-using LT.Business.Tools;
-using LT.VR.Managers;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;

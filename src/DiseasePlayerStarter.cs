@@ -1,8 +1,6 @@
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
 using Loxodon.Log;
-using LT.Business.Tools;
-using LT.Log;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;

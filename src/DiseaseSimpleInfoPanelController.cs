@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
  
  
-using Loxodon.Framework.Localizations;
 using LitJson;
 using System.IO;
 

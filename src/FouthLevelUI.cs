@@ -1,7 +1,5 @@
-using Controller;
 using UnityEngine;
 using UnityEngine.UI;
-using XmindModel;
 
 /// <summary>
 /// 第四级中心UI界面

@@ -1,4 +1,3 @@
-using SeldeRix.Common.Network;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,12 +1,9 @@
-using SeldeRix.Common;
-using SeldeRix.Common.Test;
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Loxodon.Framework.Commands;
 using Loxodon.Framework;
 
 public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController

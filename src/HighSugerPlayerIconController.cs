@@ -1,8 +1,6 @@
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
 using Loxodon.Framework.Services;
-using Loxodon.Framework.SimpleUI.Behavior;
-using LuaInterface;
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using Loxodon.Framework.Messaging;
-using LT.Business.Network.Pracel;
-using LT.Business.Tools;
 using UnityEngine;
 
 /// <summary>

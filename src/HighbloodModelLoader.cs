@@ -1,5 +1,4 @@
 using Loxodon.Framework.Messaging;
-using LT.Business.Tools;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Loxodon.Framework.Asynchronous;
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Execution;
 using Loxodon.Framework.Messaging;
 using UnityEngine;
 

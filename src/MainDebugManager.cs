@@ -304,9 +304,9 @@ public class MainDebugManager : MonoBehaviour
     {
         Dictionary<string, Historycontent> dic = StaticDataFileManager.LifeAndHistoryDic;
 
-        Dictionary<AnatomySystemType, SysModelDefData> dd = StaticDataFileManager.SysModelDefData;
+        SysModelDefinetion dd = StaticDataFileManager.SysModelDefData;
 
-        Dictionary<int, PartDefineData> ddddd = StaticDataFileManager.PartDefineDataDic;
+        Dictionary<string, Partdefine> ddddd = StaticDataFileManager.PartDefineDataDic;
 
         string[] models = StaticDataFileManager.GetSysModelList(Gender.Male, AnatomySystemType.nerve);
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Loxodon.Framework.Localizations;
 using Loxodon.Framework.Messaging;
 using LitJson;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Loxodon.Framework.Observables;
 using Loxodon.Framework.Messaging;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

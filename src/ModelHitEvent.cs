@@ -182,7 +182,7 @@ public class MoveCameraMessage : MessageBase
     /// <param name="_rotation"></param>
     /// <param name="isReset"></param>
     /// <param name="fov"></param>
-    public MoveCameraMessage(object sender, Vector3 _focusTargetPos, float _newDistance, Quaternion _rotation, bool isReset, float fov = 0) : base(sender)
+    public MoveCameraMessage(object sender, Vector3 _focusTargetPos, float _newDistance, Quaternion _rotation, bool isReset = false, float fov = 0) : base(sender)
     {
         m_focusPosition = _focusTargetPos;
         m_newDistance = _newDistance;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Text.RegularExpressions;
-using XmindModel;
 
 /// <summary>
 /// Header panel showing the user's name, avatar and family relation, parented under "mainUI".

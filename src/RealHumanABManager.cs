@@ -29,7 +29,7 @@ public class RealHumanABManager : AssetBundleDownloaderBase, IRealHumanABManager
     {
         string abcode;
         // Any value other than BOY, including unset, selects the female bundle.
-        if (m_Gender == Gender.BOY)
+        if (m_Gender == Gender.Male)
         {
             abcode = AB_Code_Male;
         }
@@ -49,7 +49,7 @@ public class RealHumanABManager : AssetBundleDownloaderBase, IRealHumanABManager
     protected override string getPrefKeys()
     {
         // Male and female bundles keep separate preference keys so each download is tracked apart.
-        if (m_Gender == Gender.BOY)
+        if (m_Gender == Gender.Male)
         {
             return PrefKeys.RealHumanModelMaleParam;
         }

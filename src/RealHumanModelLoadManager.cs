@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Loxodon.Framework.Asynchronous;
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Execution;
 using UnityEngine;
 
 /// <summary>
@@ -69,7 +68,7 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
 
         RuntimeAnimatorController tmpController;
 
-        if (m_Gender == Gender.BOY)
+        if (m_Gender == Gender.Male)
         {
             // Needs a ModelRenderEffect in the scene, else this throws; the Animator may be on any
             // child of the root.

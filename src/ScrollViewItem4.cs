@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using XmindModel;
 
 /// <summary>
 /// Fourth-level symptom item; clicking it sends the button text to the native host.

@@ -1,8 +1,6 @@
-using Controller;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using XmindModel;
 
 /// <summary>
 /// 第二级中心UI界面

@@ -1,4 +1,3 @@
-using SeldeRix.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

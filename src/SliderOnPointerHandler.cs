@@ -1,6 +1,5 @@
 using Loxodon.Framework.Messaging;
 using Loxodon.Log;
-using LT.Log;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,5 @@
 using Loxodon.Framework.Messaging;
 using Loxodon.Framework.Services;
-using Loxodon.Framework.Views.SceneBindings;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmindModel;
 
 /// <summary>
 /// 第三级中心UI界面

@@ -2,22 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Observables;
-using Loxodon.Framework.Binding;
 
 using Loxodon.Log;
 
-using Loxodon.Framework.Localizations;
  
 using Loxodon.Framework.Messaging;
-using Loxodon.Framework.Commands;
 using DG.Tweening;
-using Loxodon.Framework.Views;
-using Loxodon.Framework.Execution;
  
-using Loxodon.Framework.Resources;
-using Loxodon.Framework.Resources.Abstractions;
-using Vectrosity;
 
 
 /// <summary>

@@ -8,15 +8,11 @@ using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Services;
 using Loxodon.Log;
 using Rectangle = UnityEngine.Rect;
-using Loxodon.Framework.Binding;
-using Loxodon.Framework.Commands;
-using Loxodon.Framework.Security.Cryptography;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Loxodon.Framework.Asynchronous;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
-using Loxodon.Framework.Binding.Proxy;
  
 /// <summary>
 /// Downloads the "timemachinemodel" bundle. The model loader gets its path through getFullPath, so

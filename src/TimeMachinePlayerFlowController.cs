@@ -9,15 +9,11 @@ using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Services;
 using Loxodon.Log;
 using Rectangle = UnityEngine.Rect;
-using Loxodon.Framework.Binding;
-using Loxodon.Framework.Commands;
-using Loxodon.Framework.Security.Cryptography;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Loxodon.Framework.Asynchronous;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
-using Loxodon.Framework.Binding.Proxy;
  
 /// <summary>
 /// Sequences loading: a finished bundle starts the model load, and a finished model completes the

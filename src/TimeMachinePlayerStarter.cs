@@ -3,25 +3,15 @@ using UnityEngine;
 
 using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Services;
-using Loxodon.Framework.Interactivity;
-using Loxodon.Framework.Commands;
-using Loxodon.Locale;
 using Loxodon.Log;
 using UnityEngine.EventSystems;
-using Loxodon.Framework.Binding.Contexts;
 
  
-using Loxodon.Framework.Binding;
  
-using Loxodon.Framework.Localizations;
  
 using Loxodon.Framework.Messaging;
-using Loxodon.Framework.Binding.Converters;
-using Loxodon.Framework.Binding.Builder;
 using LitJson;
-using Loxodon.Framework.Drawing;
 using UnityEngine.UI;
-using Loxodon.Framework.Execution;
  
 
 /// <summary>

@@ -4,14 +4,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Observables;
-using Loxodon.Framework.Binding;
 
 using Loxodon.Log;
 
 using Loxodon.Framework.Services;
 using Loxodon.Framework.Messaging;
-using JetBrains.Annotations;
 
 /// <summary>
 /// Owns the 2D UI of the time machine scene: the loading panel, the time slider and the disease

@@ -1,7 +1,4 @@
-using Assets.ZJ_Scripts._Project.ManageDisease.Managers;
 using Loxodon.Framework.Messaging;
-using LT.Common;
-using LT.Log;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

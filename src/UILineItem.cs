@@ -72,7 +72,7 @@ public class UILineItem
 
             // A leaf shown alone under an abnormal node takes its parent's title as a prefix, so
             // the label still names the body part.
-            if(pp.showmethod == ShowMethod.OnlyShowLeaf && pp.guideNodeType == GuideNodeType.Abnormal)
+            if(pp.showmethod == GuideContentShowMethod.OnlyShowLeaf && pp.guideNodeType == GuideNodeType.Abnormal)
             {
                 DGuideTreeNodeProperties parentpp = pp.transform.parent.GetComponent<DGuideTreeNodeProperties>();
                 

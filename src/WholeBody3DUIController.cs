@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using XmindModel;
 
 /// <summary>
 /// 3D whole-body button built from a prefab; its root object is named by the data passed in.

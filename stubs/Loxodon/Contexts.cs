@@ -76,12 +76,10 @@ namespace Loxodon.Framework.Contexts
 
 namespace Loxodon.Framework.Messaging
 {
-    public interface ISubscription<T> : IDisposable { }
-
     public interface IMessenger
     {
-        ISubscription<T> Subscribe<T>(Action<T> action);
-        ISubscription<object> Subscribe(Type type, Action<object> action);
+        IDisposable Subscribe<T>(Action<T> action);
+        IDisposable Subscribe(Type type, Action<object> action);
         void Publish<T>(T message);
         void Publish(object message);
     }
@@ -98,15 +96,14 @@ namespace Loxodon.Framework.Messaging
         public static readonly Messenger Default = new Messenger();
         readonly List<Entry> m_Entries = new List<Entry>();
 
-        class Entry : ISubscription<object>
+        class Entry : IDisposable
         {
             public Type Type; public Action<object> Action; public Messenger Owner;
             public void Dispose() { lock (Owner.m_Entries) Owner.m_Entries.Remove(this); }
         }
-        class Typed<T> : ISubscription<T> { public Entry Entry; public void Dispose() => Entry.Dispose(); }
-
-        public ISubscription<T> Subscribe<T>(Action<T> action) => new Typed<T> { Entry = Add(typeof(T), o => action((T)o)) };
-        public ISubscription<object> Subscribe(Type type, Action<object> action) => Add(type, action);
+        /// <summary>Returns the subscription as an IDisposable (Loxodon 1.x); disposing it unsubscribes.</summary>
+        public IDisposable Subscribe<T>(Action<T> action) => Add(typeof(T), o => action((T)o));
+        public IDisposable Subscribe(Type type, Action<object> action) => Add(type, action);
         Entry Add(Type type, Action<object> action)
         {
             var e = new Entry { Type = type, Action = action, Owner = this };

@@ -11,7 +11,11 @@ using System.Text.Json;
 
 namespace Server
 {
-    public class BackendServer : IDisposable
+    /// <summary>Marks a handler of the path (relative to the api base, or absolute when it starts with '/').</summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class RouteAttribute : Attribute { public string Path { get; } public RouteAttribute(string path) { Path = path; } }
+
+    public partial class BackendServer : IDisposable
     {
         public const string UtHeader = "ut";
         public const string FamilyHeader = "familycode";
@@ -36,11 +40,11 @@ namespace Server
             this.port = port;
             usersByToken = LoadJson<List<User>>("users.json").ToDictionary(u => u.Ut);
 
-            // Route table: absolute path -> handler. Later work adds the other ApiPaths here.
-            routes = new Dictionary<string, Func<HttpListenerRequest, Reply>>
-            {
-                [ApiPaths.Route(ApiPaths.UserInfo)] = GetUserInfo,
-            };
+            // Route table: absolute path -> handler, from the [Route] methods of the partial class files.
+            routes = new Dictionary<string, Func<HttpListenerRequest, Reply>>();
+            foreach (var m in typeof(BackendServer).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                foreach (RouteAttribute r in m.GetCustomAttributes(typeof(RouteAttribute), false))
+                    routes[r.Path.StartsWith("/") ? r.Path : ApiPaths.Route(r.Path)] = (Func<HttpListenerRequest, Reply>)m.CreateDelegate(typeof(Func<HttpListenerRequest, Reply>), this);
         }
 
         /// <summary>A copy of the log, one line per request handled so far.</summary>
@@ -109,7 +113,9 @@ namespace Server
             Reply reply;
             try
             {
-                reply = routes.TryGetValue(req.Url.AbsolutePath, out var handler)
+                var handler = routes.TryGetValue(req.Url.AbsolutePath, out var exact) ? exact
+                    : routes.FirstOrDefault(r => r.Key.EndsWith("*") && req.Url.AbsolutePath.StartsWith(r.Key.TrimEnd('*'))).Value;
+                reply = handler != null
                     ? handler(req)
                     : new Reply(404, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes("not found: " + req.Url.AbsolutePath));
             }
@@ -131,6 +137,7 @@ namespace Server
             catch (Exception e) when (e is HttpListenerException or ObjectDisposedException or IOException) { }
         }
 
+        [Route(ApiPaths.UserInfo)]
         // GET api/user/info — the token's own profile, or a family member's with a familycode header.
         Reply GetUserInfo(HttpListenerRequest req)
         {
@@ -154,6 +161,9 @@ namespace Server
 
         T LoadJson<T>(string file) =>
             JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(dataDir, file)), JsonOptions);
+
+        /// <summary>The data folder's file, for the handlers in the other partial files.</summary>
+        string DataFile(string name) => Path.Combine(dataDir, name);
 
         static Reply Ok(object data) => Json(new { code = "0", data });
         static Reply Error(string code, string msg) => Json(new { code, msg });

@@ -30,7 +30,27 @@ namespace UnityEngine
     {
         public static Shader Find(string name) => new Shader { name = name };
         public static int PropertyToID(string name) => name.GetHashCode();
+        static readonly Dictionary<string, object> s_Globals = new Dictionary<string, object>();
+        public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
+        public static void SetGlobalFloat(string name, float value) => s_Globals[name] = value;
+        public static Vector4 GetGlobalVector(string name) => s_Globals.TryGetValue(name, out var v) && v is Vector4 x ? x : Vector4.zero;
+        public static float GetGlobalFloat(string name) => s_Globals.TryGetValue(name, out var v) && v is float x ? x : 0f;
     }
     public class Font : Object { }
     public sealed class AudioClip : Object { public float length => 0f; }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object
+    {
+        public Sprite GetSprite(string name) => (Sprite)Resources.Placeholder(typeof(Sprite), name);
+        public int spriteCount => 0;
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : System.Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13, Mouse0 = 323, Mouse1 = 324 }
+    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323, Mouse1 = 324 }
 
     public static class Input
     {

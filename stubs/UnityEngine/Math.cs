@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Mathf, vectors, Quaternion, Matrix4x4, Color, Rect, Bounds and Ray doing the real math.
+// Stand-in for the Unity engine: Mathf, vectors, Quaternion, Matrix4x4, Color, Rect, Bounds, Ray and Random doing the real math.
 using System;
 
 namespace UnityEngine
@@ -341,6 +341,20 @@ namespace UnityEngine
         public static Color cyan => new Color(0, 1, 1);
         public static Color magenta => new Color(1, 0, 1);
         public static Color clear => new Color(0, 0, 0, 0);
+        public static Color HSVToRGB(float H, float S, float V)
+        {
+            if (S == 0f) return new Color(V, V, V);
+            float h = (H - Mathf.Floor(H)) * 6f, f = h - Mathf.Floor(h), p = V * (1f - S), q = V * (1f - S * f), t = V * (1f - S * (1f - f));
+            switch ((int)h % 6)
+            {
+                case 0: return new Color(V, t, p);
+                case 1: return new Color(q, V, p);
+                case 2: return new Color(p, V, t);
+                case 3: return new Color(p, q, V);
+                case 4: return new Color(t, p, V);
+                default: return new Color(V, p, q);
+            }
+        }
         public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
         public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
         public static Color operator *(Color c, Color d) => new Color(c.r * d.r, c.g * d.g, c.b * d.b, c.a * d.a);
@@ -420,7 +434,22 @@ namespace UnityEngine
             if (tmax < 0) return false; distance = tmin < 0 ? 0 : tmin; return true;
         }
         public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
+        /// <summary>The world box around these bounds' eight corners under the matrix. Not part of Unity's API.</summary>
+        internal Bounds Transformed(Matrix4x4 m)
+        {
+            var b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
+            for (int i = 0; i < 8; i++) b.Encapsulate(m.MultiplyPoint3x4(center + Vector3.Scale(extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
+            return b;
+        }
         public override string ToString() => $"Center: {center}, Extents: {extents}";
+    }
+
+    public static class Random
+    {
+        static readonly System.Random s_Rng = new System.Random();
+        public static float value => (float)s_Rng.NextDouble();
+        public static float Range(float min, float max) => min + (max - min) * value;
+        public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
     }
 
     public struct Ray

@@ -7,10 +7,12 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+        Dictionary<string, object> m_Props = new Dictionary<string, object>();
+        internal Object m_Owner;   // the Renderer whose .material(s) made this instance
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; renderQueue = source.renderQueue; foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value; }
+        public Material(Material source) { shader = source.shader; name = source.name; renderQueue = source.renderQueue; shaderKeywords = source.shaderKeywords; foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value; }
         internal Material() { }
+        internal override Object ShallowCopy() { var m = (Material)base.ShallowCopy(); m.m_Props = new Dictionary<string, object>(m_Props); m.m_Owner = null; return m; }
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }

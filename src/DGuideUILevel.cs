@@ -1,0 +1,10 @@
+/// <summary>
+/// Level of the pain guide's lists.
+/// </summary>
+public enum DGuideUILevel
+{
+    First,
+    Second,
+    Third,
+    Fouth,
+}

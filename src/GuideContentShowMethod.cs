@@ -1,0 +1,10 @@
+/// <summary>
+/// How a pain-guide node shows its content.
+/// </summary>
+public enum GuideContentShowMethod
+{
+    NOT_GIVEN,
+    ConnetParent,
+    SelfOnly,
+    OnlyShowLeaf,
+}

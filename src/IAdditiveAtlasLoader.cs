@@ -1,0 +1,7 @@
+using System;
+
+public interface IAdditiveAtlasLoader : IDisposable
+{
+    void init();
+    void loadAtlasAddtive(string atlasname);
+}

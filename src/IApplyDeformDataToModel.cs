@@ -1,0 +1,6 @@
+using System;
+
+public interface IApplyDeformDataToModel : IDisposable
+{
+    void startApplyDataLoad();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IApplyRealHumanDeformData : IDisposable
+{
+    void startApplyDataLoad();
+}

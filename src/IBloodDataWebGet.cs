@@ -1,0 +1,6 @@
+using System;
+
+public interface IBloodDataWebGet : IDisposable
+{
+    void webGetBloodStatus();
+}

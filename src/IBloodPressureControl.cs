@@ -1,0 +1,6 @@
+using System;
+
+public interface IBloodPressureControl : IDisposable
+{
+    void init();
+}

@@ -1,0 +1,6 @@
+public interface IDGuideABDownloader
+{
+    string getFullPath();
+    void setGender(Gender gen);
+    void startLoadCommonAB();
+}

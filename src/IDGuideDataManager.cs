@@ -1,0 +1,6 @@
+using System;
+
+public interface IDGuideDataManager : IDisposable
+{
+    void createMindDataTree();
+}

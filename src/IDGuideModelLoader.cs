@@ -1,0 +1,4 @@
+public interface IDGuideModelLoader
+{
+    void loadIndvidualModelFromAB();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IDeformDataManager : IDisposable
+{
+    void checkAndPrepareData(DeformDataParameter parm);
+}

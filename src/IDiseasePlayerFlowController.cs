@@ -1,0 +1,7 @@
+using System;
+
+public interface IDiseasePlayerFlowController : IDisposable
+{
+    bool LoadSceneFinish { get; set; }
+    void init();
+}

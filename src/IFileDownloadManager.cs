@@ -1,0 +1,4 @@
+public interface IFileDownloadManager
+{
+    void init();
+}

@@ -1,0 +1,5 @@
+public interface IHighSugerABDownloader
+{
+    string getFullPath();
+    void startLoadCommonAB();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IHighSugerDataWebGet : IDisposable
+{
+    void webGetBloodStatus();
+}

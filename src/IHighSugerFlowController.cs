@@ -1,0 +1,7 @@
+using System;
+
+public interface IHighSugerFlowController : IDisposable
+{
+    bool LoadSceneFinish { get; set; }
+    void init();
+}

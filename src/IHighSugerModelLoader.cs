@@ -1,0 +1,4 @@
+public interface IHighSugerModelLoader
+{
+    void loadIndvidualModelFromAB();
+}

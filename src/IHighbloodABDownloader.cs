@@ -1,0 +1,5 @@
+public interface IHighbloodABDownloader
+{
+    string getFullPath();
+    void startLoadCommonAB();
+}

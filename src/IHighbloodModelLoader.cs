@@ -1,0 +1,4 @@
+public interface IHighbloodModelLoader
+{
+    void loadIndvidualModelFromAB();
+}

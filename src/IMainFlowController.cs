@@ -1,0 +1,8 @@
+using System;
+
+public interface IMainFlowController : IDisposable
+{
+    bool IndividualSceneFinish { get; set; }
+    void init();
+    void initWhenRestart();
+}

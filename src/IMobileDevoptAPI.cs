@@ -1,0 +1,4 @@
+public interface IMobileDevoptAPI
+{
+    void init();
+}

@@ -1,0 +1,4 @@
+public interface IModelController
+{
+    void init();
+}

@@ -1,0 +1,7 @@
+using System;
+
+public interface IOtherModelEffectManager : IDisposable
+{
+    void HidePart();
+    void doOtherModelEffect();
+}

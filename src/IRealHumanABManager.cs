@@ -1,0 +1,6 @@
+public interface IRealHumanABManager
+{
+    string getFullPath(Gender gen);
+    void setGender(Gender gen);
+    void startLoadCommonAB();
+}

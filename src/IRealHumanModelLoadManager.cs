@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IRealHumanModelLoadManager
+{
+    GameObject getRootNodeObject();
+    void loadIndvidualModelFromAB();
+    void setGender(Gender gen);
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface ITimeMachine3DUIManager : IDisposable
+{
+    void init();
+}

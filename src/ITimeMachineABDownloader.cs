@@ -1,0 +1,5 @@
+public interface ITimeMachineABDownloader
+{
+    string getFullPath();
+    void startLoadCommonAB();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface ITimeMachineControl : IDisposable
+{
+    void init();
+}

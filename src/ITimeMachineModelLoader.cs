@@ -1,0 +1,4 @@
+public interface ITimeMachineModelLoader
+{
+    void loadIndvidualModelFromAB();
+}

@@ -1,0 +1,15 @@
+using Loxodon.Framework.Messaging;
+using UnityEngine;
+
+/// <summary>
+/// A screen gesture from InputManager, with its screen position.
+/// </summary>
+public class ScreenDoubleClickMessage : MessageBase
+{
+    public Vector3 Position { get; }
+
+    public ScreenDoubleClickMessage(object sender, Vector3 pos) : base(sender)
+    {
+        Position = pos;
+    }
+}
