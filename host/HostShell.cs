@@ -67,6 +67,12 @@ namespace Host
                 case "click": WithObject(args[0], go => ExecuteEvents.Click(go)); break;
                 case "type": WithObject(args[0], go => go.GetComponent<InputField>().Type(rest.Substring(args[0].Length).Trim())); break;
                 case "toggle": WithObject(args[0], go => go.GetComponent<Toggle>().isOn = args[1] == "on"); break;
+                case "slide": WithObject(args[0], go => Slide(go, float.Parse(args[1], CultureInfo.InvariantCulture))); break;
+                case "tap": Fingers.Tap(P(args, 0)); break;
+                case "dbltap": Fingers.Tap(P(args, 0)); Fingers.Idle(3); Fingers.Tap(P(args, 0)); break;
+                case "hold": Fingers.Hold(P(args, 0)); break;
+                case "drag": Fingers.Drag(P(args, 0), P(args, 2), args.Length > 4 ? int.Parse(args[4]) : 1); break;
+                case "pinch": Fingers.Pinch(float.Parse(args[0], CultureInfo.InvariantCulture)); break;
                 default:
                     // UnitySendMessage("Global", Method, arg), as the host app calls Unity.
                     var global = GameObject.Find("Global");
@@ -75,6 +81,18 @@ namespace Host
                     break;
             }
             return true;
+        }
+
+        static Vector2 P(string[] a, int i) => new Vector2(float.Parse(a[i], CultureInfo.InvariantCulture), float.Parse(a[i + 1], CultureInfo.InvariantCulture));
+
+        /// <summary>The user drags a slider's handle: pointer down, the value, pointer up.</summary>
+        static void Slide(GameObject go, float normalized)
+        {
+            var slider = go.GetComponent<Slider>();
+            var data = new PointerEventData(EventSystem.current) { pointerPress = go, selectedObject = go };
+            foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(data);
+            slider.normalizedValue = normalized;
+            foreach (var h in go.GetComponentsInChildren<IPointerUpHandler>()) h.OnPointerUp(data);
         }
 
         static void WithObject(string name, Action<GameObject> act)

@@ -43,6 +43,7 @@ namespace Host
                     }
                     else if (lines.IsCompleted) break;
                 }
+                Fingers.BeforeFrame();
                 Engine.Step();
                 nextFrame += Engine.FrameTime;
                 double sleep = nextFrame - clock.Elapsed.TotalSeconds;

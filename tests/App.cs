@@ -37,6 +37,7 @@ namespace Tests
             Log = new StringWriter();
             Engine.Out = Log;
             Engine.Reset();
+            Fingers.Reset();
             Context.ClearAll();
             lock (AndroidJavaObject.HostCalls) AndroidJavaObject.HostCalls.Clear();
             SetStatic(typeof(SceneChangerBase), "m_IsRunning", false);
@@ -52,10 +53,23 @@ namespace Tests
         /// <summary>A typed command, as the host program takes it.</summary>
         public static void Do(string line) => HostShell.Execute(line, out _);
 
-        public static void Frames(int n) => Engine.Frames(n);
+        /// <summary>Runs frames with the host's finger feed, as the host program's loop does.</summary>
+        public static void Frames(int n) { for (int i = 0; i < n; i++) { Fingers.BeforeFrame(); Engine.Step(); } }
 
-        public static void Until(Func<bool> condition, string what) =>
-            Assert.True(Engine.RunUntil(condition), "timed out waiting for " + what + "\n" + Log);
+        /// <summary>Runs the queued finger frames, then n more.</summary>
+        public static void Fingered(int more = 2) { while (Fingers.Busy) Frames(1); Frames(more); }
+
+        /// <summary>Runs frames (pausing a little so replies from the backend arrive) until the condition holds.</summary>
+        public static void Until(Func<bool> condition, string what, double seconds = 20)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what + "\n" + Log);
+                Frames(1);
+                System.Threading.Thread.Sleep(2);
+            }
+        }
 
         public static List<HostCall> HostCalls { get { lock (AndroidJavaObject.HostCalls) return AndroidJavaObject.HostCalls.ToList(); } }
 
