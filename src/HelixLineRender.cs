@@ -173,9 +173,9 @@ public class HelixLineRender : MonoBehaviour
 		socketSegmentLen = fulllen / segmentCount;
 
 		int j = 0;
-		// The bound stops one spacing short of fulllen so float drift cannot yield a 15th entry
-		// past the array's end.
-		for (float t = 0; t < fulllen - (socketSegmentLen); t += socketSegmentLen)
+		// The socket count bounds the loop, so float drift in t can neither drop the last socket
+		// nor add one past the array's end.
+		for (float t = 0; j < segmentCount; t += socketSegmentLen)
 		{
 			float nt = t + socketMoveDeltaT;
 			// Parameters are wrapped into 0..fulllen, so negative offsets from rotating the other

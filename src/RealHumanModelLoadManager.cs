@@ -79,7 +79,7 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
             tmpController = GameObject.FindObjectOfType<ModelRenderEffect>().femaleController;
         }
 
-        getRootNodeObject().GetComponentInChildren<Animator>().runtimeAnimatorController = tmpController;
+        getRootNodeObject().GetComponentInChildren<Animator>(true).runtimeAnimatorController = tmpController;
 
         ContextToolsMain.getModule<IUI2DManager>().updateProgress(GetType().Name, 1);
 

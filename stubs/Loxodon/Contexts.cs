@@ -38,7 +38,13 @@ namespace Loxodon.Framework.Services
         public T Resolve<T>() => (T)Resolve(typeof(T));
         public object Resolve(Type type) => Resolve(type.FullName);
         public object Resolve(string name) => m_Services.TryGetValue(name, out var s) ? s : null;
-        public void Dispose() => m_Services.Clear();
+        /// <summary>Disposes the registered services that are IDisposable, once each, then forgets them all.</summary>
+        public void Dispose()
+        {
+            var services = m_Services.Values.Distinct().ToList();
+            m_Services.Clear();
+            foreach (var s in services) if (s is IDisposable d) d.Dispose();
+        }
     }
 }
 
