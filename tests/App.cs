@@ -36,9 +36,9 @@ namespace Tests
         {
             Log = new StringWriter();
             Engine.Out = Log;
+            Context.ClearAll();
             Engine.Reset();
             Fingers.Reset();
-            Context.ClearAll();
             lock (AndroidJavaObject.HostCalls) AndroidJavaObject.HostCalls.Clear();
             SetStatic(typeof(SceneChangerBase), "m_IsRunning", false);
             SetStatic(typeof(SceneChangerBase), "CurRunningSceneName", "nothing");

@@ -69,8 +69,8 @@ namespace Loxodon.Framework.Contexts
         public static Context GetContext(string key) => s_Contexts.TryGetValue(key, out var c) ? c : null;
         public static void RemoveContext(string key) => s_Contexts.Remove(key);
         public static bool ContainKey(string key) => s_Contexts.ContainsKey(key);
-        /// <summary>Removes every context; for a fresh start in tests.</summary>
-        public static void ClearAll() => s_Contexts.Clear();
+        /// <summary>Disposes and removes every context; for a fresh start in tests.</summary>
+        public static void ClearAll() { foreach (var c in s_Contexts.Values.ToList()) c.Dispose(); s_Contexts.Clear(); }
 
         public virtual IServiceContainer GetContainer() => m_Container;
         public virtual object Get(string name) => m_Attributes.TryGetValue(name, out var v) ? v : m_Parent?.Get(name);

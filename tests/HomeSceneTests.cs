@@ -1,0 +1,63 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>H1 build of the personal body, H2 rebuild after a profile change.</summary>
+    [Collection("App")]
+    public class HomeSceneTests
+    {
+        static int Finishes() => App.HostCalls.Count(c => c.Method == "OnIndividualSceneFinish");
+
+        /// <summary>Signs in and enters the home scene, then waits for the host to be told it is finished.</summary>
+        public static void BuildHome(string token = "YOUR_USER_TOKEN_1")
+        {
+            App.Start();
+            App.Do($"GetUTAndAgent {token}:agent:400");
+            App.Do("ChangeScene individual");
+            App.Until(() => Finishes() == 1, "the home scene to finish");
+        }
+
+        static Vector3 Vertex(string part, int i) => GameObject.Find(part).GetComponent<MeshFilter>().mesh.vertices[i];
+
+        [Fact]
+        public void HomeSceneBuildsTheUsersDeformedBodyAndTellsTheHost()
+        {
+            BuildHome();
+            Assert.NotNull(GameObject.Find("modelroot/IndividualMale/heart_m"));
+            Assert.NotNull(GameObject.Find("modelroot_real/RealMale"));
+
+            // M178_82, the record nearest 178 cm / 82 kg, scales the bundle's meshes by (1.1, 1.05, 1.1):
+            // heart_m's first vertex is (-0.01, 0.28, -0.01) in the bundle.
+            var v = Vertex("heart_m", 0);
+            Assert.Equal(-0.011f, v.x, 4);
+            Assert.Equal(0.294f, v.y, 4);
+            Assert.Equal(new Vector3(0, 0.315f, 0), GameObject.Find("spine").transform.localPosition);
+
+            // The percents the host saw rise to 100 before the finish; then the loader's lock is free again.
+            var percents = App.HostCalls.Where(c => c.Method == "NotifyProgressPercent").Select(c => (int)c.Args[0]).ToList();
+            Assert.Equal(percents.OrderBy(p => p), percents);
+            Assert.Equal(100, percents.Last());
+            App.Do("ChangeScene individual");
+            Assert.Equal(2, Finishes());
+        }
+
+        [Fact]
+        public void FamilySwitchRebuildsTheMembersBodyOnReentry()
+        {
+            BuildHome();
+            App.Do("UpdateUnityInfo F001:2");
+            App.Until(() => Finishes() == 2 && GameObject.Find("modelroot/IndividualFemale") != null, "the rebuild");
+            Assert.Null(GameObject.Find("modelroot/IndividualMale"));
+            // F160_55 scales by (0.97, 0.94, 0.97): heart_f's first vertex is (-0.01, 0.28, -0.01) in the bundle.
+            Assert.Equal(0.2632f, Vertex("heart_f", 0).y, 4);
+
+            // Entering again with no change only tells the host that the scene is finished.
+            App.Do("ChangeScene individual");
+            App.Frames(5);
+            Assert.Equal(3, Finishes());
+            Assert.NotNull(GameObject.Find("modelroot/IndividualFemale"));
+        }
+    }
+}
