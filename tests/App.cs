@@ -38,6 +38,7 @@ namespace Tests
             Engine.Out = Log;
             Context.ClearAll();
             Engine.Reset();
+            ((System.Collections.IList)typeof(Loxodon.Framework.Messaging.Messenger).GetField("m_Entries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loxodon.Framework.Messaging.Messenger.Default)).Clear();
             Fingers.Reset();
             lock (AndroidJavaObject.HostCalls) AndroidJavaObject.HostCalls.Clear();
             SetStatic(typeof(SceneChangerBase), "m_IsRunning", false);
