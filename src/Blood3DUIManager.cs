@@ -92,12 +92,11 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
 
                 MyLog.log.Debug("血液");
 
-                // In FakeData mode the blood view is locked: the camera level stays 0, the 3D
-                // buttons stay visible, and only the purchase page opens.
+                // In FakeData mode the blood view is locked: the camera level and the view stay as
+                // they are, and only the purchase page opens.
                 if (workmod == WorkMode_Blood.FakeData)
                 {
                     MyLog.log.Debug("假数据模式！显示购买页");
-                    this.m_CameraLevel = 0;
                     ToPrimaryAPI.ShowBuyServicePage();
                 }
                 else
@@ -120,7 +119,6 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
                 if (workmod == WorkMode_Blood.FakeData)
                 {
                     MyLog.log.Debug("假数据模式！显示购买页");
-                    this.m_CameraLevel = 0;
                     ToPrimaryAPI.ShowBuyServicePage();
                 }
                 else

@@ -38,7 +38,7 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
     bool needAnimateSliderHandle;
 
     /// <summary>
-    /// x is systolic and y is diastolic; both bounds are exclusive in calculatePercent.
+    /// x is systolic and y is diastolic; both bounds are inclusive in calculatePercent.
     /// </summary>
     Vector2 normalRange_min = new Vector2(90, 60);
     Vector2 normalRange_max = new Vector2(139, 89);
@@ -224,7 +224,7 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
         float result = 0;
         // Normal range: the score depends on diastolic only, mapped into 0.127..0.384. For
         // example, 120/80 gives (80-60)/29*0.257+0.127 ≈ 0.304.
-        if(curPress.x > normalRange_min.x && curPress.x < normalRange_max.x && curPress.y > normalRange_min.y && curPress.y < normalRange_max.y)
+        if(curPress.x >= normalRange_min.x && curPress.x <= normalRange_max.x && curPress.y >= normalRange_min.y && curPress.y <= normalRange_max.y)
         {
             //落在安全区间
             result = (curPress.y - normalRange_min.y) / (normalRange_max.y - normalRange_min.y) * 0.257f + 0.127f;

@@ -8,6 +8,7 @@ public class DPlayerDebugManager : MonoBehaviour
 {
     void Start()
     {
+        InitDebugUI();
     }
 
     /// <summary>
