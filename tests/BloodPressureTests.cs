@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Reflection;
-using Loxodon.Framework.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,21 +7,14 @@ namespace Tests
 {
     /// <summary>B1–B3: the blood-pressure scene (ChangeScene gaoxueya:type:manageId), as the host app drives it.</summary>
     [Collection("App")]
-    public class BloodPressureTests : System.IDisposable
+    public class BloodPressureTests
     {
-        /// <summary>The default messenger outlives App.Reset: subscriptions left by an earlier test would answer this one's messages.</summary>
-        static void ClearDefaultMessenger() =>
-            ((System.Collections.IList)typeof(Messenger).GetField("m_Entries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Messenger.Default)).Clear();
-
-        public void Dispose() => ClearDefaultMessenger();
-
         static int requestsBefore;
         static System.Collections.Generic.IEnumerable<string> Requests() => Host.HostShell.Backend.RequestLog.Skip(requestsBefore);
 
         /// <summary>Signs user 1 in and opens the scene with the code; waits for the handover and the reading.</summary>
         static void Open(string code)
         {
-            ClearDefaultMessenger();
             requestsBefore = Host.HostShell.Backend.RequestLog.Count;
             App.Start();
             App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:Dalvik/2.1.0:400");

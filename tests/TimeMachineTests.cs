@@ -18,14 +18,10 @@ namespace Tests
         static int Refusals() => App.Log.ToString().Split("场景加载或者卸载正在进行中").Length - 1;
         static Transform Layer(string name) => GameObject.Find(name).transform;
 
-        /// <summary>App.Start, and signed in. The default messenger is emptied too: App.Reset leaves the
-        /// subscriptions of an earlier test's services on it.</summary>
+        /// <summary>App.Start, and signed in.</summary>
         static void SignedIn()
         {
             App.Start();
-            var entries = (System.Collections.IList)typeof(Loxodon.Framework.Messaging.Messenger)
-                .GetField("m_Entries", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Loxodon.Framework.Messaging.Messenger.Default);
-            lock (entries) entries.Clear();
             App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:agent:400");
         }
 
