@@ -120,6 +120,7 @@ namespace Host
                 if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture));
                 var animator = t.GetComponent<Animator>();
                 if (animator != null) sb.Append(" speed=").Append(animator.GetFloat("speed").ToString("0.###", CultureInfo.InvariantCulture));
+                if (t.GetComponent<Camera>() != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
                 sb.AppendLine();
                 foreach (Transform c in t) Walk(c, depth + 1);
             }

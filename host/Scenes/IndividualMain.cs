@@ -29,6 +29,7 @@ namespace Host
             mTarget = target, mRotateSpeed = 0.3f, mRotateLerp = 10f, mScaleSpeed = 0.01f, mScaleLerp = 10f,
             mMoveSpeed = 0.003f, mMoveLerp = 10f, mDefaultDistance = distance, ConstrainY = true, mMinAngleY = -60f,
             mMaxAngleY = 60f, FOV = 60f, mMinDistance = 1f, mMaxDistance = 6f, mUseLerp = true, mUseMove = true,
+            mUseRotate = true, mUseScale = true, mUseVertivalRotation = true,
         };
 
         /// <summary>The home scene: the body roots, the helix, the lens, the cameras and the UI layers.</summary>
@@ -41,7 +42,9 @@ namespace Host
             {
                 c.tag = "MainCamera";
                 c.transform.position = new Vector3(0, 0, -3);
-                c.gameObject.AddComponent<InputManager>();
+                var input = c.gameObject.AddComponent<InputManager>();
+                input.SingleClickTime = 0.3f;
+                input.LongPressTime = 0.8f;
                 c.gameObject.AddComponent<CameraManager>().ANDROID_Params = OrbitParams(target, 3f);
             });
             Add<Camera>("XRayCamera", null, c => c.enabled = false);
