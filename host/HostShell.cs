@@ -116,6 +116,10 @@ namespace Host
                 if (field != null) sb.Append(" input=\"").Append(field.text).Append('"');
                 var toggle = t.GetComponent<Toggle>();
                 if (toggle != null) sb.Append(toggle.isOn ? " on" : " off");
+                var slider = t.GetComponent<Slider>();
+                if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.####", CultureInfo.InvariantCulture));
+                var mat = t.GetComponent<Renderer>()?.sharedMaterial;
+                if (mat != null) foreach (var p in mat.GetPropertyNames(MaterialPropertyType.Float)) sb.Append(' ').Append(p).Append('=').Append(mat.GetFloat(p).ToString(CultureInfo.InvariantCulture));
                 sb.AppendLine();
                 foreach (Transform c in t) Walk(c, depth + 1);
             }

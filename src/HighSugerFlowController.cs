@@ -43,7 +43,7 @@ public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
     }
 
     /// <summary>
-    /// The icons update on the second glucose result after a reset, not on the first. After an
+    /// The icons update once both the model load and the glucose result have ticked. After an
     /// update the count goes back to 2.
     /// </summary>
     private int UpdateIconStatNeedCnt = 2;
@@ -73,6 +73,7 @@ public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
             Transform target_initial = SearchObject.FindChild(modelroot.transform, "target_initial");
             MessageManager.getInstance().Publish(new MoveCameraMessage(this, target_initial.localPosition, 30f, target_initial.localRotation, false, 0f));
 
+            updateDangerIcons();
             // The glucose fetch starts only after the model exists, because updating the icons
             // needs the model's renderers.
             ContextToolsForHighSuger.getModule<IHighSugerDataWebGet>().webGetBloodStatus();

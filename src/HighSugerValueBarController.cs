@@ -48,7 +48,7 @@ public class HighSugerValueBarController : UI2DBase
     /// Slider fraction at each boundary; the last is above 1 so full slider still maps inside the
     /// top band.
     /// </summary>
-    private float[] areaPercentDef = new float[] { 0, 0.158f, 0.54f, 0.697f,1.01f };
+    private float[] areaPercentDef = new float[] { 0, 53.9f / 298.2f, 160 / 298.2f, 203.3f / 298.2f,1.01f };
     private float total = 299;
     private Slider MoveHandleSlider;
     private float sliderLerpSpeed =3.5f;

@@ -37,8 +37,8 @@ public abstract class UI2DBase
         }
         rootNode.SetActive(true);
         isShowing = true;
-        registEvent(rootNode);
         OnShow(rootNode);
+        registEvent(rootNode);
     }
 
     public void close()

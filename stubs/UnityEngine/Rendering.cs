@@ -33,7 +33,10 @@ namespace UnityEngine
         public void DisableKeyword(string k) => shaderKeywords = shaderKeywords.Where(x => x != k).ToArray();
         public bool IsKeywordEnabled(string k) => shaderKeywords.Contains(k);
         public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.m_Props) m_Props[kv.Key] = kv.Value; }
+        public string[] GetPropertyNames(MaterialPropertyType type) => m_Props.Where(kv => type == MaterialPropertyType.Float ? kv.Value is float : type == MaterialPropertyType.Vector ? kv.Value is Vector4 || kv.Value is Color : kv.Value is Texture).Select(kv => kv.Key).ToArray();
     }
+
+    public enum MaterialPropertyType { Float, Int, Vector, Matrix, Texture, ConstantBuffer, ComputeBuffer }
 
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
