@@ -19,7 +19,7 @@ public class AdditiveAtlasLoader : MonoBehaviour, IAdditiveAtlasLoader
 
     public void init()
     {
-        ABCachePath = Path.Combine(Application.dataPath, AssetBundleManager.ABCachePathName);
+        ABCachePath = Path.Combine(Application.persistentDataPath, AssetBundleManager.ABCachePathName);
         AllModelRoot = GameObject.Find("AllModelRoot").transform;
         // Atlases named by the scene loader are marked as already loaded, so loadAtlasAddtive
         // skips them.
@@ -181,9 +181,9 @@ public class AdditiveAtlasLoader : MonoBehaviour, IAdditiveAtlasLoader
     /// <param name="ablist"></param>
     private void loadABByList(List<AtlasABInfo> ablist, Action onComplete = null, Action onUpdateStatus = null)
     {
-        // With an empty list the loop never runs, so onComplete is never called and loading stops
-        // there.
+        // With an empty list the loop never runs, so onComplete is called at once.
         int listcount = ablist.Count;
+        if (listcount == 0 && onComplete != null) onComplete();
         for (int l = 0; l < ablist.Count; l++)
         {
             ABType type = AssetBundleManager.getABTypeFromCode(ablist[l].category);

@@ -19,6 +19,7 @@ public class DebugUIMain : MonoBehaviour
     int partnum;
     private void Start()
     {
+        InitDebugUI();
     }
     private void InitDebugUI()
     {

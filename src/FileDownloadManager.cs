@@ -5,8 +5,9 @@ using UnityEngine;
 using Loxodon.Framework.Messaging;
 
 /// <summary>
-/// Bridges the stage after atlas data is read. The present handler signals download complete at
-/// once and relies on bundles already being in the cache folder.
+/// Bridges the stage after atlas data is read. It downloads the bundles into the cache folder when
+/// SceneLoader_Pedia.showPediaUseDownload is set; otherwise it signals download complete at once
+/// and relies on bundles already being in the cache folder.
 /// </summary>
 public class FileDownloadManager : MonoBehaviour, IFileDownloadManager, IDisposable
 {
@@ -81,8 +82,9 @@ public class FileDownloadManager : MonoBehaviour, IFileDownloadManager, IDisposa
     private void OnAtlasDataReadComplete(AtlasDataReadCompleteMessage message)
     {
         MyLog.log.DebugFormat("OnAtlasDataReadComplete called! parameter={0}", message);
-        // No bundles are downloaded here. AssetBundleManager then reads whatever files are in the
-        // cache.
+        // With the loader's download switch on, the bundles are downloaded into the cache first;
+        // otherwise AssetBundleManager reads whatever files are in the cache.
+        if (GameObject.FindObjectOfType<SceneLoader_Pedia>().showPediaUseDownload) { startDownload(); return; }
         MessageManager.getInstance().Publish(new ABDownloadCompleteMessage(this));
     }
 

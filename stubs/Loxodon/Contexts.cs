@@ -38,7 +38,8 @@ namespace Loxodon.Framework.Services
         public T Resolve<T>() => (T)Resolve(typeof(T));
         public object Resolve(Type type) => Resolve(type.FullName);
         public object Resolve(string name) => m_Services.TryGetValue(name, out var s) ? s : null;
-        public void Dispose() => m_Services.Clear();
+        /// <summary>As Loxodon's: every registered service that is IDisposable is disposed, then the registry is cleared.</summary>
+        public void Dispose() { foreach (var s in m_Services.Values.ToList()) (s as IDisposable)?.Dispose(); m_Services.Clear(); }
     }
 }
 
