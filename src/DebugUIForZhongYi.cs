@@ -10,10 +10,11 @@ using Loxodon.Log;
 public class DebugUIForZhongYi : MonoBehaviour
 {
     /// <summary>
-    /// Start is empty, so InitZYDebugUI only runs if called from elsewhere.
+    /// Builds the debug panels when the scene starts.
     /// </summary>
     void Start()
     {
+        InitZYDebugUI();
     }
 
     void InitZYDebugUI()

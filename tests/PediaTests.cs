@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>P1–P4: the anatomy atlas viewer (PediaViewer), entered as the host app and the Global debug panel do.</summary>
+    /// <summary>P1–P4: the anatomy atlas viewer (PediaViewer); M1–M2: the acupoint viewer (CMedViewer). Entered as the host app and the Global debug panel do.</summary>
     [Collection("App")]
     public class PediaTests
     {
@@ -39,11 +39,11 @@ namespace Tests
 
         static int Finished(string code) => App.HostCalls.Count(c => c.Method == "OnSceneFinish" && (string)c.Args[0] == code);
 
-        static void Enter(string code)
+        static void Enter(string code, string finish = "0")
         {
-            int before = Finished("0");
+            int before = Finished(finish);
             App.Do("ChangeScene " + code);
-            App.Until(() => Finished("0") > before, "OnSceneFinish 0");
+            App.Until(() => Finished(finish) > before, "OnSceneFinish " + finish);
             App.Frames(2);
         }
 
@@ -55,12 +55,12 @@ namespace Tests
             return n.Substring(n.LastIndexOf('/') + 1);
         }
 
-        static string Tap(string at, string cmd = "tap")
+        static string Tap(string at, string cmd = "tap", string method = "SendMessage")
         {
             int before = App.HostCalls.Count;
             App.Do(cmd + " " + at);
             App.Fingered(15);   // past the double-tap time, so the next tap is a tap of its own
-            return App.HostCalls.Skip(before).LastOrDefault(c => c.Method == "SendMessage")?.Args[0] as string;
+            return App.HostCalls.Skip(before).LastOrDefault(c => c.Method == method)?.Args[0] as string;
         }
 
         [Fact]
@@ -238,6 +238,66 @@ namespace Tests
             App.Frames(10);
             Assert.Equal(requests, HostShell.Backend.RequestLog.Count(l => l.StartsWith("GET /api/atlas/detail")));
             Assert.Single(Object.FindObjectsOfType<MeshRenderer>(true), r => r.name == "Stomach");
+        }
+
+        // The acupoint viewer's bronze figure: LI4 above the centre, ST36 below it, the meridian LI in front of LI4.
+        const string LI4 = "540 1292", ST36 = "540 627";
+
+        [Fact]
+        public void M1_AcupointViewerLabelsTheAcupointsAndTurnsTheMeridiansCollidersOff()
+        {
+            Start();
+            App.Do("toggle UseDownloadT on");
+            App.Do("type PediaAInZ ZY0100001");
+            App.Do("type PediaAInVerZ 1");
+            App.Do("click P_EnterPediaZ");
+            App.Until(() => Finished("1") == 1, "OnSceneFinish 1");
+            App.Frames(2);
+
+            Assert.Contains(App.HostCalls, c => c.Method == "SendJsonAddrZhongYi" && ((string)c.Args[0]).EndsWith("DataFiles/Acupoint.json"));
+            Assert.True(File.Exists(Path.Combine(Cache, "03-ZY0100001")));
+            Assert.Null(GameObject.Find("PediaLoadProgress"));
+            string Label(string iso) => Part(iso).transform.Find(iso + "_chname").GetChild(0).GetComponent<UnityEngine.UI.Text>().text;
+            Assert.Equal(("合谷", "足三里"), (Label("LI4"), Label("ST36")));
+            Assert.Null(Part("LI").transform.Find("LI_chname"));
+            Assert.Equal((false, true), (Part("LI").GetComponent<Collider>().enabled, Part("LI4").GetComponent<Collider>().enabled));
+
+            App.Do("ChangeScene individual");
+            Assert.DoesNotContain("场景加载或者卸载正在进行中", App.Log.ToString());
+        }
+
+        [Fact]
+        public void M2_AcupointTapSearchMeridianToggleAndBack()
+        {
+            Start();
+            FillCache("03-ZY0100001");
+            Enter("pedia:ZY0100001:1:02", "1");
+
+            // The meridian in front of LI4 lets the tap through.
+            Assert.Equal("LI4:Hegu:合谷:手背第一二掌骨间:头痛齿痛:直刺0.5寸", Tap(LI4, method: "SendMessageZhongYi"));
+            Assert.Equal("Acua_HighLight", Mtr("LI4"));
+            Assert.Equal("ST36:Zusanli:足三里:犊鼻下三寸:胃痛呕吐:直刺1寸", Tap(ST36, method: "SendMessageZhongYi"));
+            Assert.Equal(("Bronze", "Acua_HighLight"), (Mtr("LI4"), Mtr("ST36")));
+            Assert.Equal("", Tap(Nothing, method: "SendMessageZhongYi"));
+            Assert.Equal("Bronze", Mtr("ST36"));
+
+            App.Do("type P_AcuPointName LI4");
+            App.Do("click P_SearchAcu");
+            App.Frames(5);
+            Assert.Equal("LI4:Hegu:合谷:手背第一二掌骨间:头痛齿痛:直刺0.5寸", App.HostCalls.Last(c => c.Method == "SendMessageZhongYi").Args[0]);
+            Assert.Equal("Acua_HighLight", Mtr("LI4"));
+            var cam = Camera.main.transform.position;
+            // Distance 1 from LI4, at the acupoint's yaw + 180 (the figure faces +z), so from behind this unrotated node.
+            Assert.True(Mathf.Abs(cam.y - 1f) < 0.01f && Mathf.Abs(cam.z - 1f) < 0.01f, "camera 1 from LI4: " + cam);
+
+            App.Do("click P_ToggleShow");
+            Assert.False(Part("LI").GetComponent<Renderer>().enabled);
+            App.Do("click P_ToggleShow");
+            Assert.True(Part("LI").GetComponent<Renderer>().enabled);
+
+            App.Do("click P_ReturnToMain");
+            Assert.Equal("IndividualMain", Object.FindObjectOfType<SceneLoader_IndividualMain>().m_CurrentSceneName);
+            Assert.DoesNotContain("场景加载或者卸载正在进行中", App.Log.ToString());
         }
     }
 }
