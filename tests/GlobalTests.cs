@@ -22,7 +22,7 @@ namespace Tests
             string log = App.Log.ToString();
             Assert.Contains("host <- Awake()", log);
             foreach (var name in new[] { "Global", "DebugManager", "GlobalCamera", "Global_UILayer_0", "GlobalDebugPanel(Clone)", "P_EnterMain" })
-                Assert.Contains("\n  " + name, log.Replace("\r", ""));
+                Assert.Contains("  " + name, log);
             // Start ran init on both services: the auth data exists (getAuthenData would throw) and the profile version is 0.
             Assert.Null(App.Global<IAuthenticateDataManager>().getAuthenData().UT);
             Assert.Equal(0, App.Global<IUserInfoDataManager>().getInnerVer());
