@@ -2,13 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The refresh and back buttons are wired only by InitDebugUI, which Start does not call.
+/// Start loads the debug panel and wires its refresh and back buttons (InitDebugUI).
 /// </summary>
 public class DGuideDebugManager : MonoBehaviour {
 
     // Use this for initialization
     void Start ()
     {
+        InitDebugUI();
 	}
 
     private void InitDebugUI()

@@ -83,6 +83,7 @@ namespace UnityEngine.Networking
         {
             m_Op = new UnityWebRequestAsyncOperation { webRequest = this };
             downloadHandler ??= new DownloadHandlerBuffer();
+            if (!Uri.TryCreate(url, UriKind.Absolute, out _)) url = "http://" + url;   // as Unity does for a URL without a scheme
             var uri = new Uri(url);
             if (uri.IsFile) { ReadFile(uri); Finish(); }
             else Task.Run(async () => { await SendHttp(); Finish(); });
