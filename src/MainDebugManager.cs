@@ -21,7 +21,7 @@ public class MainDebugManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        InitDebugUI();
     }
 
     /// <summary>

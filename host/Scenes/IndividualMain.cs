@@ -31,7 +31,7 @@ namespace Host
             mMaxAngleY = 60f, FOV = 60f, mMinDistance = 1f, mMaxDistance = 6f, mUseLerp = true, mUseMove = true,
         };
 
-        /// <summary>The home scene: the body roots, the helix, the lens, the cameras and the UI layers.</summary>
+        /// <summary>The home scene: the body roots, the helix, the lens, the cameras, the UI layers and the debug panel's manager.</summary>
         [SceneSetup("IndividualMain")]
         static void IndividualMain()
         {
@@ -80,6 +80,7 @@ namespace Host
             var canvas = Add<Canvas>("MainCanvas").transform;
             foreach (var layer in new[] { "Main_UILayer_0", "Main_UILayer_1", "Main_UILayer_2", "SpecialCanvasUIRoot", "Main_UITopLayer" })
                 Node(layer, canvas);
+            Add<MainDebugManager>("MainDebugManager");
 
             var start = Node("IndividualMainStart");
             start.AddComponent<MainSceneStarter>();
