@@ -32,7 +32,7 @@ namespace Host
             mUseRotate = true, mUseScale = true, mUseVertivalRotation = true,
         };
 
-        /// <summary>The home scene: the body roots, the helix, the lens, the cameras and the UI layers.</summary>
+        /// <summary>The home scene: the body roots, the helix, the lens, the cameras, the UI layers and the debug panel's manager.</summary>
         [SceneSetup("IndividualMain")]
         static void IndividualMain()
         {
@@ -83,6 +83,7 @@ namespace Host
             var canvas = Add<Canvas>("MainCanvas").transform;
             foreach (var layer in new[] { "Main_UILayer_0", "Main_UILayer_1", "Main_UILayer_2", "SpecialCanvasUIRoot", "Main_UITopLayer" })
                 Node(layer, canvas);
+            Add<MainDebugManager>("MainDebugManager");
 
             var start = Node("IndividualMainStart");
             start.AddComponent<MainSceneStarter>();
