@@ -24,8 +24,7 @@ namespace Tests
             App.Do("pinch 3");
             App.Fingered(80);
             Assert.Equal(1f, CameraPos.magnitude, 2);   // spread fingers zoom in, down to the minimum distance
-            App.Do("pinch 0.05");
-            App.Do("pinch 0.05");
+            for (int i = 0; i < 6; i++) App.Do("pinch 0.05");
             App.Fingered(120);
             Assert.Equal(6f, CameraPos.magnitude, 2);   // and pinching out stops at the maximum
 

@@ -18,8 +18,6 @@ namespace Tests
         /// <summary>Signs in, enters the guide and waits until it is loaded, its progress panel gone and the camera settled.</summary>
         static void Enter(string token)
         {
-            // The default messenger outlives App.Reset: an earlier test's subscriptions would answer this one's messages.
-            ((System.Collections.IList)typeof(Messenger).GetField("m_Entries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Messenger.Default)).Clear();
             App.Start();
             requestsBefore = HostShell.Backend.RequestLog.Count;
             App.Do("GetUTAndAgent " + token + ":agent:400");

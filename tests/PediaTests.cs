@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using Host;
-using Loxodon.Framework.Contexts;
 using Loxodon.Framework.Messaging;
 using Server;
 using UnityEngine;
@@ -21,8 +20,6 @@ namespace Tests
         /// <summary>A fresh start (keeping the persistent folder when one is given), signed in as the first test user.</summary>
         static void Start(string persistent = null)
         {
-            // A viewer an earlier test left open is closed as its loader closes it, so its services leave the shared messenger.
-            foreach (PediaType t in System.Enum.GetValues(typeof(PediaType))) Context.GetContext(t.ToString())?.Dispose();
             if (persistent == null) App.Start();
             else { App.Reset(); HostShell.Boot(persistent); }
             StatBackupManager.StatStack.Clear();   // the undo stack is static app state an earlier test leaves
