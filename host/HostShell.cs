@@ -120,6 +120,10 @@ namespace Host
                 if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture));
                 var animator = t.GetComponent<Animator>();
                 if (animator != null) sb.Append(" speed=").Append(animator.GetFloat("speed").ToString("0.###", CultureInfo.InvariantCulture));
+                var image = t.GetComponent<Image>();
+                if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name).Append(image.fillAmount < 1f ? " fill=" + image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture) : "");
+                var raw = t.GetComponent<RawImage>();
+                if (raw != null && raw.texture != null) sb.Append(" texture=").Append(string.IsNullOrEmpty(raw.texture.name) && raw.texture is Texture2D png ? png.RawData.Length + " downloaded bytes" : raw.texture.name);
                 sb.AppendLine();
                 foreach (Transform c in t) Walk(c, depth + 1);
             }

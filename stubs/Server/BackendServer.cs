@@ -145,10 +145,10 @@ namespace Server
             if (user == null) return Error("401", "unknown user token");
 
             string family = req.Headers[FamilyHeader];
-            if (string.IsNullOrEmpty(family)) return Ok(user.Profile());
+            if (string.IsNullOrEmpty(family)) return Ok(WithAvatarUrl(user.Profile(), req));
             if (user.Family == null || !user.Family.TryGetValue(family, out var member))
                 return Error("404", "unknown family member");
-            return Ok(member);
+            return Ok(WithAvatarUrl(member, req));
         }
 
         // ---- helpers ----
