@@ -123,6 +123,10 @@ namespace Host
                 if (t.GetComponent<Camera>() != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
                 var mat = t.GetComponent<Renderer>()?.sharedMaterial;
                 if (mat != null) foreach (var p in mat.GetPropertyNames(MaterialPropertyType.Float)) sb.Append(' ').Append(p).Append('=').Append(mat.GetFloat(p).ToString(CultureInfo.InvariantCulture));
+                var image = t.GetComponent<Image>();
+                if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name).Append(image.fillAmount < 1f ? " fill=" + image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture) : "");
+                var raw = t.GetComponent<RawImage>();
+                if (raw != null && raw.texture != null) sb.Append(" texture=").Append(string.IsNullOrEmpty(raw.texture.name) && raw.texture is Texture2D png ? png.RawData.Length + " downloaded bytes" : raw.texture.name);
                 sb.AppendLine();
                 foreach (Transform c in t) Walk(c, depth + 1);
             }

@@ -46,6 +46,7 @@ namespace Tests
             ((System.Collections.IList)GetStatic(typeof(SceneChangerBase), "allLoadedScene")).Clear();
             ((System.Collections.IDictionary)GetStatic(typeof(MessageManager), "messengers")).Clear();
             UserInfoData.FamilyRelation = "本人";
+            SetStatic(typeof(UI2DBase), "lastClickTime", float.NegativeInfinity);   // canClick's clock; the engine's starts again at 0
         }
 
         static object GetStatic(Type t, string name) => t.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
