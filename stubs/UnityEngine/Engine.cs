@@ -44,17 +44,6 @@ namespace UnityEngine
             RunCoroutines(true);
             RunDestroyQueue();
         }
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Step(); }
-        public static void Seconds(float s) { int n = Math.Max(1, (int)Math.Ceiling(s / FrameTime)); Frames(n); }
-        /// <summary>Steps frames, pausing a little between them so replies from other threads arrive, until the
-        /// condition holds or the wall-clock limit passes; returns whether it held.</summary>
-        public static bool RunUntil(Func<bool> condition, double seconds = 15)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < seconds) { if (condition()) return true; Step(); System.Threading.Thread.Sleep(2); }
-            return condition();
-        }
-
         /// <summary>Destroys every scene and object and clears the loop, for a fresh start in tests.</summary>
         public static void Reset()
         {
