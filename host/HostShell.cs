@@ -120,7 +120,7 @@ namespace Host
                 if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.####", CultureInfo.InvariantCulture));
                 var animator = t.GetComponent<Animator>();
                 if (animator != null) sb.Append(" speed=").Append(animator.GetFloat("speed").ToString("0.###", CultureInfo.InvariantCulture));
-                if (t.GetComponent<Camera>() != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
+                if (t.GetComponent<Camera>() != null || t.GetComponent<Collider>() != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
                 var mat = t.GetComponent<Renderer>()?.sharedMaterial;
                 if (mat != null) foreach (var p in mat.GetPropertyNames(MaterialPropertyType.Float)) sb.Append(' ').Append(p).Append('=').Append(mat.GetFloat(p).ToString(CultureInfo.InvariantCulture));
                 sb.AppendLine();

@@ -155,7 +155,7 @@ public class StencilMaskBallController : MonoBehaviour
             helixobj = GameObject.Find("HelixLineRoot");
         }
         isFrezing = false;
-        helixobj.GetComponentInChildren<HelixLineRender>().enableControlByInput();
+        helixobj.GetComponentInChildren<HelixLineRender>(true).enableControlByInput();
         SearchObject.FindChild(this.transform, "WaiKuang").gameObject.GetComponent<MeshRenderer>().material.SetColor("_UnlitColor", Color.white);
         doScaleXY(this.transform, prevScale, scaleTime, () => { isFrezing = false; });
         helixobj.SetActive(true);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Host
 {
@@ -32,6 +33,10 @@ namespace Host
             mUseRotate = true, mUseScale = true, mUseVertivalRotation = true,
         };
 
+        /// <summary>The helix parameter of the focus: socket 10 of 14 on two rounds; its height on the helix.</summary>
+        static readonly float HelixFocusT = 10f * 4f * Mathf.PI / 14f;
+        static readonly float HelixFocusY = new HelixLine { radius = 0.46f, P = 0.09f, startOffset = 1.5f * Mathf.PI - HelixFocusT }.getHelixPos(HelixFocusT).y;
+
         /// <summary>The home scene: the body roots, the helix, the lens, the cameras, the UI layers and the debug panel's manager.</summary>
         [SceneSetup("IndividualMain")]
         static void IndividualMain()
@@ -46,37 +51,52 @@ namespace Host
                 input.SingleClickTime = 0.3f;
                 input.LongPressTime = 0.8f;
                 c.gameObject.AddComponent<CameraManager>().ANDROID_Params = OrbitParams(target, 3f);
+                c.gameObject.AddComponent<PhysicsRaycaster>();
             });
+            var events = Node("EventSystem");
+            events.AddComponent<EventSystem>();
+            events.AddComponent<StandaloneInputModule>();
             Add<Camera>("XRayCamera", null, c => c.enabled = false);
 
-            Add<ModelRenderEffect>("ModelRenderEffectSetting", null, m =>
-            {
-                m.pureMtrForApp = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForApp" };
-                m.pureMtrForTouch = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForTouch" };
-                m.pureMtrForPlaster = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForPlaster" };
-                m.maleController = new RuntimeAnimatorController { name = "maleController" };
-                m.femaleController = new RuntimeAnimatorController { name = "femaleController" };
-                m.Distance = m.gameObject.AddComponent<SystemCameraDistance>();
-                foreach (var f in typeof(SystemCameraDistance).GetFields())
-                    if (f.FieldType == typeof(float) && f.Name != "scale") f.SetValue(m.Distance, 2f);
-            });
-
             Node("modelroot");
+            // Built inactive so that Awake, which indexes the two material lists, sees the inspector values.
+            var settings = Node("ModelRenderEffectSetting");
+            settings.SetActive(false);
+            var m = settings.AddComponent<ModelRenderEffect>();
+            m.pureMtrForApp = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForApp" };
+            m.pureMtrForTouch = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForTouch" };
+            m.pureMtrForPlaster = new Material(Shader.Find("Unlit/Color")) { name = "pureMtrForPlaster" };
+            m.maleController = new RuntimeAnimatorController { name = "maleController" };
+            m.femaleController = new RuntimeAnimatorController { name = "femaleController" };
+            m.highlightMaterials.Add(new HighlightMtrConfig { modelname = "#other#", material = new Material(Shader.Find("Unlit/Color")) { name = "highlight" } });
+            m.transparentMaterials.Add(new TransparentMtrConfig { modelname = "default", material = new Material(Shader.Find("Unlit/Color")) { name = "transparent" } });
+            // The icons' size curve: 0.1 at the focus, about 0.03 one socket away; one icon at a time is clickable.
+            m.deltaY = 0.1f; m.scaleX = 0.3f; m.focusT = HelixFocusT; m.clickRange = 0.45f;
+            m.Distance = settings.AddComponent<SystemCameraDistance>();
+            foreach (var f in typeof(SystemCameraDistance).GetFields())
+                if (f.FieldType == typeof(float) && f.Name != "scale") f.SetValue(m.Distance, 2f);
+            settings.SetActive(true);
+
             Node("modelroot_real");
             Node("EmptyMarkRoot");
 
-            var helixRoot = Node("HelixLineRoot").transform;
-            Add<HelixLineRender>("HelixLine", helixRoot);
+            // The helix winds round the body; its start is turned so that the focus (socket 10, wholeBody, at
+            // first) faces the camera at the height of the camera's target, where the probe sits.
+            var helixRoot = Node("HelixLineRoot", null, new Vector3(0, -HelixFocusY, 0)).transform;
+            var helixLine = Node("HelixLine", helixRoot);
+            helixLine.SetActive(false);
+            helixLine.AddComponent<HelixLineRender>().startOffset = 1.5f * Mathf.PI - HelixFocusT;
+            helixLine.SetActive(true);
             Add<SphereCollider>("CheckCurrentSystem", helixRoot, c =>
             {
                 c.radius = 0.3f;
-                c.transform.localPosition = new Vector3(0, 0, -0.46f);
+                c.transform.localPosition = new Vector3(0, HelixFocusY, -0.46f);
                 c.gameObject.AddComponent<CheckCurrentSystemCollider>();
             });
 
             var lens = Node("StencilMaskBall").transform;
             var frame = Node("toushikuang", lens).transform;
-            Add<MeshRenderer>("WaiKuang", frame);
+            Add<MeshRenderer>("WaiKuang", frame, r => r.material = new Material(Shader.Find("Unlit/Color")) { name = "WaiKuang" });
             Add<SphereCollider>("StencilMaskCollider", frame, c => c.radius = 0.5f);
             lens.gameObject.AddComponent<StencilMaskBallController>();
 
