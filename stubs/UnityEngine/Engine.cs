@@ -26,7 +26,6 @@ namespace UnityEngine
         static int s_DeferDepth;
         static readonly List<Component> s_PendingAwake = new List<Component>();
         internal static bool BuildingAsset;
-        static readonly object s_MainThreadLock = new object();
 
         class InvokeEntry { public MonoBehaviour target; public string method; public float time; public float repeat; }
 

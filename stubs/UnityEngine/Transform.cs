@@ -17,9 +17,10 @@ namespace UnityEngine
         Vector3 m_LocalScale = Vector3.one;
 
         internal Transform() { }
-        internal virtual void CopyFrom(Transform t)
+        /// <summary>Takes t's place in the hierarchy, with its local values (when a RectTransform replaces a Transform).</summary>
+        internal void CopyFrom(Transform t)
         {
-            m_LocalPosition = t.m_LocalPosition; m_LocalRotation = t.m_LocalRotation; m_LocalScale = t.m_LocalScale;
+            CopyLocal(t);
             m_Parent = t.m_Parent; m_Children.AddRange(t.m_Children);
             foreach (var c in m_Children) c.m_Parent = this;
             if (m_Parent != null) m_Parent.m_Children[m_Parent.m_Children.IndexOf(t)] = this;
@@ -191,6 +192,5 @@ namespace UnityEngine
             corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
-        internal override void CopyFrom(Transform t) { base.CopyFrom(t); if (t is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; } }
     }
 }
