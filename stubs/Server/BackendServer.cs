@@ -159,6 +159,16 @@ namespace Server
             return ut != null && usersByToken.TryGetValue(ut, out var user) ? user : null;
         }
 
+        /// <summary>The user's (or the family member's) record from a file keyed by token, then by family code.</summary>
+        JsonElement? PersonRecord(HttpListenerRequest req, string file)
+        {
+            var root = JsonDocument.Parse(File.ReadAllText(DataFile(file))).RootElement;
+            if (!root.TryGetProperty(req.Headers[UtHeader] ?? "", out var user)) return null;
+            string family = req.Headers[FamilyHeader];
+            if (string.IsNullOrEmpty(family)) return user.GetProperty("self");
+            return user.TryGetProperty("family", out var fam) && fam.TryGetProperty(family, out var member) ? member : null;
+        }
+
         T LoadJson<T>(string file) =>
             JsonSerializer.Deserialize<T>(File.ReadAllText(Path.Combine(dataDir, file)), JsonOptions);
 

@@ -3,7 +3,7 @@
 // picks the record nearest the request's body; its .dat files are built from the meshes and bones of the
 // individual (X-ray) and real-human bundles, scaled by the record, in the binary layouts the app reads
 // (StaticMeshChangeVertices for individual_N.dat, ChangeVerticesDatBase for real_1.dat).
-// Issue points and the survey: data/home/issues.json and survey.json, by user token and family code.
+// Issue points and the survey: data/home/issues.json and survey.json, by user token and family code (PersonRecord).
 using System.Net;
 using System.Text;
 using System.Text.Json;
@@ -120,16 +120,6 @@ namespace Server
             if (node.TryGetProperty("children", out var kids))
                 foreach (var k in kids.EnumerateArray())
                     foreach (var r in Nodes(k, kind, underHip)) yield return r;
-        }
-
-        /// <summary>The user's (or the family member's) record from a file keyed by token, then by family code.</summary>
-        JsonElement? PersonRecord(HttpListenerRequest req, string file)
-        {
-            var root = JsonDocument.Parse(File.ReadAllText(DataFile(file))).RootElement;
-            if (!root.TryGetProperty(req.Headers[UtHeader] ?? "", out var user)) return null;
-            string family = req.Headers[FamilyHeader];
-            if (string.IsNullOrEmpty(family)) return user.GetProperty("self");
-            return user.TryGetProperty("family", out var fam) && fam.TryGetProperty(family, out var member) ? member : null;
         }
 
         // GET api/issue/points — the user's findings by system.
