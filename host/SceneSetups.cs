@@ -20,6 +20,15 @@ namespace Host
                     SceneManager.RegisterSceneSetup(a.Scene, (System.Action)m.CreateDelegate(typeof(System.Action)));
         }
 
+        /// <summary>A plain object, under parent when given, at a local position when given.</summary>
+        static GameObject Node(string name, Transform parent = null, Vector3? position = null)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            if (position.HasValue) go.transform.localPosition = position.Value;
+            return go;
+        }
+
         [SceneSetup("Global")]
         static void Global()
         {

@@ -13,22 +13,15 @@ namespace Host
         [SceneSetup("DiseaseGuide")]
         static void DiseaseGuide()
         {
-            GameObject Obj(string name, Transform parent = null)
-            {
-                var go = new GameObject(name);
-                if (parent != null) go.transform.SetParent(parent, false);
-                return go;
-            }
-
-            Obj("XMindTreeRoot");
-            Obj("modelroot_dguide");
-            Obj("ModelRenderEffect").AddComponent<ModelRenderEffect>();
-            Obj("EventSystem").AddComponent<EventSystem>();
+            Node("XMindTreeRoot");
+            Node("modelroot_dguide");
+            Node("ModelRenderEffect").AddComponent<ModelRenderEffect>();
+            Node("EventSystem").AddComponent<EventSystem>();
 
             // The camera orbits this point until the main UI makes centre_F its target.
-            var target = Obj("CameraTarget").transform;
+            var target = Node("CameraTarget").transform;
             target.position = new Vector3(0, 1, 0);
-            var cam = Obj("Main Camera");
+            var cam = Node("Main Camera");
             cam.tag = "MainCamera";
             cam.transform.position = new Vector3(0, 1, -3);
             cam.AddComponent<Camera>();
@@ -44,13 +37,13 @@ namespace Host
             line.mainPoint = new GameObject[0];
             line.points = new GameObject[0];
 
-            var canvas = Obj("DGuideCanvas");
+            var canvas = Node("DGuideCanvas");
             canvas.AddComponent<Canvas>();
-            Obj("DGuide_Layer_Top", canvas.transform);
-            Obj("DGuide_Layer_Debug", canvas.transform);
-            Obj("DGuideDebugManager").AddComponent<DGuideDebugManager>();
+            Node("DGuide_Layer_Top", canvas.transform);
+            Node("DGuide_Layer_Debug", canvas.transform);
+            Node("DGuideDebugManager").AddComponent<DGuideDebugManager>();
 
-            Obj("DiseaseGuideStarter").AddComponent<DiseaseGuideSceneStarter>();
+            Node("DiseaseGuideStarter").AddComponent<DiseaseGuideSceneStarter>();
         }
     }
 }

@@ -12,13 +12,6 @@ namespace Host
         [SceneSetup("DiseasePlayer")]
         static void DiseasePlayer()
         {
-            GameObject Child(string name, Transform parent)
-            {
-                var go = new GameObject(name);
-                if (parent != null) go.transform.SetParent(parent, false);
-                return go;
-            }
-
             new GameObject("modelroot_DPlayer");
 
             var target = new GameObject("DPlayerCameraTarget").transform;
@@ -39,7 +32,7 @@ namespace Host
             var canvas = new GameObject("DPlayer_Canvas");
             canvas.AddComponent<Canvas>();
             foreach (var layer in new[] { "DPlayer_UILayer0", "DPlayer_UILayer2", "DPlayer_UILayer4" })
-                Child(layer, canvas.transform);
+                Node(layer, canvas.transform);
 
             new GameObject("DPlayerDebugManager").AddComponent<DPlayerDebugManager>();
             new GameObject("DiseasePlayerStarter").AddComponent<DiseasePlayerStarter>();

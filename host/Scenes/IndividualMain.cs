@@ -16,13 +16,6 @@ namespace Host
             return c;
         }
 
-        static GameObject Node(string name, Transform parent = null, Vector3? position = null)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            if (position.HasValue) go.transform.localPosition = position.Value;
-            return go;
-        }
 
         /// <summary>The camera's orbit around its target, as the home scene's inspector sets it.</summary>
         static CameraParams OrbitParams(Transform target, float distance) => new CameraParams
