@@ -75,6 +75,12 @@ namespace Tests
 
         public static List<HostCall> HostCalls { get { lock (AndroidJavaObject.HostCalls) return AndroidJavaObject.HostCalls.ToList(); } }
 
+        /// <summary>How many times the host app was called with the method.</summary>
+        public static int Calls(string method) => HostCalls.Count(c => c.Method == method);
+
+        /// <summary>How many scene changes SceneChangerBase refused because a load was running.</summary>
+        public static int Refusals() => Log.ToString().Split("场景加载或者卸载正在进行中").Length - 1;
+
         public static T Global<T>() => ContextToolsGlobal.getModule<T>();
     }
 }

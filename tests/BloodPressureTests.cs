@@ -24,7 +24,6 @@ namespace Tests
 
         static bool Called(string method, string arg = null) =>
             App.HostCalls.Any(c => c.Method == method && (arg == null || c.Args.FirstOrDefault()?.ToString() == arg));
-        static int Count(string method) => App.HostCalls.Count(c => c.Method == method);
         static string Text(string name) => GameObject.Find(name)?.GetComponent<Text>().text ?? "";
         static float Value(string name) => GameObject.Find(name).GetComponent<Slider>().value;
         static float Speed() => GameObject.Find("modelroot_DPlayer").transform.GetChild(0).GetComponent<Animator>().GetFloat("speed");
@@ -167,7 +166,7 @@ namespace Tests
             Assert.Equal("lock", Btn("bloodpipe_3dbtn").transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
 
             Tap("bloodliquid_3dbtn");
-            Assert.Equal(1, Count("ShowBuyServicePage"));
+            Assert.Equal(1, App.Calls("ShowBuyServicePage"));
             Assert.Equal(0, Level());
             Assert.Null(GameObject.Find("BloodInfoPanel"));
 
@@ -175,7 +174,7 @@ namespace Tests
             Tap("bloodpressure_3dbtn");
             Assert.Equal("lock", Btn("btn1_gray").GetComponent<RawImage>().texture.name);
             App.Do("click xueye_btn");
-            Assert.Equal(2, Count("ShowBuyServicePage"));
+            Assert.Equal(2, App.Calls("ShowBuyServicePage"));
             Assert.Equal(1, Level());
             Assert.StartsWith("血压：", Text("Detail_Content"));
             App.Do("OnCommonBackBtnClicked 1");

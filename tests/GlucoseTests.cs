@@ -44,8 +44,6 @@ namespace Tests
 
         static float Particles() => Model("BlooSugar").GetComponent<ParticleSystem>().emission.rateOverTime.constant;
 
-        static int Refusals() => App.Log.ToString().Split("场景加载或者卸载正在进行中").Length - 1;
-
         /// <summary>The user drags the what-if handle, then lets go and it eases back to the reading.</summary>
         static void SlideAndSettle(float to)
         {
@@ -77,7 +75,7 @@ namespace Tests
 
             // The loader's lock is released: the next scene code is accepted.
             App.Do("ChangeScene individual");
-            Assert.Equal(0, Refusals());
+            Assert.Equal(0, App.Refusals());
         }
 
         [Fact]
@@ -161,7 +159,7 @@ namespace Tests
             int Downloads() => HostShell.Backend.RequestLog.Skip(requestsBefore).Count(l => l.StartsWith("GET /files/bundles/hyperglycemia"));
             Assert.Equal(1, Downloads());
             App.Do("ChangeScene gaoxuetang:0");
-            App.Until(() => App.HostCalls.Count(c => c.Method == "OnSceneFinish") == 2, "the second finish call");
+            App.Until(() => App.Calls("OnSceneFinish") == 2, "the second finish call");
             App.Until(() => App.Log.ToString().Split("设定当前血糖值").Length == 3, "the second reading");
             App.Frames(2);
             Assert.Equal(1, Downloads());

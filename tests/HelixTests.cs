@@ -18,7 +18,6 @@ namespace Tests
         static StencilMaskBallController Lens => Object.FindObjectOfType<StencilMaskBallController>();
         static Material Mat(string part) => GameObject.Find(part).GetComponent<MeshRenderer>().sharedMaterial;
         static bool Active(string path) => GameObject.Find(path) != null;
-        static int Calls(string method) => App.HostCalls.Count(c => c.Method == method);
 
         static void Finger(string gesture, Vector3 world)
         {
@@ -140,7 +139,7 @@ namespace Tests
             Finger("dbltap", home);
             Assert.False(Lens.isFrezing);
             Assert.True(Active("HelixLineRoot"));
-            Assert.Equal(1, Calls("ShowFullBodyPedia"));   // the double taps cancel the launch their first tap queued
+            Assert.Equal(1, App.Calls("ShowFullBodyPedia"));   // the double taps cancel the launch their first tap queued
 
             // After the unfreeze the helix follows the camera again.
             Drag(TwoSocketsOn);

@@ -8,7 +8,6 @@ namespace Tests
     [Collection("App")]
     public class HomeDebugPanelTests
     {
-        static int Finishes() => App.HostCalls.Count(c => c.Method == "OnIndividualSceneFinish");
         static string Pref(string key) => PreferencesTools.Instance.getString(key);
 
         [Fact]
@@ -35,7 +34,7 @@ namespace Tests
             App.Until(() => App.HostCalls.Any(c => c.Method == "OnSceneFinish"), "the blood-pressure scene");
             Assert.Contains("ChangeScene=gaoxueya:0:39196", App.Log.ToString());
             App.Do("ChangeScene individual");
-            App.Until(() => Finishes() == 2, "the home rebuild");
+            App.Until(() => App.Calls("OnIndividualSceneFinish") == 2, "the home rebuild");
             Assert.Contains("deform/list?height=165&weight=58&age=30&gender=1", App.Log.ToString());
             Assert.NotNull(GameObject.Find("modelroot/IndividualFemale"));
 

@@ -121,7 +121,7 @@ namespace Tests
             // The host switches to the parent F003 (relation code 1): the badge shows the relation in orange, the name cut to
             // width 11 with a CJK character counting 2, and the gender's icon for no avatar; the ring shows 84, blue.
             App.Do("UpdateUnityInfo F003:1");
-            App.Until(() => App.HostCalls.Count(c => c.Method == "OnIndividualSceneFinish") == 2 && Text(L0 + "ButtonAnalysis/TextNum") == "84", "the rebuild");
+            App.Until(() => App.Calls("OnIndividualSceneFinish") == 2 && Text(L0 + "ButtonAnalysis/TextNum") == "84", "the rebuild");
             Assert.Equal("爱新觉罗...", Text(L0 + "UserIcon/Icon/UserName"));
             Assert.Equal("icon_male", Avatar().name);
             Assert.Equal("others", GameObject.Find(L0 + "UserIcon/ImageBlue").GetComponent<Image>().sprite.name);
@@ -131,7 +131,7 @@ namespace Tests
 
             // The loader's lock is free again: the next entry is accepted.
             App.Do("ChangeScene individual");
-            Assert.Equal(3, App.HostCalls.Count(c => c.Method == "OnIndividualSceneFinish"));
+            Assert.Equal(3, App.Calls("OnIndividualSceneFinish"));
         }
     }
 }

@@ -8,7 +8,6 @@ namespace Tests
     [Collection("App")]
     public class HomeSceneTests
     {
-        static int Finishes() => App.HostCalls.Count(c => c.Method == "OnIndividualSceneFinish");
 
         /// <summary>Signs in and enters the home scene, then waits for the host to be told it is finished.</summary>
         public static void BuildHome(string token = "YOUR_USER_TOKEN_1")
@@ -16,7 +15,7 @@ namespace Tests
             App.Start();
             App.Do($"GetUTAndAgent {token}:agent:400");
             App.Do("ChangeScene individual");
-            App.Until(() => Finishes() == 1, "the home scene to finish");
+            App.Until(() => App.Calls("OnIndividualSceneFinish") == 1, "the home scene to finish");
         }
 
         static Vector3 Vertex(string part, int i) => GameObject.Find(part).GetComponent<MeshFilter>().mesh.vertices[i];
@@ -40,7 +39,7 @@ namespace Tests
             Assert.Equal(percents.OrderBy(p => p), percents);
             Assert.Equal(100, percents.Last());
             App.Do("ChangeScene individual");
-            Assert.Equal(2, Finishes());
+            Assert.Equal(2, App.Calls("OnIndividualSceneFinish"));
         }
 
         [Fact]
@@ -48,7 +47,7 @@ namespace Tests
         {
             BuildHome();
             App.Do("UpdateUnityInfo F001:2");
-            App.Until(() => Finishes() == 2 && GameObject.Find("modelroot/IndividualFemale") != null, "the rebuild");
+            App.Until(() => App.Calls("OnIndividualSceneFinish") == 2 && GameObject.Find("modelroot/IndividualFemale") != null, "the rebuild");
             Assert.Null(GameObject.Find("modelroot/IndividualMale"));
             // F160_55 scales by (0.97, 0.94, 0.97): heart_f's first vertex is (-0.01, 0.28, -0.01) in the bundle.
             Assert.Equal(0.2632f, Vertex("heart_f", 0).y, 4);
@@ -56,7 +55,7 @@ namespace Tests
             // Entering again with no change only tells the host that the scene is finished.
             App.Do("ChangeScene individual");
             App.Frames(5);
-            Assert.Equal(3, Finishes());
+            Assert.Equal(3, App.Calls("OnIndividualSceneFinish"));
             Assert.NotNull(GameObject.Find("modelroot/IndividualFemale"));
         }
     }

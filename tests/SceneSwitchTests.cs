@@ -17,13 +17,11 @@ namespace Tests
             App.Do("ChangeScene " + code);
             Assert.Equal(scene, Loader<T>().m_CurrentSceneName);
             // A second change while this load holds the lock is refused.
-            int refused = Refusals();
+            int refused = App.Refusals();
             App.Do("ChangeScene individual");
-            Assert.Equal(refused + 1, Refusals());
+            Assert.Equal(refused + 1, App.Refusals());
             Loader<T>().finishAllRoutin();
         }
-
-        static int Refusals() => App.Log.ToString().Split("场景加载或者卸载正在进行中").Length - 1;
 
         [Fact]
         public void EveryCodeReachesItsLoaderWithItsParameters()

@@ -15,7 +15,6 @@ namespace Tests
         static string[] Calls() => App.HostCalls.Select(c => c.ToString()).ToArray();
         static int Finishes() => Calls().Count(c => c == "OnSceneFinish(0000)");
         static int Requests(string start) => HostShell.Backend.RequestLog.Count(l => l.StartsWith("GET /" + start));
-        static int Refusals() => App.Log.ToString().Split("场景加载或者卸载正在进行中").Length - 1;
         static Transform Layer(string name) => GameObject.Find(name).transform;
 
         /// <summary>App.Start, and signed in.</summary>
@@ -58,9 +57,9 @@ namespace Tests
 
             // The bar fills and the panel closes by itself; the loader's lock is released.
             App.Until(() => Layer("TMPlayer_UILayer4").Find("ProgressPanel") == null, "the progress panel to close");
-            int refused = Refusals();
+            int refused = App.Refusals();
             App.Do("ChangeScene individual");
-            Assert.Equal(refused, Refusals());
+            Assert.Equal(refused, App.Refusals());
         }
 
         [Fact]
