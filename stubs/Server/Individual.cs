@@ -71,8 +71,9 @@ namespace Server
             if (parts[1] == "real_1.dat")
             {
                 var entries = new List<(string name, int type, float[][] vecs)>();
-                foreach (var (n, verts) in Nodes(BundleRoot("real-youth-" + g), "mesh")) entries.Add((n, 0, verts.Select(v => Scale(v, s)).ToArray()));
-                foreach (var (n, pos) in Nodes(BundleRoot("real-youth-" + g), "bone")) entries.Add((n, 1, new[] { Scale(pos[0], s) }));
+                var real = BundleRoot("real-youth-" + g);
+                foreach (var (n, verts) in Nodes(real, "mesh")) entries.Add((n, 0, verts.Select(v => Scale(v, s)).ToArray()));
+                foreach (var (n, pos) in Nodes(real, "bone")) entries.Add((n, 1, new[] { Scale(pos[0], s) }));
                 w.Write(1f); w.Write((float)entries.Count);
                 foreach (var e in entries)
                 {
