@@ -71,8 +71,7 @@ namespace Host
                 frames.Enqueue(Set(p, p - prev, TouchPhase.Moved));
                 prev = p;
             }
-            frames.Enqueue(Set(b, Vector2.zero, TouchPhase.Ended));
-            frames.Enqueue(new Touch[0]);
+            Lift(Set(b, Vector2.zero, TouchPhase.Ended));
         }
 
         /// <summary>Two fingers around the screen centre, 200 px apart, spread to 200 * factor px.</summary>
@@ -94,7 +93,14 @@ namespace Host
                 frames.Enqueue(Set(d, prev, TouchPhase.Moved));
                 prev = d;
             }
-            frames.Enqueue(Set(d1, d1, TouchPhase.Ended));
+            Lift(Set(d1, d1, TouchPhase.Ended));
+        }
+
+        /// <summary>Lifts the fingers of the last set; a second finger leaves one frame before the first, as real fingers do.</summary>
+        static void Lift(Touch[] last)
+        {
+            if (last.Length > 1) frames.Enqueue(new[] { T(0, last[0].position, Vector2.zero, TouchPhase.Stationary), last[1] });
+            frames.Enqueue(new[] { last[0] });
             frames.Enqueue(new Touch[0]);
         }
 

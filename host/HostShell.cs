@@ -65,14 +65,15 @@ namespace Host
                 case "wait": wait = float.Parse(rest, CultureInfo.InvariantCulture); break;
                 case "dump": Engine.Out.Write(Dump(rest)); break;
                 case "click": WithObject(args[0], go => ExecuteEvents.Click(go)); break;
-                case "type": WithObject(args[0], go => go.GetComponent<InputField>().Type(rest.Substring(args[0].Length).Trim())); break;
-                case "toggle": WithObject(args[0], go => go.GetComponent<Toggle>().isOn = args[1] == "on"); break;
-                case "slide": WithObject(args[0], go => Slide(go, float.Parse(args[1], CultureInfo.InvariantCulture))); break;
+                case "type": WithComponent<InputField>(args[0], field => field.Type(rest.Substring(args[0].Length).Trim())); break;
+                case "toggle": WithComponent<Toggle>(args[0], toggle => toggle.isOn = args[1] == "on"); break;
+                case "slide": WithComponent<Slider>(args[0], slider => Slide(slider, F(args, 1))); break;
                 case "tap": Fingers.Tap(P(args, 0)); break;
                 case "dbltap": Fingers.Tap(P(args, 0)); Fingers.Idle(3); Fingers.Tap(P(args, 0)); break;
                 case "hold": Fingers.Hold(P(args, 0)); break;
                 case "drag": Fingers.Drag(P(args, 0), P(args, 2), args.Length > 4 ? int.Parse(args[4]) : 1); break;
-                case "pinch": Fingers.Pinch(float.Parse(args[0], CultureInfo.InvariantCulture)); break;
+                case "pinch": Fingers.Pinch(F(args, 0)); break;
+                case "tilt": Input.acceleration = new Vector3(F(args, 0), F(args, 1), F(args, 2)); break;
                 default:
                     // UnitySendMessage("Global", Method, arg), as the host app calls Unity.
                     var global = GameObject.Find("Global");
@@ -83,12 +84,13 @@ namespace Host
             return true;
         }
 
-        static Vector2 P(string[] a, int i) => new Vector2(float.Parse(a[i], CultureInfo.InvariantCulture), float.Parse(a[i + 1], CultureInfo.InvariantCulture));
+        static float F(string[] a, int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
+        static Vector2 P(string[] a, int i) => new Vector2(F(a, i), F(a, i + 1));
 
         /// <summary>The user drags a slider's handle: pointer down, the value, pointer up.</summary>
-        static void Slide(GameObject go, float normalized)
+        static void Slide(Slider slider, float normalized)
         {
-            var slider = go.GetComponent<Slider>();
+            var go = slider.gameObject;
             var data = new PointerEventData(EventSystem.current) { pointerPress = go, selectedObject = go };
             foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(data);
             slider.normalizedValue = normalized;
@@ -101,6 +103,14 @@ namespace Host
             if (go == null) Engine.Out.WriteLine("no active object " + name);
             else act(go);
         }
+
+        /// <summary>The named object's control of type T; a missing one is told, as a missing object is.</summary>
+        static void WithComponent<T>(string name, Action<T> act) where T : Component => WithObject(name, go =>
+        {
+            var c = go.GetComponent<T>();
+            if (c == null) Engine.Out.WriteLine("no " + typeof(T).Name + " on " + name);
+            else act(c);
+        });
 
         /// <summary>The hierarchy with active state and Text and field values, of every scene or of the named object.</summary>
         public static string Dump(string name = "")
@@ -120,8 +130,13 @@ namespace Host
                 if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.####", CultureInfo.InvariantCulture));
                 var animator = t.GetComponent<Animator>();
                 if (animator != null) sb.Append(" speed=").Append(animator.GetFloat("speed").ToString("0.###", CultureInfo.InvariantCulture));
-                if (t.GetComponent<Camera>() != null || t.GetComponent<Collider>() != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
-                var mat = t.GetComponent<Renderer>()?.sharedMaterial;
+                var collider = t.GetComponent<Collider>();
+                if (t.GetComponent<Camera>() != null || collider != null) sb.Append(" pos=").Append(t.position.ToString("0.###"));
+                if (collider != null && !collider.enabled) sb.Append(" [collider off]");
+                var renderer = t.GetComponent<Renderer>();
+                if (renderer != null && !renderer.enabled) sb.Append(" [renderer off]");
+                var mat = renderer?.sharedMaterial;
+                if (mat != null) sb.Append(" mat=").Append(mat.name);
                 if (mat != null) foreach (var p in mat.GetPropertyNames(MaterialPropertyType.Float)) sb.Append(' ').Append(p).Append('=').Append(mat.GetFloat(p).ToString(CultureInfo.InvariantCulture));
                 var image = t.GetComponent<Image>();
                 if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name).Append(image.fillAmount < 1f ? " fill=" + image.fillAmount.ToString("0.###", CultureInfo.InvariantCulture) : "");

@@ -7,7 +7,7 @@ public class FromPrimaryCall : MonoBehaviour
 {
     /// <summary>
     /// "ut:agent:appver". The agent may hold ':' itself, so the token ends at the first ':' and the
-    /// version starts after the last one.
+    /// version starts after the last one. A new sign-in shows the account holder's own profile.
     /// </summary>
     public void GetUTAndAgent(string param)
     {
@@ -16,6 +16,7 @@ public class FromPrimaryCall : MonoBehaviour
         int last = param.LastIndexOf(':');
         AuthenData data = new AuthenData(param.Substring(0, first), param.Substring(first + 1, last - first - 1), param.Substring(last + 1));
         ContextToolsGlobal.getModule<IAuthenticateDataManager>().setAuthenData(data);
+        UserInfoData.FamilyRelation = UserInfoData.FamilyInfoMap["-1"];
         ContextToolsGlobal.getModule<IUserInfoDataManager>().setUserInfoNeedUpdate();
     }
 

@@ -69,6 +69,9 @@ namespace Tests
 
             App.Do("UpdateUnityInfo F002:大爷");
             Assert.Equal("大爷", UserInfoData.FamilyRelation);
+
+            App.Do("GetUTAndAgent YOUR_USER_TOKEN_2:agent:400");
+            Assert.Equal("本人", UserInfoData.FamilyRelation);
         }
     }
 }
