@@ -9,7 +9,7 @@ using Loxodon.Framework;
 public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
 {
     private int TotalStep;
-    public bool LoadSceneFinish { get; set; }
+    public bool LoadSceneFinish { get; set; } = true;
     private List<IDisposable> messageHandlers = new List<IDisposable>();
 
     /// <summary>
@@ -18,7 +18,6 @@ public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
     /// </summary>
     public void init()
     {
-        LoadSceneFinish = true;
         registMessages();
         TotalStep = 2;
         currentXueTan = 0;
@@ -26,7 +25,7 @@ public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
 
     private void registMessages()
     {
-        messageHandlers.Clear();
+        Dispose();
         Messenger mms = MessageManager.getInstance(MessagerType.GaoXueTang);
         IDisposable mh;
         mh = mms.Subscribe<HighSugerABCompleteMessage>(OnHighSugerABComplete);

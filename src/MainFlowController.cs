@@ -45,6 +45,7 @@ public class MainFlowController:IMainFlowController,IDisposable
         IndividualSceneFinish = true;
         registMessages();
         startApplyDeformCondition = 2;
+        startApplyRealHumanCondition = 2;
         attachConditionReady = 2;
         IndividualTotalStep = 5;
         startShowStencilMaskCondition = 2;
@@ -67,8 +68,8 @@ public class MainFlowController:IMainFlowController,IDisposable
 
     void registMessages()
     {
-        // Clearing first keeps a second call from leaving old handles in the list, but it does not
-        // dispose them.
+        // A second call first disposes the old handles, then clears them from the list.
+        Dispose();
         messageHandlers.Clear();
         Messenger messenge = MessageManager.getInstance();
         IDisposable subcriber;

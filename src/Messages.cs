@@ -77,11 +77,11 @@ public class SurveyResultGetEndMessage : MessageBase
 }
 
 /// <summary>
-/// isShow is set from the constructor but has no public accessor in this class.
+/// isShow, set from the constructor, tells receivers whether to show or hide the issue points.
 /// </summary>
 public class ToggleShowIssuePointMessage : MessageBase
 {
-    bool isShow = true;
+    public bool isShow = true;
     public ToggleShowIssuePointMessage(object sender, bool _isShow) : base(sender)
     {
         isShow = _isShow;

@@ -98,8 +98,8 @@ public class NullObjectController
             if (nullroot==null)
             {
                 MyLog.log.DebugFormat("挂载叹号时，该疾病对应的空物体点没找到{0}", kv.Value.partdefine.NodeName);
-                // Stops the whole loop, so diseases after a missing null object get no mark.
-                return;
+                // Skips only this disease; the ones after it still get their marks.
+                continue;
             }
             IssuePointMark3DUIController issuepoint= new IssuePointMark3DUIController();
             issuepoint.create(nullroot,kv.Value);

@@ -20,6 +20,7 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
 
     private void registMessages()
     {
+        messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
         var s = MessageManager.getInstance()
             .Subscribe<ApplyRealHumenDeformDataCompleteMessage>(OnApplyRealHumenDeformDataComplete);
@@ -93,8 +94,8 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
 
     protected override void beforeLoad()
     {
-        // Subscribes on each load after clearing the list, and the old subscriptions are not
-        // disposed, so repeated loads stack handlers.
+        // Subscribes on each load after disposing and clearing the old subscriptions, so repeated
+        // loads keep one handler.
         registMessages();
     }
 

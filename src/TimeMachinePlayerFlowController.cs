@@ -22,10 +22,10 @@ using System.Security.Cryptography;
 public class TimeMachinePlayerFlowController : MonoBehaviour, ITimeMachinePlayerFlowController, IDisposable
 {
     /// <summary>
-    /// Gates runMainRoutine. The download only starts while this is true. It is set false during
-    /// loading and back to true once the model is loaded.
+    /// Gates runMainRoutine. The download only starts while this is true. It starts true, is set
+    /// false during loading and back to true once the model is loaded; init leaves it as it is.
     /// </summary>
-    public bool LoadSceneFinish { get; set; }//场景是否加载完成
+    public bool LoadSceneFinish { get; set; } = true;//场景是否加载完成
 
     int TotalStep;
     List<IDisposable> messageHandlers=new List<IDisposable>();
@@ -40,15 +40,13 @@ public class TimeMachinePlayerFlowController : MonoBehaviour, ITimeMachinePlayer
 
     public void init()
     {
-        // True at init so the first runMainRoutine can start the download.
-        LoadSceneFinish = true;
         registMessages();
         TotalStep = 2;
     }
 
     private void registMessages()
     {
-        messageHandlers.Clear();
+        Dispose();
         Messenger manager = MessageManager.getInstance();
         // The default messenger is where the downloader and model loader publish.
         IDisposable handler = manager.Subscribe<TimeMachineABCompleteMessage>(OnTimeMachineABComplete);

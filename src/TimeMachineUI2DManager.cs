@@ -42,6 +42,7 @@ public class TimeMachineUI2DManager : MonoBehaviour, ITimeMachineUI2DManager, ID
     }
     private void registMessages()
     {
+        messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
         MessageManager.getInstance();
         // Subscribes on the TimeMachine messenger, not the default one. The starter publishes
