@@ -94,9 +94,9 @@ public class TimeMachinePlayerStarter : MonoBehaviour
     private void checkNeedRebuidScene()
     {
         {//第一轮重建场景
-            // The order matters. This init sets LoadSceneFinish to true, and the UI2D init
-            // subscribes to ShowProgressPanelMessage. Both must happen before runMainRoutine
-            // checks the flag and publishes the message.
+            // The order matters. The UI2D init subscribes to ShowProgressPanelMessage, which must
+            // happen before runMainRoutine checks LoadSceneFinish (true until a load starts) and
+            // publishes the message.
             ContextToolsForTimeMachinePlayer.getModule<ITimeMachinePlayerFlowController>().init();
             ContextToolsForTimeMachinePlayer.getModule<ITimeMachineControl>().init();
             ContextToolsForTimeMachinePlayer.getModule<ITimeMachine3DUIManager>().init();
