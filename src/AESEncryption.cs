@@ -14,7 +14,7 @@ public class AESEncryption : MonoBehaviour {
         SymmetricAlgorithm aesEncryption = rDel;
         rDel.Key = keyArray;
         aesEncryption.Mode = CipherMode.ECB;
-        aesEncryption.Padding = PaddingMode.None;
+        aesEncryption.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform crypto = aesEncryption.CreateEncryptor();
         byte[] secretData = crypto.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);

@@ -39,8 +39,8 @@ public class AcuPointDataTools
             {
                 m_AcudataDic = new Dictionary<string, AcuPointData>();
                 // A fresh dictionary is made first because readAcuPointJson clears both
-                // dictionaries and needs neither to be null.
-                readAcuPointJson();
+                // dictionaries and needs neither to be null; init makes the other one.
+                init();
             }
             return m_AcudataDic;
         }
@@ -54,7 +54,7 @@ public class AcuPointDataTools
             {
                 m_JingMaidataDic = new Dictionary<string, AcuPointData>();
                 // This also rebuilds the acupoint dictionary, since one read fills both.
-                readAcuPointJson();
+                init();
             }
             return m_JingMaidataDic;
         }
@@ -142,14 +142,13 @@ public class AcuPointDataTools
     }
 
     /// <summary>
-    /// This reads the backing field directly, so unlike getAcuPointData it does not load lazily; it
-    /// throws if init or JingMaidataDic has not run first.
+    /// Like getAcuPointData, this loads the data lazily on first use.
     /// </summary>
     public AcuPointData getJingMaiData(string code)
     {
-        if (m_JingMaidataDic.ContainsKey(code))
+        if (JingMaidataDic.ContainsKey(code))
         {
-            return m_JingMaidataDic[code];
+            return JingMaidataDic[code];
         }
         return null;
     }

@@ -35,7 +35,7 @@ public class FileRead {
 		string[] strArr = str.Split (',');
 		float[] v = new float[count];
 		for (int i = 0; i < strArr.Length; i++) {
-			v [i] = float.Parse (strArr[i]);
+			v [i] = float.Parse (strArr[i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return v;
 	}
@@ -86,13 +86,14 @@ public class FileRead {
         MyLog.log.DebugFormat("调用GetStreamingPathStr={0}", uri);
 
         www.SendWebRequest();
-        if (www.isNetworkError || www.isNetworkError)
+        while (!www.isDone) { }
+        if (www.isNetworkError || www.isHttpError)
         {
             MyLog.log.DebugFormat("调用GetStreamingPathStr={0},error={1}", uri, www.error);
+            www.Dispose();
         }
         else
         {
-            while (!www.isDone) { }
             byte[] data = www.downloadHandler.data;
 
             www.Dispose();
@@ -111,9 +112,10 @@ public class FileRead {
         var op = request.SendWebRequest();
         yield return op;
 
-        if (request.isNetworkError || request.isNetworkError)
+        if (request.isNetworkError || request.isHttpError)
         {
             MyLog.log.DebugFormat("调用GetStreamingPathStr={0},error={1}", uri, request.error);
+            request.Dispose();
         }
         else
         {
@@ -143,15 +145,16 @@ public class FileRead {
         UnityWebRequest www = UnityWebRequest.Get(uri);
         MyLog.log.Debug(uri);
         www.SendWebRequest();
-        if (www.isNetworkError || www.isNetworkError)
+        while (!www.isDone) { }
+        if (www.isNetworkError || www.isHttpError)
         {
             MyLog.log.Debug(www.error);
         }
         else
         {
-            while (!www.isDone) { }
             data = www.downloadHandler.data;
         }
+        www.Dispose();
         return data;
     }
 
@@ -282,7 +285,7 @@ public class FileRead {
 
     public static String getFileName(String path)
     {
-        int lastIndex = path.IndexOf('/');
+        int lastIndex = path.LastIndexOf('/');
         return path.Substring(lastIndex + 1, path.Length - lastIndex - 1);
     }
 

@@ -54,7 +54,7 @@ public class HighSugerDataWebGet : MonoBehaviour, IHighSugerDataWebGet
     {
         JsonData jsonData = JsonMapper.ToObject(s);
         MyLog.log.DebugFormat("得到的空腹血糖信息json数据：{0}", s);
-        if (jsonData["data"] == null)
+        if (!jsonData.ContainsKey("data") || jsonData["data"] == null)
         {
             MyLog.log.WarnFormat("获取空腹血糖结果 无数据，使用默认数据:{0}",fakedata);
             bloodsuger = fakedata;

@@ -121,9 +121,8 @@ public class IssuePointDataStructure
     {
         var modelMask = sysDiseaseList[i].modelMark;
         MyLog.log.DebugFormat("modelMark is  " + modelMask);
-        // The indexer throws if modelMark is not in the part table, so the else branch below only
-        // runs when a part's NodeName differs from its key.
-        var tmpPartDefine = StaticDataFileManager.PartDefineDataDic[modelMask];
+        // A modelMark missing from the part table takes the else branch below.
+        StaticDataFileManager.PartDefineDataDic.TryGetValue(modelMask, out var tmpPartDefine);
 
         if (tmpPartDefine.NodeName == modelMask) //模型名字匹配
         {

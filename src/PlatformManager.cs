@@ -47,8 +47,9 @@ public static class PlatformManager
     {
         // AndroidJavaClass and AndroidJavaObject only work on an Android device, so calling this
         // in the editor or on iOS throws.
-        var activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-        activity.Call(func, args);
+        using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (var activity = player.GetStatic<AndroidJavaObject>("currentActivity"))
+            activity.Call(func, args);
     }
     #region 云+头部native
     /// <summary>

@@ -49,6 +49,11 @@ public class SurveyResultDataManager : MonoBehaviour, ISurveyResultDataManager, 
     private void OnGetSurveyDataSuccess(string s)
     {
         JsonData json = LitJson.JsonMapper.ToObject(s);
+        if (!json.ContainsKey("data") || json["data"] == null)
+        {
+            ToastWindowController.Show("105", 5.0f);
+            return;
+        }
         // Re-serialises only the "data" node so it can be mapped to SurveyPoints.
         string datastr = json["data"].ToJson();
         MyLog.log.DebugFormat("体检报告结果json数据{0}", datastr);

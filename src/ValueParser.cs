@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 
@@ -22,7 +23,7 @@ public class ValueParser
     public static float parseFloat(string val)
     {
         float realVal = FLOAT_NOT_GIVEN;
-        float.TryParse(val, out realVal);
+        float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out realVal);
         return realVal;
     }
 
@@ -30,7 +31,7 @@ public class ValueParser
     {
         float realval = defaultval;
 
-        float.TryParse(val, out realval);
+        if (!float.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out realval)) realval = defaultval;
 
         return Mathf.RoundToInt(realval);
     }

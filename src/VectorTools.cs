@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class VectorTools
@@ -6,9 +7,9 @@ public class VectorTools
     {
         string[] parts = str.Split(';');
         return new Vector3(
-            float.Parse(parts[0]),
-            float.Parse(parts[1]),
-            float.Parse(parts[2])
+            float.Parse(parts[0], CultureInfo.InvariantCulture),
+            float.Parse(parts[1], CultureInfo.InvariantCulture),
+            float.Parse(parts[2], CultureInfo.InvariantCulture)
         );
     }
 }

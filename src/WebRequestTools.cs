@@ -40,6 +40,7 @@ public class WebRequestTools
         {
             MyLog.log.ErrorFormat(@"======>[网络请求错误！]{0}", request.error + "   :" + url);
             onError?.Invoke(request.error);
+            request.Dispose();
         }
         else
         {
@@ -60,6 +61,7 @@ public class WebRequestTools
                     string response = UnicodeEncoder.Unicode2String(jsondata.ToJson());
                     MyLog.log.ErrorFormat("======>[返回结果错误:]url={0},response={1}", url, response);
                     onError?.Invoke(response);
+                    request.Dispose();
                     yield break;
                 }
                 if (jsondata.ContainsKey("error"))  //lms验证错误
@@ -67,11 +69,13 @@ public class WebRequestTools
                     string response = UnicodeEncoder.Unicode2String(jsondata.ToJson());
                     MyLog.log.ErrorFormat("======>[网络错误:]url={0},response={1}", url, response);
                     onError?.Invoke(response);
+                    request.Dispose();
                     yield break;
                 }
             }
             MyLog.log.DebugFormat("<color=#FFFF00>======></color>[WebRequestTools 获取结果成功] url={0},\n 获取结果={1}", url, request.downloadHandler.text);
             onSuccess?.Invoke(request.downloadHandler.text);
+            request.Dispose();
         }
     }
 
@@ -109,6 +113,7 @@ public class WebRequestTools
             MyLog.log.ErrorFormat("网络请求错误！{0}", request.error + "   :" + url);
             ToastWindowController.Show("109", 180f);
             onError?.Invoke(request.error);
+            request.Dispose();
         }
         else
         {
@@ -124,12 +129,14 @@ public class WebRequestTools
                 {
                     MyLog.log.ErrorFormat("返回结果错误:{0}", jsondata.ToJson());
                     onError?.Invoke(jsondata.ToJson());
+                    request.Dispose();
                     yield break;
                 }
                 if (jsondata.ContainsKey("error"))  //lms验证错误
                 {
                     MyLog.log.ErrorFormat("网络超时:{0}", jsondata.ToJson());
                     onError?.Invoke(jsondata.ToJson());
+                    request.Dispose();
                     yield break;
                 }
             }

@@ -75,6 +75,18 @@ namespace Tests
         }
 
         [Fact]
+        public void H3_FindingOnAPartMissingFromThePartTableIsSkipped()
+        {
+            // tok-alice's 脂肪肝 carries the model mark "liver", which PartDefinination.json has no row for:
+            // it is skipped, and the stomach mark lists the system's other finding.
+            HomeSceneTests.BuildHome("tok-alice");
+            NullObjectController.toggleIssueMarkShow("stomach", true);
+            ClickMark("null_stomach");
+            Assert.True(GameObject.Find(List) != null, "the list shows");
+            Assert.Equal(new[] { "慢性胃炎 D" }, Rows());
+        }
+
+        [Fact]
         public void H4_ScoreRingPediaButtonsAndSelfBadge()
         {
             HomeSceneTests.BuildHome("YOUR_USER_TOKEN_1");
