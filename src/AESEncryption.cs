@@ -91,7 +91,7 @@ public class AESEncryption : MonoBehaviour {
         SymmetricAlgorithm aesEncryption = rDel;
         rDel.Key = keyArray;
         aesEncryption.Mode = CipherMode.ECB;
-        aesEncryption.Padding = PaddingMode.None;
+        aesEncryption.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform crypto = aesEncryption.CreateDecryptor();
         FileStream fs = new FileStream(filepath, FileMode.Open);
