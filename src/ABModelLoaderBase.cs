@@ -103,7 +103,7 @@ public abstract class ABModelLoaderBase:MonoBehaviour
 
 
             // Matches a bundle already in memory by its last path segment with '_' turned into
-            // '-', compared as a substring of fullpath. Loading the same file again would fail
+            // '-', compared with the file name of fullpath. Loading the same file again would fail
             // while that bundle stays loaded.
             string short_ABname = ab.name.Replace('_', '-');
             int cutindex = short_ABname.LastIndexOf('/');
@@ -112,7 +112,7 @@ public abstract class ABModelLoaderBase:MonoBehaviour
 
 
             //存在正在hold的AB包
-            if (fullpath.Contains(short_ABname))
+            if (System.IO.Path.GetFileName(fullpath) == short_ABname)
             {
 
 
@@ -152,8 +152,8 @@ public abstract class ABModelLoaderBase:MonoBehaviour
                     AssetBundleCreateRequest bundle = AssetBundle.LoadFromMemoryAsync(abdatat2);
                     yield return bundle;
                     // The bundle is kept loaded, so a later load of the same path is served by the
-                    // scan above.
-                    prefabs = bundle.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
+                    // scan above. Data that is no bundle gives no prefabs, and the load still ends.
+                    prefabs = bundle.assetBundle == null ? new GameObject[0] : bundle.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
                     abdatat2 = null;
                     // Drops the decrypted byte copy and forces a collection, because the package
                     // may be many megabytes.

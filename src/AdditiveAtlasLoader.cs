@@ -277,7 +277,7 @@ public class AdditiveAtlasLoader : MonoBehaviour, IAdditiveAtlasLoader
             // large bundle loads.
             src = null;
             GC.Collect();
-            promise.SetResult(new AssetBundleResult(true, abr.assetBundle, abname));
+            promise.SetResult(new AssetBundleResult(abr.assetBundle != null, abr.assetBundle, abname));
         }
         else
         {

@@ -280,9 +280,10 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
 
          }, (s) =>
          {
-             // On failure nothing is saved and OnDownloadComplete is never called, so callers
-             // waiting for it get no signal.
+             // On failure nothing is saved, so the next start downloads again; the callers still
+             // get OnDownloadComplete and carry on with whatever is cached.
              MyLog.log.ErrorFormat("通用AB包数据下载失败 {0}", s);
+             OnDownloadComplete("");
 
          }, (s) =>
          {
@@ -455,16 +456,19 @@ public class StaticMeshChangeVertices
         UnityEngine.Networking.UnityWebRequest request = UnityEngine.Networking.UnityWebRequest.Get(uri.AbsoluteUri);
         yield return request.SendWebRequest();
 
-        // Request errors are not checked; a failed request can give null or short data, which then
-        // fails in the reader.
+        // A failed request (a missing file) gives no data and nothing to change; the request is
+        // released even when the data does not parse.
         byte[] vertexBuffer = request.downloadHandler.data;
 
 
-        ReadByteToMesh(vertexBuffer, Path);
-
-
-      
-        request.Dispose();
+        try
+        {
+            if (!request.isNetworkError && !request.isHttpError) ReadByteToMesh(vertexBuffer, Path);
+        }
+        finally
+        {
+            request.Dispose();
+        }
         vertexBuffer = null;
 
 

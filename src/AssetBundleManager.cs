@@ -474,8 +474,8 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
             MyLog.log.DebugFormat("[记时(百科)]开始读取AB包的数据{0}", fullpath);
             // 读取
             byte[] abdatat2 = null;
-            // The data is only kept when needDecrypt is true. Otherwise abdatat2 stays null and no
-            // bundle is created.
+            // The data is only kept when needDecrypt is true. Otherwise, or when decryption fails,
+            // abdatat2 stays null, no bundle is created and the load is reported as failed.
             yield return FileRead.ReadStreamingFileAsync(fullpath,(abdata)=> {
                 if (needDecrypt) {
                     MyLog.log.DebugFormat("[记时(百科)]开始解密AB包的数据{0}", fullpath);
@@ -485,7 +485,7 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
                     abdatat2 = abdata;
 
                     // The size is logged in MB, where 1048576 bytes make 1 MB.
-                    MyLog.log.DebugFormat("[记时(百科)]结束解密AB包的数据{0}容量{1}", fullpath, ((float)abdata.Length / 1048576f));
+                    MyLog.log.DebugFormat("[记时(百科)]结束解密AB包的数据{0}容量{1}", fullpath, abdata == null ? 0f : ((float)abdata.Length / 1048576f));
                 }
             });
 
@@ -497,8 +497,12 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
                 // Dropping the decrypted buffer before collecting lets the memory be reclaimed
                 // once Unity has built the bundle.
                 abdatat2 = null;
-                promise.SetResult(new AssetBundleResult(true, bundleLoadRequest.assetBundle, abname));
+                promise.SetResult(new AssetBundleResult(bundleLoadRequest.assetBundle != null, bundleLoadRequest.assetBundle, abname));
                 System.GC.Collect();
+            }
+            else
+            {
+                promise.SetResult(new AssetBundleResult(false, null, abname));
             }
 
             MyLog.log.DebugFormat("[记时(百科)]开始Load解密后AB包的数据{0}", fullpath);

@@ -62,6 +62,9 @@ public class AtlasDataManager : MonoBehaviour, IAtlasDataManager, IDisposable
     public void loadAtlasData(string[] atlascode, string appversion)
     {
         MyLog.log.DebugFormat("开始获取名词数据{0},{1}", atlascode, appversion);
+        // An earlier load still waiting for its replies is stopped, so they are not added to the
+        // new list.
+        StopAllCoroutines();
         // 清空结果集
         m_AtlasInfoDatas.Clear();
         
@@ -169,7 +172,7 @@ public class AtlasDataManager : MonoBehaviour, IAtlasDataManager, IDisposable
             abInfo.abCode = JsDataToString(tmp_ablist[i]["abCode"],"abCode");
             // Numeric and boolean fields use ToString directly and must therefore be present in
             // every entry.
-            abInfo.appVersion = ValueParser.parseInt(tmp_ablist[i]["appVersion"].ToString());
+            abInfo.appVersion = tmp_ablist[i]["appVersion"].ToString();
             abInfo.category = JsDataToString(tmp_ablist[i]["category"], "category");
             abInfo.rootNodeName = JsDataToString(tmp_ablist[i]["rootNodeName"],"rootNodeName");
             abInfo.version = ValueParser.parseInt(tmp_ablist[i]["version"].ToString());

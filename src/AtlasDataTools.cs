@@ -8,7 +8,7 @@ using UnityEngine;
 public class AtlasABInfo
 {
     public string abCode;
-    public int appVersion;
+    public string appVersion;
     public string category;
     public string rootNodeName;
     public int version;

@@ -30,11 +30,16 @@ public abstract class ChangeVerticesDatBase
         byte[] vertexBuffer = request.downloadHandler.data;
 
 
-        ReadByteToBuffer(vertexBuffer, Path);
-
-
-
-        request.Dispose();
+        // A failed read (a missing file) gives no data and nothing to change; the request is
+        // released even when the data does not parse.
+        try
+        {
+            if (!request.isNetworkError && !request.isHttpError) ReadByteToBuffer(vertexBuffer, Path);
+        }
+        finally
+        {
+            request.Dispose();
+        }
         vertexBuffer = null;
 
         if (onCompleted != null) onCompleted(Path);
@@ -379,10 +384,11 @@ public class SkeletonMeshChangeVertices : ChangeVerticesDatBase
         Vector2[] uv = rebuilduv.ToArray();
         Mesh mesh = new Mesh();
 
-        // Vertices are replaced before triangles so that the new indices point into the smaller
-        // array; each merged point keeps the UV of its first use.
-        srcMesh.vertices = vertices2;
+        // Triangles are replaced before vertices, since the engine refuses fewer vertices than
+        // the triangles use; the new indices all fall inside the smaller array. Each merged point
+        // keeps the UV of its first use.
         srcMesh.triangles = triangles;
+        srcMesh.vertices = vertices2;
         srcMesh.uv = uv;
         MyLog.log.DebugFormat("法线缓冲生成完毕");
 

@@ -177,13 +177,11 @@ public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
              (string s) =>
              {
                  MyLog.log.ErrorFormat("可变人体数据下载失败 {0}", s);
-                    // A single file failure sends the done message here and again in
-                    // TimeoutAction, and deletes the whole deform folder.
+                    // The first file failure deletes the whole deform folder and sends the done
+                    // message once, in TimeoutAction.
                     ContextToolsMain.getModule<IUI2DManager>().closeProgressPanel();
                  //继续执行，让它读取缓存数据
-                    onDownloadComplete();
-                 // The folder path must match DeformDataPath; Directory.Delete throws if the
-                 // folder is missing.
+                 // The folder path must match DeformDataPath.
                  TimeoutAction();
              },
              (float s) =>
@@ -205,6 +203,9 @@ public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
 
     void TimeoutAction()
     {
+        // A later failure of the same run finds the folder already deleted and the done message
+        // already sent.
+        if (!Directory.Exists(DeformDataPath)) return;
         Directory.Delete(Path.Combine(Application.persistentDataPath, "DigitalBodyOther", "deform"), true);
         //无需重新读取变型数据，通知外部
         //继续执行

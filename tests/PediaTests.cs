@@ -114,6 +114,14 @@ namespace Tests
             Assert.Empty(GameObject.Find("AllModelRoot").GetComponentsInChildren<MeshRenderer>());
             Assert.Equal(downloads, HostShell.Backend.RequestLog.Count(l => l.StartsWith("GET /files/bundles/")));
 
+            // A cached file that is no bundle, or that does not decrypt, is skipped and the scene still finishes.
+            Directory.CreateDirectory(Cache);
+            File.WriteAllBytes(Path.Combine(Cache, "01-SA0200004"), BackendServer.EncryptBundle(System.Text.Encoding.UTF8.GetBytes("not a bundle")));
+            Enter("pedia:SA0200004:1:01");
+            File.WriteAllBytes(Path.Combine(Cache, "01-SA0200004"), new byte[] { 1, 2, 3 });
+            Enter("pedia:SA0200004:1:01");
+            Assert.Empty(GameObject.Find("AllModelRoot").GetComponentsInChildren<MeshRenderer>());
+
             // Entering again replaces the viewer: the old one's services are gone, so the host hears once.
             int before = Finished("0");
             FillCache("01-SA0200004");
