@@ -86,6 +86,30 @@ namespace Tests
             Enter();
             Assert.Equal(files + 2, Requests("files/bundles/timemachinemodel"));
             Assert.Equal("TimeMachineBody", Layer("modelroot_TMPlayer").Cast<Transform>().Single().name);
+
+            // On the next start a whole-size file that is no bundle loads no model, and the scene still finishes.
+            string persistent = Application.persistentDataPath;
+            File.WriteAllBytes(file, new byte[new FileInfo(file).Length]);
+            App.Reset();
+            HostShell.Boot(persistent);
+            App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:agent:400");
+            Enter();
+            Assert.Empty(Layer("modelroot_TMPlayer").Cast<Transform>());
+        }
+
+        [Fact]
+        public void AFailedBundleDownloadStillFinishesTheScene()
+        {
+            SignedIn();
+            int infos = Requests("api/model/individual");
+            App.Do("ChangeScene timemachine");
+            App.Until(() => Requests("api/model/individual") > infos, "the bundle info request");
+            // The backend goes away once the info is answered, so the bundle file download fails.
+            System.Threading.Thread.Sleep(300);
+            HostShell.Backend.Stop();
+            try { App.Until(() => Finishes() == 1, "OnSceneFinish"); }
+            finally { HostShell.Backend.Start(); }
+            Assert.Empty(Layer("modelroot_TMPlayer").Cast<Transform>());
         }
     }
 }
