@@ -66,7 +66,7 @@ public class CameraRotate : IRotateInterface
 
             if (mCameraParams.ConstrainY)
             {
-                tempEuler.x = Mathf.Clamp(tempEuler.x, mTempRotation.eulerAngles.x + mCameraParams.mMinAngleY, mTempRotation.eulerAngles.x + mCameraParams.mMaxAngleY);
+                tempEuler.x = mTempRotation.eulerAngles.x + Mathf.Clamp(Mathf.DeltaAngle(mTempRotation.eulerAngles.x, tempEuler.x), mCameraParams.mMinAngleY, mCameraParams.mMaxAngleY);
             }
             else
             {
@@ -76,23 +76,23 @@ public class CameraRotate : IRotateInterface
 
             if (mCameraParams.ConstrainX)
             {
-                tempEuler.y = Mathf.Clamp(tempEuler.y, mTempRotation.eulerAngles.y + mCameraParams.mMinAngleX, mTempRotation.eulerAngles.y + mCameraParams.mMaxAngleX);
+                tempEuler.y = mTempRotation.eulerAngles.y + Mathf.Clamp(Mathf.DeltaAngle(mTempRotation.eulerAngles.y, tempEuler.y), mCameraParams.mMinAngleX, mCameraParams.mMaxAngleX);
             }
 
             if (mCameraParams.mUseVertivalRotation)
             {
                 Quaternion tempRotation;
                 tempRotation = new Quaternion();
-                // The computed angles are added to the target's rotation, so the orbit is relative
-                // to the target's facing.
-                tempRotation.eulerAngles = (mCameraParams.mTarget.rotation).eulerAngles + new Vector3(tempEuler.x, tempEuler.y, 0);
+                // The camera's angles already hold the target's pitch and yaw, so only its roll is
+                // taken from the target.
+                tempRotation.eulerAngles = Vector3.Scale((mCameraParams.mTarget.rotation).eulerAngles, new Vector3(0, 0, 1)) + new Vector3(tempEuler.x, tempEuler.y, 0);
                 TargetRotation = tempRotation;
             }
             else if (!mCameraParams.mUseVertivalRotation)
             {
                 Quaternion tempRotationY;
                 tempRotationY = new Quaternion();
-                tempRotationY.eulerAngles = (mCameraParams.mTarget.rotation).eulerAngles + new Vector3(0, tempEuler.y, 0);
+                tempRotationY.eulerAngles = Vector3.Scale((mCameraParams.mTarget.rotation).eulerAngles, new Vector3(1, 0, 1)) + new Vector3(0, tempEuler.y, 0);
                 TargetRotation = tempRotationY;
             }
         }

@@ -39,6 +39,29 @@ namespace Tests
         }
 
         [Fact]
+        public void DragsStayWithinTheLimitsAroundTheFocusAcrossTheZeroAngle()
+        {
+            HomeSceneTests.BuildHome();
+            static float Angle(float euler) => Mathf.DeltaAngle(0, euler);
+
+            // A focus looking up 20 degrees (its pitch reads 340): a small drag down stays within 60 degrees of it.
+            MessageManager.getInstance().Publish(new MoveCameraMessage(this, Vector3.zero, 3f, Quaternion.Euler(-20, 0, 0)));
+            App.Frames(60);
+            App.Do("drag 540 940 540 900");
+            App.Fingered(40);
+            float pitch = Angle(Camera.main.transform.eulerAngles.x);
+            Assert.True(pitch > -20 && pitch < 0, "pitch " + pitch);
+
+            // With the yaw limited to 30 degrees either side of the focus, a small drag left turns the yaw just below zero.
+            var limits = Camera.main.GetComponent<CameraManager>().ANDROID_Params;
+            (limits.ConstrainX, limits.mMinAngleX, limits.mMaxAngleX) = (true, -30f, 30f);
+            App.Do("drag 580 900 540 900");
+            App.Fingered(40);
+            float yaw = Angle(Camera.main.transform.eulerAngles.y);
+            Assert.True(yaw < 0 && yaw > -30, "yaw " + yaw);
+        }
+
+        [Fact]
         public void GesturesArePublishedAsScreenMessages()
         {
             HomeSceneTests.BuildHome();
