@@ -114,7 +114,9 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
         var colliderObjs = SearchObject.FindChild(modelroot, "collider").GetComponentsInChildren<MeshFilter>();
         foreach (var meshfilter in colliderObjs)
         {
-            meshfilter.gameObject.AddComponent<BodyColliderBlink>();
+            // Back runs this again; each collider keeps a single blink.
+            if (meshfilter.GetComponent<BodyColliderBlink>() == null)
+                meshfilter.gameObject.AddComponent<BodyColliderBlink>();
         }
 
         hideChildrenCollider(colliderroot);
@@ -228,6 +230,7 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
                 // The first child's type decides the branch for all children.
                 GuideNodeType childType = mindtrans.GetChild(0).GetComponent<DGuideTreeNodeProperties>().guideNodeType;
                 DGuideTreeNodeProperties prop = mindtrans.GetComponent<DGuideTreeNodeProperties>();
+                DGuideTreeNodeProperties parentProp = mindtrans.parent.GetComponent<DGuideTreeNodeProperties>();
                 if (childType == GuideNodeType.ModelSelect)
                 {
                     MessageManager.getInstance().Publish(new DGuideScendLevelUIShowMessage(this, message, DGuideUILevel.Second));
@@ -250,9 +253,9 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
                     {
                         ToPrimaryAPI.ShowTopBarTitle(prop.title);
                     }
-                    // Reports "parentNote:nodeNote" to the host app. Throws if the node or its
-                    // parent lacks properties.
-                    ToPrimaryAPI.OnDguidBodyClick(prop.transform.parent.GetComponent<DGuideTreeNodeProperties>().note+":"+prop.note);
+                    // Reports "parentNote:nodeNote" to the host app; a node without properties
+                    // gives an empty note.
+                    ToPrimaryAPI.OnDguidBodyClick((parentProp != null ? parentProp.note : "") + ":" + (prop != null ? prop.note : ""));
                     currentSelectLevel = 1;
                 }
                 else if (childType == GuideNodeType.Abnormal)
@@ -262,7 +265,7 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
                     {
                         ToPrimaryAPI.ShowTopBarTitle(prop.title);
                     }
-                    ToPrimaryAPI.OnDguidBodyClick(prop.transform.parent.GetComponent<DGuideTreeNodeProperties>().note + ":" + prop.note);
+                    ToPrimaryAPI.OnDguidBodyClick((parentProp != null ? parentProp.note : "") + ":" + (prop != null ? prop.note : ""));
                     var nodenames = new List<string>();
                     nodenames.Add( message.HitTarget.name );
                     //查找模型树精确到的各个节点

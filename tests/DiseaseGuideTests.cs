@@ -92,6 +92,8 @@ namespace Tests
             Settle();
             Assert.Equal((0, "哪疼点哪-AI自诊"), (Level(), Calls("ShowTopBarTitle").Last()));
             AssertCamera(new Vector3(0, 1, -3), Vector3.forward);
+            // Back sets the regions up again; each keeps one blink.
+            Assert.All(SearchObject.FindChild(Model(), "collider").GetComponentsInChildren<MeshFilter>(true), f => Assert.Single(f.GetComponents<BodyColliderBlink>()));
 
             // Sub-areas below the region: they become tappable, the others not, and the main UI hides.
             Tap("abdomen");
