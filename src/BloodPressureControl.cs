@@ -119,9 +119,8 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
         if (pipColor != null)//血管边线变色
         {
 
-            // Values up to 0.4 clamp to 0; at 1.0 the lerp factor is only 0.6, so the top
-            // saturation is 30%.
-            Vector3 tmp = Vector3.Lerp(hsv_model_min, hsv_model_max, Mathf.Clamp01(val - 0.4f));
+            // Values up to 0.4 give the minimum; from there the colour reaches the maximum at 1.0.
+            Vector3 tmp = Vector3.Lerp(hsv_model_min, hsv_model_max, Mathf.InverseLerp(0.4f, 1f, val));
             pipColor.SetColor("_Color", Color.HSVToRGB(tmp.x / 360, tmp.y / 100, tmp.z / 100));
         }
     }

@@ -33,7 +33,7 @@ public class InputManager : MonoBehaviour {
     /// <summary>
     /// 手机屏幕像素偏差
     /// </summary>
-    float ScreenRatio = 1080f/Screen.width;
+    float ScreenRatio;
     [HideInInspector]
     public float m_Rx;
     [HideInInspector]
@@ -88,6 +88,7 @@ public class InputManager : MonoBehaviour {
     {
         Debug.Log("当前平台是否支持多点触控：" + Input.multiTouchEnabled);
         Input.multiTouchEnabled = true;
+        ScreenRatio = 1080f/Screen.width;
     }
 	// Update is called once per frame
 	void Update () {
@@ -143,7 +144,8 @@ public class InputManager : MonoBehaviour {
                     isDoubleClick = true;
                 }
             }
-            FirstClickTime = Time.time;
+            // After a double click the next click starts a new pair.
+            FirstClickTime = isDoubleClick ? 0 : Time.time;
             FirstClickPos = pos;
         }
 

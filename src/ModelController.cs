@@ -234,7 +234,7 @@ public class ModelController : IModelController,  IDisposable
 
             Material[] prevMtrs;
             // Materials are replaced on the selection, which may still carry the highlight;
-            // prevMtrs are those highlight materials.
+            // prevMtrs are the part's default materials, so undo does not bring the highlight back.
             currentSelection.GetComponent<Renderer>().materials = MaterialTools.copyMaterialWithTex(currentSelection, TransparentMtr, out prevMtrs, false, true);
             StatBackupManager.saveOperation(OperationType.ChangeMTR, new Transform[] { currentSelection }, prevMtrs);
 

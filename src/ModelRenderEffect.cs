@@ -287,12 +287,14 @@ public class ModelRenderEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Turns each outline off with a 0.25 second fade, matching the fade used to turn it on.
+    /// Stops each flash and turns each outline off with a 0.25 second fade, matching the fade used
+    /// to turn it on.
     /// </summary>
     public void clearStroke()
     {
         foreach (GameObject g in strokingobjs)
         {
+            g.GetComponent<HighlightingSystem.Highlighter>().TweenStop();
             g.GetComponent<HighlightingSystem.Highlighter>().ConstantOff(0.25f);
         }
         strokingobjs.Clear();

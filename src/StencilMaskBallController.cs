@@ -22,7 +22,7 @@ public class StencilMaskBallController : MonoBehaviour
     #endregion
     #region 记录系数
     private string curTarget = "";
-    private string datapath = Path.Combine(Application.streamingAssetsPath, "DataFiles", "FullBodySystemAtlas.json");
+    private string datapath;
     private Vector3 prevScale = Vector3.zero;
     #endregion
     private GameObject helixMaskTree;
@@ -40,6 +40,7 @@ public class StencilMaskBallController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        datapath = Path.Combine(Application.streamingAssetsPath, "DataFiles", "FullBodySystemAtlas.json");
         defData = FileRead.GetJson(datapath);
         // The lens starts invisible at zero scale until moveTo or show scales it up.
         this.transform.localScale = Vector3.zero;
@@ -142,6 +143,7 @@ public class StencilMaskBallController : MonoBehaviour
         SearchObject.FindChild(this.transform, "WaiKuang").gameObject.GetComponent<MeshRenderer>().material.SetColor("_UnlitColor", new Color(0.184f, 0.776f, 1f));
         // Keeps the scale from before freezing so restoreFromFreeze can return to it.
         prevScale = transform.localScale;
+        cancelScale();
         doScaleXY(this.transform, 0.7f * Vector3.one, scaleTime, () => { isFrezing = true; });
         helixobj.SetActive(false);
     }
@@ -157,6 +159,7 @@ public class StencilMaskBallController : MonoBehaviour
         isFrezing = false;
         helixobj.GetComponentInChildren<HelixLineRender>(true).enableControlByInput();
         SearchObject.FindChild(this.transform, "WaiKuang").gameObject.GetComponent<MeshRenderer>().material.SetColor("_UnlitColor", Color.white);
+        cancelScale();
         doScaleXY(this.transform, prevScale, scaleTime, () => { isFrezing = false; });
         helixobj.SetActive(true);
     }

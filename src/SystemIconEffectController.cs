@@ -89,6 +89,8 @@ public class SystemIconEffectController : MonoBehaviour
         if (!canClick&&arg0!=null)
         {
             MyLog.log.DebugFormat("在可点击范围外，不可点击！");
+            // The press may have enlarged the icon while it was in range.
+            OnPointSlide(arg0);
             return;
         }
         // Restores the scale here as well, because a pointer up without a preceding exit would
@@ -108,7 +110,7 @@ public class SystemIconEffectController : MonoBehaviour
             EmptyMarkRoot = GameObject.Find("EmptyMarkRoot");
         }
         //找到系统角度对应的父元素
-        GameObject SystemEmptyMarkRoot = SearchObject.FindChild(EmptyMarkRoot.transform, name).gameObject;
+        GameObject SystemEmptyMarkRoot = SearchObject.FindChild(EmptyMarkRoot.transform, name)?.gameObject;
         if (SystemEmptyMarkRoot != null)
         {
             //系统差异化距离

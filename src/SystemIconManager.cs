@@ -12,6 +12,11 @@ public class SystemIconManager : MonoBehaviour, ISystemIconManager
 
         var tmpBtnTemplate = Resources.Load<GameObject>("Prefeb/UI/3D/SystemSelect3DBtn");
 
+        // Icons of an earlier call are destroyed, or they would stay in the scene out of Dispose's reach.
+        foreach (var i in iconlist)
+        {
+            Destroy(i.gameObject);
+        }
         iconlist.Clear();
 
         // One icon per UI3DSystemType name; the controller's name is matched against keys of the

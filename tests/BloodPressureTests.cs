@@ -86,7 +86,7 @@ namespace Tests
             Assert.Equal(Mathf.Lerp(0.7f, 2.5f, 0.9f), Speed(), 3);
             var model = GameObject.Find("modelroot_DPlayer").transform;
             Assert.Equal(Hsv(19, 100, 100), model.Find("hypertension_model/pCube1").GetComponent<MeshRenderer>().sharedMaterial.GetColor("_Color"));
-            Assert.Equal(Hsv(0, 25, 100), model.Find("hypertension_model/xueGuan").GetComponent<SkinnedMeshRenderer>().sharedMaterial.GetColor("_Color"));
+            Assert.Equal(Hsv(0, 50 * (0.9f - 0.4f) / 0.6f, 100), model.Find("hypertension_model/xueGuan").GetComponent<SkinnedMeshRenderer>().sharedMaterial.GetColor("_Color"));
 
             // Released: the handle eases back to the reading, and the speed with it.
             App.Until(() => Mathf.Abs(Speed() - Mathf.Lerp(0.7f, 2.5f, Value("CurPressSlider"))) < 0.0001f, "the speed back at the reading", 5);
