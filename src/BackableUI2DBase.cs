@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +10,7 @@ public abstract class BackableUI2DBase : UI2DBase
     protected IssuePointDataStructure issuePointData =
             ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDateStructure();
     public GameObject HelixRoot;
+    private IDisposable focusBackHandler;
 
 
     protected override string getUIParent()
@@ -26,6 +28,7 @@ public abstract class BackableUI2DBase : UI2DBase
         MyLog.log.Debug("当前系统返回按钮点击！");
         HelixRoot.SetActive(true);
         close();
+        focusBackHandler?.Dispose();
         MessageManager.getInstance().Publish(new MoveCameraMessage(this, true));
         MessageManager.getInstance().Publish(new MoveCameraMessage(this, false, true, false, false, false));
         var MainCanvas = GameObject.Find("MainCanvas");
@@ -46,8 +49,9 @@ public abstract class BackableUI2DBase : UI2DBase
 
     protected override void OnShow(GameObject root)
     {
-        // A DoFocusBackBtnMessage runs the same path as pressing BackBtn.
-        MessageManager.getInstance().Subscribe<DoFocusBackBtnMessage>(OnDoFoucsBackBtn);
+        // A DoFocusBackBtnMessage runs the same path as pressing BackBtn, until the panel goes back.
+        focusBackHandler?.Dispose();
+        focusBackHandler = MessageManager.getInstance().Subscribe<DoFocusBackBtnMessage>(OnDoFoucsBackBtn);
     }
 
     private void OnDoFoucsBackBtn(DoFocusBackBtnMessage message)

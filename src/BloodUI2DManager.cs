@@ -101,8 +101,9 @@ public class BloodUI2DManager : MonoBehaviour, IBloodUI2DManager
 
     private void registMessages()
     {
-        // init runs again on each refresh, so the list is reset before the new subscription is
-        // added.
+        // init runs again on each refresh, so the earlier subscriptions are disposed and the list
+        // reset before the new subscription is added.
+        messageHandlers.ForEach(subscription => subscription.Dispose());
         messageHandlers.Clear();
         Messenger mgr = MessageManager.getInstance();
         IDisposable handler = MessageManager.getInstance(MessagerType.GaoXueYa).Subscribe<ShowProgressPanelMessage>(OnShowProgressPanel);

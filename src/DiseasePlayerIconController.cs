@@ -66,7 +66,8 @@ public class DiseasePlayerIconController : UI2DBase
         IAuthenticateDataManager authManager = ContextToolsGlobal.getModule<IAuthenticateDataManager>();
         string FamilyCode = authManager.getAuthenData().FamilyCode;//保存当前的本人html
 
-        // FamilyCode is blanked for this request and restored in the success callback.
+        // FamilyCode is blanked for this request only: HttpGet reads it before its first yield, so it is
+        // restored as soon as the request has started.
         authManager.getAuthenData().FamilyCode = ""; //避免headerinfo重复发送！
         rootNode.transform.GetComponentInChildren<MonoBehaviour>().StartCoroutine(WebRequestTools.HttpGet(userInfoUrl, (s) =>
                {
@@ -77,7 +78,6 @@ public class DiseasePlayerIconController : UI2DBase
                    rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userName;
                    avatorUrl = ValueParser.parseString(data["data"]["avatar"]);
                    gender = data["data"]["gender"].ToString();
-                   authManager.getAuthenData().FamilyCode = FamilyCode; //恢复原值
                    if (!string.IsNullOrEmpty(avatorUrl))
                    {
                        string avatorUrl1 = avatorUrl;
@@ -100,6 +100,7 @@ public class DiseasePlayerIconController : UI2DBase
                    }
                }, null)
             );
+        authManager.getAuthenData().FamilyCode = FamilyCode; //恢复原值
     }
 
 
@@ -111,7 +112,7 @@ public class DiseasePlayerIconController : UI2DBase
     public string getStr(string s, int l, string endStr)
     {
         string temp1 = s.Substring(0, s.Length < l ? s.Length : l); //取前M位
-        if (Regex.Replace(temp1, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
+        if (Regex.Replace(s, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
         {
             return temp1;
         }

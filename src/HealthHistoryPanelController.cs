@@ -23,8 +23,8 @@ public class HealthHistoryPanelController : BackableUI2DBase {
     }
 
     /// <summary>
-    /// Resets every row to the placeholder before filling, so a reshow does not keep stale disease
-    /// text in the placeholder slot.
+    /// Resets every row to the placeholder and clears its disease text before filling, so a reshow
+    /// does not keep stale disease text or append the entries again.
     /// </summary>
     protected void InitChildItem(GameObject root) {
         Transform Content = SearchObject.FindChild(root.transform, "Content");
@@ -33,6 +33,7 @@ public class HealthHistoryPanelController : BackableUI2DBase {
             GameObject content_normal = SearchObject.FindChild(Content.GetChild(childNum), "content_normal").gameObject;
             content_normal.SetActive(true);
             content_normal.GetComponent<Text>().text = "无";
+            SearchObject.FindChild(Content.GetChild(childNum), "Text").GetComponent<Text>().text = "";
         }
         // An absent "healthHistory" key leaves the list empty, so every row keeps the placeholder.
         List<IssuePointDataStructure.StateList> cods = new List<IssuePointDataStructure.StateList>();

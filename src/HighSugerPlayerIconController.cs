@@ -72,10 +72,9 @@ public class HighSugerPlayerIconController : UI2DBase
     {
         MyLog.log.Debug("开始刷新头像显示内容！");
         UserInfoData userinfodata = ContextToolsGlobal.getModule<IUserInfoDataManager>().getUserInfoData();
-        // Overwrites the Name on the shared user data object, so later readers see the shortened
-        // form too.
-        userinfodata.Name = getStr(userinfodata.Name, 11, "...");
-        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userinfodata.Name;
+        // The shortened form is for display only; the shared user data keeps the full name.
+        string username = getStr(userinfodata.Name, 11, "...");
+        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = username;
         if (!string.IsNullOrEmpty(userinfodata.AvatorUrl))
         {
             string avatorurl = userinfodata.AvatorUrl;
@@ -108,7 +107,7 @@ public class HighSugerPlayerIconController : UI2DBase
         string str = s.Substring(0, (s.Length < l ? s.Length : l));
         // Replacing each ideograph with two characters turns the length into a display width:
         // "张三ab" gives width 6.
-        if (Regex.Replace(str, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
+        if (Regex.Replace(s, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
         {
             return str;
         }

@@ -72,11 +72,10 @@ public class LSDUserIconController : UI2DBase_M
         
         UserInfoData userInfoData    =   ContextToolsGlobal.getModule<IUserInfoDataManager>().getUserInfoData();
 
-        // The shortened name is written back into the shared user record, so other readers see the
-        // truncated value.
-        userInfoData.Name = getStr(userInfoData.Name, 11, "...");
+        // Only the badge shows the shortened name; the shared user record keeps the full one.
+        string userName = getStr(userInfoData.Name, 11, "...");
         
-        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userInfoData.Name;
+        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userName;
 
         // A non-empty avatar URL is loaded online; otherwise a built-in icon chosen by gender is
         // used, with non-female defaulting to male.
@@ -130,7 +129,7 @@ public class LSDUserIconController : UI2DBase_M
         string temp = s.Substring(0, s.Length < l ? s.Length : l);
         // Example with l 11: "ABCDEFGHIJ" has width 10 and returns as is; 8 CJK characters take
         // the first 11 (width 22) and end up as 4 of them plus "..." (width 8 plus 3).
-        if (Regex.Replace(temp, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
+        if (Regex.Replace(s, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
         {
             return temp;
         }

@@ -57,11 +57,11 @@ public class PainIconController : UI2DBase
         var userData = ContextToolsGlobal.getModule<IUserInfoDataManager>().getUserInfoData();
 
         //小于11
-        userData.Name = getStr(userData.Name, 11, "...");
+        string userName = getStr(userData.Name, 11, "...");
 
         //更改用户名字
         var nameText = rootNode.transform.Find("Icon/UserName").GetComponent<Text>();
-        nameText.text = userData.Name;
+        nameText.text = userName;
 
 
         //更换头像
@@ -109,7 +109,7 @@ public class PainIconController : UI2DBase
     public string getStr(string s, int l, string endStr)
     {
         string re = s.Substring(0, s.Length < l ? s.Length : l);
-        if (Regex.Replace(re, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)//如果截取的字符串没有超出指定的长度
+        if (Regex.Replace(s, @"[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)//如果字符串没有超出指定的长度
             return re;
         else
         {

@@ -29,6 +29,11 @@ public class ToastWindowController : MonoBehaviour
 
         ToastWindowController toast = instance.GetComponent<ToastWindowController>();
 
+        // The fade and destroy scheduled by an earlier Show, and a fade under way, are cancelled so the
+        // new message gets its own time.
+        toast.CancelInvoke();
+        instance.GetComponent<CanvasGroup>().DOKill();
+
         // Alpha is reset so a call made during a fade makes the window fully visible again.
         instance.GetComponent<CanvasGroup>().alpha = 1.0f;
 
@@ -63,8 +68,8 @@ public class ToastWindowController : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing instance makes the next Show build a fresh window. Invokes scheduled by an earlier
-    /// Show on the same instance still fire.
+    /// Clearing instance makes the next Show build a fresh window. Each Show cancels the invokes
+    /// scheduled by an earlier one.
     /// </summary>
     void doDestory()
     {

@@ -110,6 +110,21 @@ namespace Tests
         }
 
         [Fact]
+        public void B2_FamilySwitchInTheSceneKeepsTheFamilyCodeAndGivesTheNewToastItsTime()
+        {
+            Open("gaoxueya:0:99999");
+            App.Frames((int)(1.5f / Engine.FrameTime));
+            App.Do("UpdateUnityInfo F001:2");
+            App.Until(() => App.Log.ToString().Split("获取血压结果失败").Length == 3, "the second failed reading");
+            // The header's own request leaves the family code out; the reading asked after it still carries it.
+            Assert.EndsWith("family=F001", Requests().Last(l => l.Contains("bloodpress")));
+            // The second toast keeps its own 2 s: the first one's fade and destroy no longer cut it short.
+            App.Frames((int)(1.9f / Engine.FrameTime));
+            var toast = GameObject.Find("Global_UILayer_0/ToastWindow(Clone)");
+            Assert.Equal(1f, toast?.GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Fact]
         public void B2_ReadingOnTheLowerNormalBoundScoresAsNormal()
         {
             Open("gaoxueya:0:39201");

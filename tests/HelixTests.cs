@@ -121,6 +121,14 @@ namespace Tests
             Assert.True(Active("MainCanvas/SpecialCanvasUIRoot/IndividualOtherUICanvas"));
             Assert.Equal(0, GameObject.Find("MainCanvas/SpecialCanvasUIRoot/IndividualOtherUICanvas/Content").transform.childCount);
             Assert.Equal("您的其他没有异常，请继续保持！", GameObject.Find("MainCanvas/Main_UILayer_2/SystemNormalPanel/StatusText").GetComponent<UnityEngine.UI.Text>().text);
+
+            // The host's back closes the open panel; the status panel, gone back before, does not answer it again.
+            int panelMoves = 0;
+            using (MessageManager.getInstance().Subscribe<MoveCameraMessage>(m => panelMoves += m.Sender is BackableUI2DBase ? 1 : 0))
+                App.Do("OnCommonBackBtnClicked 3");
+            App.Frames(1);
+            Assert.Equal(2, panelMoves);
+            Assert.Null(GameObject.Find("MainCanvas/SpecialCanvasUIRoot/IndividualOtherUICanvas"));
         }
 
         [Fact]

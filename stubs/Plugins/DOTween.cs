@@ -112,6 +112,13 @@ namespace DG.Tweening
         static Tweener To(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration) =>
             To(target, get, set, end, duration, Vector3.LerpUnclamped);
 
+        /// <summary>Kills the live tweens whose target is the component (with complete, at their end values); returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            var tweens = DOTweenComponent.s_Tweens.FindAll(t => t.active && t.targetObject == (object)target);
+            foreach (var t in tweens) t.Kill(complete);
+            return tweens.Count;
+        }
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
             To(target, () => target.alpha, v => target.alpha = v, endValue, duration);
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
