@@ -16,6 +16,8 @@ namespace Tests
             App.Do($"GetUTAndAgent {token}:agent:400");
             App.Do("ChangeScene individual");
             App.Until(() => App.Calls("OnIndividualSceneFinish") == 1, "the home scene to finish");
+            // The findings may come after the finish; the panels read them.
+            App.Until(() => App.Log.ToString().Contains("疾病数据处理完毕"), "the findings");
         }
 
         static Vector3 Vertex(string part, int i) => GameObject.Find(part).GetComponent<MeshFilter>().mesh.vertices[i];
