@@ -41,8 +41,8 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
 
     private void registMessages()
     {
-        // Clearing drops the old tokens without disposing them, so a second init leaves the
-        // earlier subscriptions live.
+        // A second init disposes the old tokens before clearing them.
+        messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
         Messenger messenger = MessageManager.getInstance();
 

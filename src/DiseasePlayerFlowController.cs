@@ -10,19 +10,19 @@ using UnityEngine;
 public class DiseasePlayerFlowController : MonoBehaviour, IDiseasePlayerFlowController
 {
     private List<IDisposable> messageHandlers = new List<IDisposable>();
-    public bool LoadSceneFinish { get; set; }
+    // Starts as true so the first runMainRoutine starts the download; a refresh's init leaves it.
+    public bool LoadSceneFinish { get; set; } = true;
     private int TotalStep;
 
     public void init()
     {
-        // Starts as true so the first runMainRoutine starts the download.
-        LoadSceneFinish = true;
         registMessages();
         TotalStep = 2;
     }
 
     private void registMessages()
     {
+        messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
         Messenger mgr = MessageManager.getInstance();
         IDisposable handler = mgr.Subscribe<HighBloodABCompleteMessage>(OnHighBloodABComplete);

@@ -71,6 +71,7 @@ public class HighSugerUI2DManager : MonoBehaviour, IHighSugerUI2DManager
 
     private void registMessages()
     {
+        messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
         Messenger mms = MessageManager.getInstance(MessagerType.GaoXueTang);
         System.IDisposable mh;

@@ -7,6 +7,8 @@ using UnityEngine.UI;
 
 public class TopStatusButtonController : UI2DBase_Disease
 {
+    private IDisposable focusBackHandler;
+
     protected override string getName()
     {
         return "TopUI";
@@ -62,7 +64,9 @@ public class TopStatusButtonController : UI2DBase_Disease
 
         Btn.onClick.AddListener(() => { onBtnClick(); });
 
-        MessageManager.getInstance().Subscribe<DoFocusBackBtnMessage>(OnDoFoucsBackBtn);
+        // A DoFocusBackBtnMessage runs the same path as pressing the button, until the bar goes back.
+        focusBackHandler?.Dispose();
+        focusBackHandler = MessageManager.getInstance().Subscribe<DoFocusBackBtnMessage>(OnDoFoucsBackBtn);
     }
 
     private void OnDoFoucsBackBtn(DoFocusBackBtnMessage message)
@@ -88,6 +92,7 @@ public class TopStatusButtonController : UI2DBase_Disease
         }
 
         close();
+        focusBackHandler?.Dispose();
         MessageManager.getInstance().Publish(new MoveCameraMessage(this, true));
 
         var StatusSceneCanvas = GameObject.Find("Main_UILayer_1");

@@ -16,17 +16,16 @@ public class UserIconController : UI2DBase_M
     }
 
     /// <summary>
-    /// The truncated name is written back into the shared user info object, so userinfo.Name itself
-    /// changes.
+    /// Only the badge shows the shortened name; the shared user info keeps the full one.
     /// </summary>
     public void updateContent()
     {
         MyLog.log.Debug("开始刷新头像显示内容！");
         UserInfoData userinfo = ContextToolsGlobal.getModule<IUserInfoDataManager>().getUserInfoData();
 
-        userinfo.Name = getStr(userinfo.Name, 11, "...");
+        string userName = getStr(userinfo.Name, 11, "...");
 
-        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userinfo.Name;
+        rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = userName;
 
         if (!string.IsNullOrEmpty(userinfo.AvatorUrl))//如果头像url不为空，则使用url
         {
@@ -89,7 +88,7 @@ public class UserIconController : UI2DBase_M
     public string getStr(string s, int l, string endStr)
     {
         string t = s.Substring(0, s.Length < l ? s.Length : l);//得到的子串，根据传过来的长度来确定得到的子串
-        if (Regex.Replace(t, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length > l)//如果子串的长度大于限定长度，则从子串的最后一位开始依次去掉一位字符，直到达到限定长度，然后和结束串连接到一块
+        if (Regex.Replace(s, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length > l)//如果字符串的长度大于限定长度，则从子串的最后一位开始依次去掉一位字符，直到达到限定长度，然后和结束串连接到一块
         {
             for (int i = t.Length; i >= 0; i--)
             {

@@ -110,6 +110,25 @@ namespace Tests
         }
 
         [Fact]
+        public void B1_ARefreshWhileLoadingStartsNoSecondDownloadAndEachRebuildFinishesOnce()
+        {
+            requestsBefore = Host.HostShell.Backend.RequestLog.Count;
+            App.Start();
+            App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:Dalvik/2.1.0:400");
+            App.Do("ChangeScene gaoxueya:0:39196");
+            App.Do("UpdateUnityInfo F001:2");
+            App.Until(() => Called("OnSceneFinish") && Text("curpress_txt") != "", "the scene and the reading");
+            App.Frames(200);
+            Assert.Single(Requests(), l => l.StartsWith("GET /files/bundles/hypertension"));
+            Assert.Equal(1, App.Calls("OnSceneFinish"));
+
+            App.Do("UpdateUnityInfo F001:2");
+            App.Until(() => App.Calls("OnSceneFinish") > 1, "the rebuild");
+            App.Frames(200);
+            Assert.Equal(2, App.Calls("OnSceneFinish"));
+        }
+
+        [Fact]
         public void B2_FamilySwitchInTheSceneKeepsTheFamilyCodeAndGivesTheNewToastItsTime()
         {
             Open("gaoxueya:0:99999");

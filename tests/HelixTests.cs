@@ -93,6 +93,11 @@ namespace Tests
             Assert.NotEqual("highlight", Mat("heart_m").name);
             Assert.True((Camera.main.transform.position - new Vector3(0, 0, -3)).magnitude < 0.05f, "camera reset: " + Camera.main.transform.position);
             Assert.Equal(0.3f, Lens.transform.localScale.x, 2);
+
+            // The bar, gone back, does not answer the host's next back.
+            App.Do("OnCommonBackBtnClicked 3");
+            App.Frames(1);
+            Assert.Single(App.Log.ToString().Split('\n'), l => l.Contains("当前系统返回按钮点击"));
         }
 
         [Fact]

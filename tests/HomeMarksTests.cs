@@ -135,6 +135,7 @@ namespace Tests
             App.Do("UpdateUnityInfo F003:1");
             App.Until(() => App.Calls("OnIndividualSceneFinish") == 2 && Text(L0 + "ButtonAnalysis/TextNum") == "84", "the rebuild");
             Assert.Equal("爱新觉罗...", Text(L0 + "UserIcon/Icon/UserName"));
+            Assert.Equal("爱新觉罗·建国", App.Global<IUserInfoDataManager>().getUserInfoData().Name);   // only the badge is cut
             Assert.Equal("icon_male", Avatar().name);
             Assert.Equal("others", GameObject.Find(L0 + "UserIcon/ImageBlue").GetComponent<Image>().sprite.name);
             Assert.Equal("父母", Text(L0 + "UserIcon/ImageBlue/Text"));
