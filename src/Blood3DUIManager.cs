@@ -41,8 +41,8 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
 
     private void registMessages()
     {
-        // A second init disposes the old tokens before clearing them.
-        messageHandlers.ForEach(h => h.Dispose());
+        // A second init disposes the old tokens first.
+        Dispose();
         messageHandlers.Clear();
         Messenger messenger = MessageManager.getInstance();
 

@@ -127,7 +127,7 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
 
     private void registMessages()
     {
-        messageHandlers.ForEach(h => h.Dispose());
+        Dispose();
         messageHandlers.Clear();
         Messenger messenger = MessageManager.getInstance();
 

@@ -22,7 +22,7 @@ public class DiseasePlayerFlowController : MonoBehaviour, IDiseasePlayerFlowCont
 
     private void registMessages()
     {
-        messageHandlers.ForEach(h => h.Dispose());
+        Dispose();
         messageHandlers.Clear();
         Messenger mgr = MessageManager.getInstance();
         IDisposable handler = mgr.Subscribe<HighBloodABCompleteMessage>(OnHighBloodABComplete);
