@@ -73,6 +73,15 @@ namespace Tests
             }
         }
 
+        /// <summary>Lets the reply in flight arrive, stops the backend so the next downloads fail, runs the wait, and starts it again.</summary>
+        public static void WhileBackendDown(Action wait)
+        {
+            System.Threading.Thread.Sleep(300);
+            HostShell.Backend.Stop();
+            try { wait(); }
+            finally { HostShell.Backend.Start(); }
+        }
+
         public static List<HostCall> HostCalls { get { lock (AndroidJavaObject.HostCalls) return AndroidJavaObject.HostCalls.ToList(); } }
 
         /// <summary>How many times the host app was called with the method.</summary>

@@ -12,13 +12,14 @@ namespace Tests
         static int requestsBefore;
         static System.Collections.Generic.IEnumerable<string> Requests() => Host.HostShell.Backend.RequestLog.Skip(requestsBefore);
 
-        /// <summary>Signs user 1 in and opens the scene with the code; waits for the handover and the reading.</summary>
-        static void Open(string code)
+        /// <summary>Signs user 1 in and opens the scene with the code (sending the host message, if any, while it loads); waits for the handover and the reading.</summary>
+        static void Open(string code, string whileLoading = null)
         {
             requestsBefore = Host.HostShell.Backend.RequestLog.Count;
             App.Start();
             App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:Dalvik/2.1.0:400");
             App.Do("ChangeScene " + code);
+            if (whileLoading != null) App.Do(whileLoading);
             App.Until(() => Called("OnSceneFinish") && Text("curpress_txt") != "", "the scene and the reading");
         }
 
@@ -112,12 +113,7 @@ namespace Tests
         [Fact]
         public void B1_ARefreshWhileLoadingStartsNoSecondDownloadAndEachRebuildFinishesOnce()
         {
-            requestsBefore = Host.HostShell.Backend.RequestLog.Count;
-            App.Start();
-            App.Do("GetUTAndAgent YOUR_USER_TOKEN_1:Dalvik/2.1.0:400");
-            App.Do("ChangeScene gaoxueya:0:39196");
-            App.Do("UpdateUnityInfo F001:2");
-            App.Until(() => Called("OnSceneFinish") && Text("curpress_txt") != "", "the scene and the reading");
+            Open("gaoxueya:0:39196", "UpdateUnityInfo F001:2");
             App.Frames(200);
             Assert.Single(Requests(), l => l.StartsWith("GET /files/bundles/hypertension"));
             Assert.Equal(1, App.Calls("OnSceneFinish"));

@@ -54,10 +54,7 @@ namespace Tests
             App.Do("UpdateUnityInfo F002:3");
             App.Until(() => Host.HostShell.Backend.RequestLog.Count(l => l.StartsWith("GET /api/deform/list")) > lists, "the deform list request");
             // The backend goes away once the list is answered, so every deform file download fails.
-            System.Threading.Thread.Sleep(300);
-            Host.HostShell.Backend.Stop();
-            try { App.Until(() => App.Log.ToString().Split("可变人体数据下载失败").Length > 9, "the deform downloads to fail"); }
-            finally { Host.HostShell.Backend.Start(); }
+            App.WhileBackendDown(() => App.Until(() => App.Log.ToString().Split("可变人体数据下载失败").Length > 9, "the deform downloads to fail"));
             App.Until(() => App.Calls("OnIndividualSceneFinish") == 2, "the rebuild to finish");
             Assert.Equal(1, done);
         }

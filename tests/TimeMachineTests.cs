@@ -105,10 +105,7 @@ namespace Tests
             App.Do("ChangeScene timemachine");
             App.Until(() => Requests("api/model/individual") > infos, "the bundle info request");
             // The backend goes away once the info is answered, so the bundle file download fails.
-            System.Threading.Thread.Sleep(300);
-            HostShell.Backend.Stop();
-            try { App.Until(() => Finishes() == 1, "OnSceneFinish"); }
-            finally { HostShell.Backend.Start(); }
+            App.WhileBackendDown(() => App.Until(() => Finishes() == 1, "OnSceneFinish"));
             Assert.Empty(Layer("modelroot_TMPlayer").Cast<Transform>());
         }
     }
