@@ -12,8 +12,8 @@ using UnityEngine;
 public class FileRead {
 
 	public static string Read(string path){
-		System.Text.Encoding Encode = new System.Text.UTF8Encoding(true);
-		StreamReader sr =new StreamReader(path,Encode);
+		System.Text.Encoding encoding = new System.Text.UTF8Encoding(true);
+		StreamReader sr =new StreamReader(path,encoding);
 		string s= sr.ReadToEnd();
 		sr.Close ();
 		sr.Dispose ();
@@ -80,7 +80,7 @@ public class FileRead {
     /// <returns></returns>
     public static string GetStreamingPathStr(string path)
     {
-        string Regexpath = "";
+        string text = "";
         Uri uri = new Uri(path);
         UnityWebRequest www = UnityWebRequest.Get(uri);
         MyLog.log.DebugFormat("调用GetStreamingPathStr={0}", uri);
@@ -97,9 +97,9 @@ public class FileRead {
             byte[] data = www.downloadHandler.data;
 
             www.Dispose();
-            Regexpath = UTF8BOMByteToString(data);
+            text = UTF8BOMByteToString(data);
         }
-        return Regexpath;
+        return text;
 
     }
 
@@ -129,12 +129,12 @@ public class FileRead {
 
     private static string UTF8BOMByteToString(byte[] data)
     {
-        string Regexpath;
+        string text;
         if (data.Length > 3 && data[0] == 0xef && data[1] == 0xbb && data[2] == 0xbf)
-            Regexpath = Encoding.UTF8.GetString(data, 3, data.Length - 3);
+            text = Encoding.UTF8.GetString(data, 3, data.Length - 3);
         else
-            Regexpath = Encoding.UTF8.GetString(data);
-        return Regexpath;
+            text = Encoding.UTF8.GetString(data);
+        return text;
     }
 
     private static byte[] GetStreamingPathByte(string path)
@@ -235,13 +235,13 @@ public class FileRead {
         XmlDocument xml = new XmlDocument();
         xml.XmlResolver = null;
         byte[] data = FileRead.GetStreamingPathByte(xmlPath);
-        string Regexpath = "";
+        string text = "";
         byte[] utf8_bom = new byte[3] { 0xef, 0xbb, 0xbf };
         if (data[0] == utf8_bom[0] && data[1] == utf8_bom[1] && data[2] == utf8_bom[2])
-            Regexpath = Encoding.UTF8.GetString(data, 3, data.Length - 3);
+            text = Encoding.UTF8.GetString(data, 3, data.Length - 3);
         else
-            Regexpath = Encoding.UTF8.GetString(data);
-        xml.LoadXml(Regexpath);
+            text = Encoding.UTF8.GetString(data);
+        xml.LoadXml(text);
 
         return xml.DocumentElement;
     }
