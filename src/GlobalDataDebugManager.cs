@@ -19,14 +19,14 @@ public class GlobalDataDebugManager : MonoBehaviour
     private void InitDebugUI()
     {
         //加载调试面板并绑定到Global_UILayer_0上
-        var Popup1 = Resources.Load<GameObject>("Prefeb/TestUI/GlobalDebugPanel");
-        var go = Instantiate(Popup1);
+        var panelPrefab = Resources.Load<GameObject>("Prefeb/TestUI/GlobalDebugPanel");
+        var go = Instantiate(panelPrefab);
         var targetRoot = GameObject.Find("Global_UILayer_0");
         go.transform.SetParent(targetRoot.transform, false);
         //挂接事件///////
         GameObject.Find("P_GetUTBtn").GetComponent<Button>().onClick.AddListener(OnGetUTClick);
         GameObject.Find("P_GetUTBtn2").GetComponent<Button>().onClick.AddListener(OnGetUTClick2);
-        GameObject.Find("P_UpdateUserBtn").GetComponent<Button>().onClick.AddListener(OnUpdateUSerClick);
+        GameObject.Find("P_UpdateUserBtn").GetComponent<Button>().onClick.AddListener(OnUpdateUserClick);
         GameObject.Find("P_EnterMain").GetComponent<Button>().onClick.AddListener(OnEnterMainClick);
         GameObject.Find("P_EnterPedia").GetComponent<Button>().onClick.AddListener(OnEnterPediaClick);
         GameObject.Find("P_EnterPediaZ").GetComponent<Button>().onClick.AddListener(OnEnterPediaZhongyiClick);
@@ -47,7 +47,7 @@ public class GlobalDataDebugManager : MonoBehaviour
         GameObject.Find("Global").GetComponent<FromPrimaryCall>().GetUTAndAgent(UT2 + ":" + Agent2 + ":" + AppVer);
     }
 
-    void OnUpdateUSerClick() 
+    void OnUpdateUserClick() 
     {
         GameObject.Find("Global").GetComponent<FromPrimaryCall>().UpdateUnityInfo(":大爷");
 
@@ -61,20 +61,20 @@ public class GlobalDataDebugManager : MonoBehaviour
     void OnEnterPediaClick()
     {
         GameObject.FindObjectOfType<SceneLoader_Pedia>().showPediaUseDownload = GameObject.Find("UseDownloadT").GetComponent<Toggle>().isOn;
-        string a = GameObject.Find("PediaAIn").GetComponent<InputField>().text;
-        string b = GameObject.Find("PediaAInVer").GetComponent<InputField>().text;
+        string atlases = GameObject.Find("PediaAIn").GetComponent<InputField>().text;
+        string version = GameObject.Find("PediaAInVer").GetComponent<InputField>().text;
         // Builds "pedia:name:version:01"; the type code 01 selects the anatomy viewer.
-        string p = "pedia:" + a+":"+b + ":01";
-        GameObject.Find("Global").SendMessage("ChangeScene", p);
+        string code = "pedia:" + atlases+":"+version + ":01";
+        GameObject.Find("Global").SendMessage("ChangeScene", code);
     }
 
     void OnEnterPediaZhongyiClick() {
         GameObject.FindObjectOfType<SceneLoader_Pedia>().showPediaUseDownload = GameObject.Find("UseDownloadT").GetComponent<Toggle>().isOn;
-        string a = GameObject.Find("PediaAInZ").GetComponent<InputField>().text;
-        string b = GameObject.Find("PediaAInVerZ").GetComponent<InputField>().text;
+        string atlases = GameObject.Find("PediaAInZ").GetComponent<InputField>().text;
+        string version = GameObject.Find("PediaAInVerZ").GetComponent<InputField>().text;
         // Type code 02 selects the CMedViewer scene.
-        string p = "pedia:" + a + ":" + b + ":02";
-        GameObject.Find("Global").SendMessage("ChangeScene", p);
+        string code = "pedia:" + atlases + ":" + version + ":02";
+        GameObject.Find("Global").SendMessage("ChangeScene", code);
     }
 
     void OnEnterNatengdiannaClick()
