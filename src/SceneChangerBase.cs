@@ -63,12 +63,12 @@ public abstract class SceneChangerBase : MonoBehaviour
         MyLog.log.DebugFormat("当前已存在的场景数={0}", allLoadedScene.Count);
         // Passes false so doUnloadScene does not alter the list during this foreach; the list is
         // cleared afterwards instead.
-        foreach (var frames in allLoadedScene)
+        foreach (var changer in allLoadedScene)
         {
-            if (!string.IsNullOrEmpty(frames.m_CurrentSceneName))
+            if (!string.IsNullOrEmpty(changer.m_CurrentSceneName))
             {
-                MyLog.log.DebugFormat("释放所有已经加载好旳场景{0}", frames);
-                frames.doUnloadScene(false);
+                MyLog.log.DebugFormat("释放所有已经加载好旳场景{0}", changer);
+                changer.doUnloadScene(false);
             }
         }
 
@@ -123,10 +123,10 @@ public abstract class SceneChangerBase : MonoBehaviour
 
     private System.Collections.IEnumerator doSceneLoadAsync(string loadName, LoadSceneMode mode, Action<AsyncOperation> OnFinish)
     {
-        AsyncOperation Async = SceneManager.LoadSceneAsync(loadName, mode);
-        Async.allowSceneActivation = true;
-        Async.completed += OnFinish;
-        while (!Async.isDone)
+        AsyncOperation operation = SceneManager.LoadSceneAsync(loadName, mode);
+        operation.allowSceneActivation = true;
+        operation.completed += OnFinish;
+        while (!operation.isDone)
         {
             yield return null;
         }
