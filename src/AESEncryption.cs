@@ -10,9 +10,8 @@ public class AESEncryption : MonoBehaviour {
 	public static byte[] Encrypt(byte[] toEncryptArray, string key) {
         byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-        RijndaelManaged rDel = new RijndaelManaged();
-        SymmetricAlgorithm aesEncryption = rDel;
-        rDel.Key = keyArray;
+        SymmetricAlgorithm aesEncryption = new RijndaelManaged();
+        aesEncryption.Key = keyArray;
         aesEncryption.Mode = CipherMode.ECB;
         aesEncryption.Padding = PaddingMode.PKCS7;
 
@@ -22,12 +21,12 @@ public class AESEncryption : MonoBehaviour {
         return secretData;
 	}
 
-	public static byte[] Decrypt(byte[] toEncryptArray, string key) {
+	public static byte[] Decrypt(byte[] toDecryptArray, string key) {
         byte[] keyArray = Encoding.UTF8.GetBytes(key);
-        return DecryptStringFromBytes(toEncryptArray, keyArray);
+        return DecryptBytes(toDecryptArray, keyArray);
 	}
 
-    private static byte[] DecryptStringFromBytes(byte[] cipherText, byte[] Key)
+    private static byte[] DecryptBytes(byte[] cipherText, byte[] Key)
     {
         
         // Check arguments.
@@ -87,9 +86,8 @@ public class AESEncryption : MonoBehaviour {
     {
         byte[] keyArray = Encoding.UTF8.GetBytes(key);
 
-        RijndaelManaged rDel = new RijndaelManaged();
-        SymmetricAlgorithm aesEncryption = rDel;
-        rDel.Key = keyArray;
+        SymmetricAlgorithm aesEncryption = new RijndaelManaged();
+        aesEncryption.Key = keyArray;
         aesEncryption.Mode = CipherMode.ECB;
         aesEncryption.Padding = PaddingMode.PKCS7;
 
