@@ -1,5 +1,4 @@
 using Loxodon.Framework.Contexts;
-using Loxodon.Framework.Services;
 
 /// <summary>
 /// Static access to the global context under the key "Global".
@@ -26,6 +25,6 @@ public class ContextToolsGlobal
     {
         if (getContext() == null) { return default(T); }
         if (getContext().GetContainer() == null) { return default(T); }
-        return (getContext().GetContainer() as IServiceLocator).Resolve<T>();
+        return getContext().GetContainer().Resolve<T>();
     }
 }

@@ -22,7 +22,7 @@ public class GlobalSceneStarter : MonoBehaviour
         context = new Context();
         ContextToolsGlobal.AddContext(context);
 
-        IServiceRegistry registry = context.GetContainer() as IServiceRegistry;
+        IServiceRegistry registry = context.GetContainer();
         // Registered in Awake so other components can resolve them in their Start.
         registry.Register<IAuthenticateDataManager>(new AuthenticateDataManager());
         registry.Register<IUserInfoDataManager>(MonoServiceCreator.create<UserInfoDataManager>(null, null));
@@ -31,7 +31,7 @@ public class GlobalSceneStarter : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        IServiceLocator container = context.GetContainer() as IServiceLocator;
+        IServiceLocator container = context.GetContainer();
         // Runs in Start, after every Awake, so the services exist before init.
         container.Resolve<IAuthenticateDataManager>().init();
         container.Resolve<IUserInfoDataManager>().init();
