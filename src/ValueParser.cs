@@ -102,7 +102,7 @@ public class ValueParser
     /// <returns></returns>
     public static float HalfToFloat(byte[] myByte)
     {
-        ushort half = (ushort)(((ushort)myByte[1] << 8) + (ushort)myByte[0]); //获得十六位数据
+        ushort half = (ushort)((myByte[1] << 8) + myByte[0]); //获得十六位数据
         int PosOrNag = 1;//符号是正数还是负数，1为正，-1为负
         int Pow = 0;
         uint M = 0;
@@ -112,7 +112,7 @@ public class ValueParser
         {
             PosOrNag = -1;
         }
-        Pow = (int)(half & 0x7fff);//获取阶码
+        Pow = half & 0x7fff;//获取阶码
         Pow >>= mSize; //去掉尾数部分，剩余部分是阶码的加上偏移量（十进制表示）
         Pow -= (1 << (expSize - 1)) - 1;//减偏移，获得真实的指数值
         M = (uint)(half << (expSize + 1) >> (expSize + 1));//获取尾数部分，这里得到的尾数还不是实际值
