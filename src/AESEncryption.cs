@@ -164,7 +164,7 @@ public class AESEncryption : MonoBehaviour {
     /// <returns>The convert str.</returns>
     /// <param name="hs">Bytes.</param>
     /// <param name="encode">Encode.</param>
-	public static string HTS(string hs, Encoding encode)
+	public static string HexToString(string hs, Encoding encode)
     {
         //以字符为单位，一个字符占两个字节  
         string instr = "";
