@@ -130,31 +130,31 @@ public abstract class ABModelLoaderBase:MonoBehaviour
             {
 
                 MyLog.log.DebugFormat("[记时]开始读取AB包的数据{0}", fullpath);
-                byte[] abdatat2 = null;
+                byte[] decryptedData = null;
                 yield return FileRead.ReadStreamingFileAsync(fullpath, (abdata) =>
                 {
 
                     OnUpdateProgress(0.3f);
-                    // Only the decrypt branch fills abdatat2. With needDecrypt false no bundle is
+                    // Only the decrypt branch fills decryptedData. With needDecrypt false no bundle is
                     // built, prefabs stays null, and the foreach below throws.
                     if (needDecrypt)
                     {
                         MyLog.log.DebugFormat("[记时]开始解密AB包的数据{0}", fullpath);
                         abdata = SimpleEncryption.XORDecrypt(abdata, GlobalConstant.AESKey);
-                        abdatat2 = abdata;
+                        decryptedData = abdata;
                         OnUpdateProgress(0.6f);
                         MyLog.log.DebugFormat("[记时]结束解密AB包的数据{0}容量{1}", fullpath, abdata.Length / 1048576.0f);
                     }
 
                 });
-                if (abdatat2 != null)
+                if (decryptedData != null)
                 {
-                    AssetBundleCreateRequest bundle = AssetBundle.LoadFromMemoryAsync(abdatat2);
+                    AssetBundleCreateRequest bundle = AssetBundle.LoadFromMemoryAsync(decryptedData);
                     yield return bundle;
                     // The bundle is kept loaded, so a later load of the same path is served by the
                     // scan above. Data that is no bundle gives no prefabs, and the load still ends.
                     prefabs = bundle.assetBundle == null ? new GameObject[0] : bundle.assetBundle.LoadAllAssets<UnityEngine.GameObject>();
-                    abdatat2 = null;
+                    decryptedData = null;
                     // Drops the decrypted byte copy and forces a collection, because the package
                     // may be many megabytes.
                     GC.Collect();
@@ -184,21 +184,21 @@ public abstract class ABModelLoaderBase:MonoBehaviour
         foreach (var p in prefabs)
         {
 
-            GameObject prfb = GameObject.Instantiate<GameObject>(p);
+            GameObject instance = GameObject.Instantiate<GameObject>(p);
 
-            prfb.transform.SetParent(m_ModelRootNode.transform, false);
+            instance.transform.SetParent(m_ModelRootNode.transform, false);
 
 
-            prfb.name = p.name;
+            instance.name = p.name;
 
-            prfb.transform.localPosition = initPosOffset;
-            prfb.transform.localRotation = Quaternion.Euler(initRotation);
+            instance.transform.localPosition = initPosOffset;
+            instance.transform.localRotation = Quaternion.Euler(initRotation);
 
-            MeshFilter[] mesh = prfb.GetComponentsInChildren<MeshFilter>();
+            MeshFilter[] meshFilters = instance.GetComponentsInChildren<MeshFilter>();
 
-            for (int i = 0; i < mesh.Length; i++)
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                OnMeshLoadComplete(mesh[i]);
+                OnMeshLoadComplete(meshFilters[i]);
 
             }
 

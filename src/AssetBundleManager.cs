@@ -93,8 +93,8 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
     {
         // Keeping the subscription lets Dispose detach it. Otherwise later download messages would
         // still start loads on a destroyed object.
-        IDisposable subscriptionOfAtlasDataReadComplete = MessageManager.getInstance().Subscribe<ABDownloadCompleteMessage>(OnABDownloadComplete);
-        messageHandlers.Add(subscriptionOfAtlasDataReadComplete);
+        IDisposable subscriptionOfABDownloadComplete = MessageManager.getInstance().Subscribe<ABDownloadCompleteMessage>(OnABDownloadComplete);
+        messageHandlers.Add(subscriptionOfABDownloadComplete);
     }
     
 
@@ -151,7 +151,7 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
         string ABModelListStr = "";
         // 过滤AB包： AB包可能会配置在多个地方
         // 将模型和资源包的AB包分类
-        Dictionary<string, string> listTemp = new Dictionary<string, string>();
+        Dictionary<string, string> seenABCodes = new Dictionary<string, string>();
         List<AtlasABInfo> artABs = new List<AtlasABInfo>();
         List<AtlasABInfo> modelABs = new List<AtlasABInfo>();
 
@@ -161,14 +161,14 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
         {
             for (int i = 0; i < info.ablist.Length; i++)
             {
-                if (listTemp.ContainsKey(info.ablist[i].abCode))
+                if (seenABCodes.ContainsKey(info.ablist[i].abCode))
                 {
                     totalLoadCount--;
                     continue;
                 }
                 else
                 {
-                    listTemp.Add(info.ablist[i].abCode, "");
+                    seenABCodes.Add(info.ablist[i].abCode, "");
                 }
 
                 // The category only sorts a bundle into a list. It does not change how the bundle
@@ -473,30 +473,30 @@ public class AssetBundleManager : MonoBehaviour, IAssetBundleManager, IDisposabl
         {
             MyLog.log.DebugFormat("[记时(百科)]开始读取AB包的数据{0}", fullpath);
             // 读取
-            byte[] abdatat2 = null;
+            byte[] decryptedData = null;
             // The data is only kept when needDecrypt is true. Otherwise, or when decryption fails,
-            // abdatat2 stays null, no bundle is created and the load is reported as failed.
+            // decryptedData stays null, no bundle is created and the load is reported as failed.
             yield return FileRead.ReadStreamingFileAsync(fullpath,(abdata)=> {
                 if (needDecrypt) {
                     MyLog.log.DebugFormat("[记时(百科)]开始解密AB包的数据{0}", fullpath);
                     // AB数据解密
                     abdata = AESEncryption.Decrypt(abdata, GlobalConstant.AESKey);
 
-                    abdatat2 = abdata;
+                    decryptedData = abdata;
 
                     // The size is logged in MB, where 1048576 bytes make 1 MB.
-                    MyLog.log.DebugFormat("[记时(百科)]结束解密AB包的数据{0}容量{1}", fullpath, abdata == null ? 0f : ((float)abdata.Length / 1048576f));
+                    MyLog.log.DebugFormat("[记时(百科)]结束解密AB包的数据{0}容量{1}", fullpath, abdata == null ? 0f : abdata.Length / 1048576f);
                 }
             });
 
-            if (abdatat2 != null)
+            if (decryptedData != null)
             {
-                AssetBundleCreateRequest bundleLoadRequest = AssetBundle.LoadFromMemoryAsync(abdatat2);
+                AssetBundleCreateRequest bundleLoadRequest = AssetBundle.LoadFromMemoryAsync(decryptedData);
 
                 yield return bundleLoadRequest;
                 // Dropping the decrypted buffer before collecting lets the memory be reclaimed
                 // once Unity has built the bundle.
-                abdatat2 = null;
+                decryptedData = null;
                 promise.SetResult(new AssetBundleResult(bundleLoadRequest.assetBundle != null, bundleLoadRequest.assetBundle, abname));
                 System.GC.Collect();
             }
