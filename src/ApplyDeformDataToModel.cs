@@ -27,7 +27,7 @@ public class ApplyDeformDataToModel : MonoBehaviour, IApplyDeformDataToModel, ID
         };
         int filecount = filenames.Length;
         // Cleared before loading so doFinalWork runs only for models collected in this run.
-        StaticMeshChangeVertices.specialWorkLsit.Clear();
+        StaticMeshChangeVertices.specialWorkList.Clear();
         foreach (string filename in filenames)
         {
             string filePath = Path.Combine(fileFolder, filename);
@@ -38,13 +38,13 @@ public class ApplyDeformDataToModel : MonoBehaviour, IApplyDeformDataToModel, ID
                 MyLog.log.DebugFormat("X光人体可变人体文件读取完毕! file=" + o);
                 // Called before the decrement: with 8 files the first callback reports 0/8 and the
                 // last reports 7/8, so the final 1f is set explicitly below.
-                ContextToolsMain.getModule<IUI2DManager>().updateBackgroundProgress(this.GetType().Name, (float)(filenames.Length - filecount) / (float)filenames.Length);
+                ContextToolsMain.getModule<IUI2DManager>().updateBackgroundProgress(this.GetType().Name, (float)(filenames.Length - filecount) / filenames.Length);
                 // Deforms only after all eight files are loaded; the files load in parallel
                 // coroutines and can finish in any order.
                 if (--filecount == 0)
                 {
                     applyDeform();
-                    foreach (var model in StaticMeshChangeVertices.specialWorkLsit)
+                    foreach (var model in StaticMeshChangeVertices.specialWorkList)
                     {
                         model.doFinalWork();
                     }
@@ -64,16 +64,16 @@ public class ApplyDeformDataToModel : MonoBehaviour, IApplyDeformDataToModel, ID
         // loading.
         for (int i = 0; i < VerticesDatList.Count; i++)
         {
-            ContextToolsMain.getModule<IUI2DManager>().updateProgress(this.GetType().Name, (float)(i + 1) / (float)(VerticesDatList.Count));
+            ContextToolsMain.getModule<IUI2DManager>().updateProgress(this.GetType().Name, (float)(i + 1) / VerticesDatList.Count);
             VerticesDatList[i].Change();
         }
         // Cleared so a later startApplyDataLoad does not apply these vertex sets a second time.
         VerticesDatList.Clear();
         //变形结束，通知外部
-        throwEndMessageNextFrame();
+        throwEndMessage();
     }
 
-    void throwEndMessageNextFrame()
+    void throwEndMessage()
     {
         MessageManager.getInstance().Publish<ApplyDeformDataCompleteMessage>(new ApplyDeformDataCompleteMessage(this));
     }

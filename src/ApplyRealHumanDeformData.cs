@@ -52,15 +52,15 @@ public class ApplyRealHumanDeformData : MonoBehaviour, IApplyRealHumanDeformData
     {
         for (int i = 0; i < VerticesDatList.Count; i++)
         {
-            ContextToolsMain.getModule<IUI2DManager>().updateProgress(this.GetType().Name, (float)(i + 1) / (float)(VerticesDatList.Count));
+            ContextToolsMain.getModule<IUI2DManager>().updateProgress(this.GetType().Name, (float)(i + 1) / VerticesDatList.Count);
             VerticesDatList[i].Change();
         }
         VerticesDatList.Clear();
         //变形结束，通知外部
-        throwEndMessageNextFrame();
+        throwEndMessage();
     }
 
-    void throwEndMessageNextFrame()
+    void throwEndMessage()
     {
         MessageManager.getInstance().Publish<ApplyRealHumenDeformDataCompleteMessage>(new ApplyRealHumenDeformDataCompleteMessage(this));
     }

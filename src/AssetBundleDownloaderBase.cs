@@ -176,10 +176,7 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
         string code = getABCode();
         string appver = ContextToolsGlobal.getModule<IAuthenticateDataManager>().getAuthenData().AppVersion;
         // The platform is always "android".
-        string abtype = "";
-
-
-            abtype ="android";
+        string abtype = "android";
         string url = PropertiesManager.Instance.getDownloadIndivualModelUrl(code, appver, abtype);
 
         // A request failure still ends in OnDownloadComplete(""), so the app carries on with
@@ -192,7 +189,7 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
             JsonData jd = JsonMapper.ToObject(s);
             //提取返回值
 
-            long filezise = ValueParser.parseLong(jd["data"]["size"].ToString());
+            long filesize = ValueParser.parseLong(jd["data"]["size"].ToString());
             //出现不能  ContainsKey 正常 jd["data"] 类型判断错误，应该是JsonObject类型
             long rawsize = jd["data"].ContainsKey("rawSize") ? ValueParser.parseLong(jd["data"]["rawSize"].ToString()) : 0;
 
@@ -203,7 +200,7 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
             CommonModelParams param = new CommonModelParams();
             param.ABCode = code;
             param.ABVer = abver;
-            param.Filesize = filezise;
+            param.Filesize = filesize;
             param.Rawsize = rawsize;
             param.AppVer = appver;
 
@@ -261,7 +258,7 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
     void OnGetCommonABInfoSuccess(string url) {
 
         // The server returns a path relative to the domain.
-        string url2 = PropertiesManager.Instance.getDomainUrl() + url;
+        string fullUrl = PropertiesManager.Instance.getDomainUrl() + url;
 
 
 
@@ -269,7 +266,7 @@ public abstract class AssetBundleDownloaderBase : MonoBehaviour
 
         // The file is stored XOR-encrypted; ABModelLoaderBase decrypts it with needDecrypt set.
         // The 60 is handed to HttpDownloadFile as is.
-        StartCoroutine(WebRequestTools.HttpDownloadFile(url2, downloadPath, DownFileWriteType.XOREncrypt,
+        StartCoroutine(WebRequestTools.HttpDownloadFile(fullUrl, downloadPath, DownFileWriteType.XOREncrypt,
          (s, size) => {
 
              MyLog.log.DebugFormat("AB包文件下载完毕！{0}", s);
@@ -439,7 +436,7 @@ public class StaticMeshChangeVertices
     /// Static and shared by every instance. Each handler may change the vertex array in place
     /// before it is stored.
     /// </summary>
-    public static List<IModelSpecialWork> specialWorkLsit = new List<IModelSpecialWork>();
+    public static List<IModelSpecialWork> specialWorkList = new List<IModelSpecialWork>();
 
     Transform Parent;
 
@@ -529,8 +526,7 @@ public class StaticMeshChangeVertices
         for (int dataIndex = 0; dataIndex < totalLength; dataIndex++)
         {
 
-            string namestring = "";
-            namestring = readstring(cppbuffer, br);
+            string namestring = readstring(cppbuffer, br);
 
             //查找场景中是否存在该模型
             Transform TargetTran = SearchObject.FindChild(Parent, namestring);
@@ -564,11 +560,11 @@ public class StaticMeshChangeVertices
             }
 
             //从  IModelSpecialWork  中检索所有处理器，传入参数，调用特殊处理逻辑
-            foreach (var specialtimp in specialWorkLsit)
+            foreach (var specialWork in specialWorkList)
             {
-                if (specialtimp.isNeedDoSpecial(namestring))
+                if (specialWork.isNeedDoSpecial(namestring))
                 {
-                    specialtimp.doSpecialWork(newVertices, modelTarget, namestring);
+                    specialWork.doSpecialWork(newVertices, modelTarget, namestring);
                 }
 
             }
@@ -591,25 +587,25 @@ public class StaticMeshChangeVertices
     public void Change()
     {
 
-        foreach (var temp in VerticesDic)
+        foreach (var entry in VerticesDic)
         {
 
-            Mesh msh = temp.Key.GetComponent<MeshFilter>().mesh;
+            Mesh mesh = entry.Key.GetComponent<MeshFilter>().mesh;
 
 
             // A size mismatch is only logged; the vertices are still assigned. Unity rejects or
             // misuses arrays that do not match the triangle indices.
-            if (msh.vertices.Length != temp.Value.Length)
+            if (mesh.vertices.Length != entry.Value.Length)
             {
-                MyLog.log.ErrorFormat("{0}的定点数不一致！默认{1},变形数据顶点数{2}", temp.Key.name, msh.vertices.Length, temp.Value.Length);
+                MyLog.log.ErrorFormat("{0}的定点数不一致！默认{1},变形数据顶点数{2}", entry.Key.name, mesh.vertices.Length, entry.Value.Length);
             }
 
 
-            msh.vertices = temp.Value;
+            mesh.vertices = entry.Value;
             // Normals and bounds are rebuilt after the vertices move, or lighting and culling
             // would still use the old shape.
-            msh.RecalculateNormals();
-            msh.RecalculateBounds();
+            mesh.RecalculateNormals();
+            mesh.RecalculateBounds();
         }
 
 

@@ -8,7 +8,7 @@ using Loxodon.Framework.Services;
 
 public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
 {
-    public string OhterFileFolderPath;
+    public string OtherFileFolderPath;
     public string DeformDataPath;
     /// <summary>
     /// Sent as parm.Ver and compared against the cached parameters, so raising it causes every
@@ -18,8 +18,8 @@ public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
 
     void Start()
     {
-        OhterFileFolderPath = Path.Combine(Application.persistentDataPath, "DigitalBodyOther");
-        DeformDataPath = Path.Combine(OhterFileFolderPath, "deform");
+        OtherFileFolderPath = Path.Combine(Application.persistentDataPath, "DigitalBodyOther");
+        DeformDataPath = Path.Combine(OtherFileFolderPath, "deform");
         if (!Directory.Exists(DeformDataPath))
         {
             Directory.CreateDirectory(DeformDataPath);
@@ -64,10 +64,10 @@ public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
         {
             Directory.CreateDirectory(DeformDataPath);
         }
-        DirectoryInfo TheFolder = new DirectoryInfo(DeformDataPath);
+        DirectoryInfo folder = new DirectoryInfo(DeformDataPath);
         // Sums every file under the deform folder, including subfolders, to compare with the size
         // the server reported.
-        FileInfo[] files = TheFolder.GetFiles("*.*", SearchOption.AllDirectories);
+        FileInfo[] files = folder.GetFiles("*.*", SearchOption.AllDirectories);
         long totalFileSize = 0;
         foreach (FileInfo file in files)
         {
@@ -167,7 +167,7 @@ public class DeformDataManager : MonoBehaviour, IDeformDataManager, IDisposable
 		     // The decrement is shared by the closures over filecount; e.g. 3 of 4 files done
 		     // gives (4-1)/4 = 0.75.
 		     int leftcount= --filecount;
-                 float val = (float)(namelist.Count - leftcount) / (float)namelist.Count;
+                 float val = (float)(namelist.Count - leftcount) / namelist.Count;
                  ContextToolsMain.getModule<IUI2DManager>().updateProgress(GetType().Name, val);
                  if (leftcount== 0)
                  {
