@@ -12,13 +12,13 @@ using UnityEngine;
 	void Start () {
              // Accessing .mesh on each filter gives it its own mesh instance, so the recalculation
              // below does not touch the shared asset.
-             var mesh = transform.GetComponentsInChildren<MeshFilter>();
+             var meshFilters = transform.GetComponentsInChildren<MeshFilter>();
 
-        for (int i = 0; i < mesh.Length; i++)
+        for (int i = 0; i < meshFilters.Length; i++)
         {
             // Runs once at start; redoing it every frame would cost performance for no change.
-            mesh[i].mesh.RecalculateBounds();
-            mesh[i].mesh.RecalculateNormals();
+            meshFilters[i].mesh.RecalculateBounds();
+            meshFilters[i].mesh.RecalculateNormals();
 
         }
 

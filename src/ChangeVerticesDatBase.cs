@@ -229,42 +229,42 @@ public class SkeletonMeshChangeVertices : ChangeVerticesDatBase
         }
         //生成变形mesh
 
-        var mesh2 = new Mesh();
+        var deformedMesh = new Mesh();
 
 
         // A new mesh is built so that sharedMesh, which other renderers may also use, is not
         // edited in place.
-        mesh2.vertices = newVertices;
-        mesh2.normals = curr_mesh.normals;
-        mesh2.bindposes = curr_mesh.bindposes;
-        mesh2.triangles = curr_mesh.triangles;
+        deformedMesh.vertices = newVertices;
+        deformedMesh.normals = curr_mesh.normals;
+        deformedMesh.bindposes = curr_mesh.bindposes;
+        deformedMesh.triangles = curr_mesh.triangles;
 
-        mesh2.boneWeights = curr_mesh.boneWeights;
-        mesh2.uv = curr_mesh.uv;
+        deformedMesh.boneWeights = curr_mesh.boneWeights;
+        deformedMesh.uv = curr_mesh.uv;
         // Each submesh is copied on its own so that several materials keep their triangle ranges.
-        mesh2.subMeshCount = curr_mesh.subMeshCount;
+        deformedMesh.subMeshCount = curr_mesh.subMeshCount;
         for (int i = 0; i < curr_mesh.subMeshCount; i++)
         {
-            var tmparr = curr_mesh.GetTriangles(i);
-            mesh2.SetTriangles(tmparr, i);
+            var submeshTriangles = curr_mesh.GetTriangles(i);
+            deformedMesh.SetTriangles(submeshTriangles, i);
         }
 
 
-        Transform[] t2s = msr.bones;
-        Matrix4x4[] bindPoses = new Matrix4x4[mesh2.bindposes.Length];
+        Transform[] bones = msr.bones;
+        Matrix4x4[] bindPoses = new Matrix4x4[deformedMesh.bindposes.Length];
 
-        for (int i = 0; i < t2s.Length; i++)
+        for (int i = 0; i < bones.Length; i++)
         {
             // Bind poses are rebuilt from where the bones are now, so the moved skeleton becomes
             // the rest pose and the mesh does not double-deform. Filled by bone index, so the bone
             // count must not exceed the bindpose count.
-            bindPoses[i] = t2s[i].worldToLocalMatrix * msr.transform.localToWorldMatrix;
+            bindPoses[i] = bones[i].worldToLocalMatrix * msr.transform.localToWorldMatrix;
         }
 
-        mesh2.bindposes = bindPoses;
+        deformedMesh.bindposes = bindPoses;
 
-        mesh2.RecalculateBounds();
-        tran.GetComponent<SkinnedMeshRenderer>().sharedMesh = mesh2;
+        deformedMesh.RecalculateBounds();
+        tran.GetComponent<SkinnedMeshRenderer>().sharedMesh = deformedMesh;
 
     }
 
@@ -380,15 +380,14 @@ public class SkeletonMeshChangeVertices : ChangeVerticesDatBase
 
 
         int[] triangles = rebuildnormalsint.ToArray();
-        Vector3[] vertices2 = rebuildvertices.ToArray();
+        Vector3[] newVertices = rebuildvertices.ToArray();
         Vector2[] uv = rebuilduv.ToArray();
-        Mesh mesh = new Mesh();
 
         // Triangles are replaced before vertices, since the engine refuses fewer vertices than
         // the triangles use; the new indices all fall inside the smaller array. Each merged point
         // keeps the UV of its first use.
         srcMesh.triangles = triangles;
-        srcMesh.vertices = vertices2;
+        srcMesh.vertices = newVertices;
         srcMesh.uv = uv;
         MyLog.log.DebugFormat("法线缓冲生成完毕");
 

@@ -23,17 +23,17 @@ public class IndividualABManagerNew : AssetBundleDownloaderBase, IIndividualABMa
 
     protected override string getABCode()
     {
-        string abmodelFileList;
+        string abcode;
         // Any gender value other than Male selects the female bundle.
         if (m_Gender == Gender.Male)
         {
-            abmodelFileList = AB_Code_Male;
+            abcode = AB_Code_Male;
         }
         else
         {
-            abmodelFileList = AB_Code_Female;
+            abcode = AB_Code_Female;
         }
-        return abmodelFileList;
+        return abcode;
     }
 
     protected override string getChineseName()

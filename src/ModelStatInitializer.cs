@@ -15,16 +15,16 @@ public class ModelStatInitializer
     /// 模型加载完成时初始化
     /// </summary>
     /// <param name="model"></param>
-    /// <param name="modeinfo"></param>
-    public static void OnModelNeedInitStat(GameObject model, AtlasModelInfo modeinfo)
+    /// <param name="modelInfo"></param>
+    public static void OnModelNeedInitStat(GameObject model, AtlasModelInfo modelInfo)
     {
         Unuse_Transparent = Resources.Load<Material>(Unuse_TransparentRes);
 
 
-        if (modeinfo != null)
+        if (modelInfo != null)
         {
             //判断破圈
-            if (!modeinfo.canOperate)
+            if (!modelInfo.canOperate)
             {
                 var collider = model.GetComponent<Collider>();
                 if (collider != null)
@@ -34,7 +34,7 @@ public class ModelStatInitializer
             }
 
             //判断是否透明
-            if (modeinfo.isTransparent)
+            if (modelInfo.isTransparent)
             {
                 model.GetComponent<MeshRenderer>().materials = MaterialTools.makeSimpleMaterial(model.transform, Unuse_Transparent);
             }

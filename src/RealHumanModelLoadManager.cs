@@ -22,9 +22,9 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
     {
         messageHandlers.ForEach(h => h.Dispose());
         messageHandlers.Clear();
-        var s = MessageManager.getInstance()
+        var subscription = MessageManager.getInstance()
             .Subscribe<ApplyRealHumenDeformDataCompleteMessage>(OnApplyRealHumenDeformDataComplete);
-        messageHandlers.Add(s);
+        messageHandlers.Add(subscription);
     }
 
     private void OnApplyRealHumenDeformDataComplete(ApplyRealHumenDeformDataCompleteMessage message)
@@ -67,20 +67,20 @@ public class RealHumanModelLoadManager : ABModelLoaderBase, IRealHumanModelLoadM
         getRootNodeObject().SetActive(false);
 
 
-        RuntimeAnimatorController tmpController;
+        RuntimeAnimatorController controller;
 
         if (m_Gender == Gender.Male)
         {
             // Needs a ModelRenderEffect in the scene, else this throws; the Animator may be on any
             // child of the root.
-            tmpController = GameObject.FindObjectOfType<ModelRenderEffect>().maleController;
+            controller = GameObject.FindObjectOfType<ModelRenderEffect>().maleController;
         }
         else
         {
-            tmpController = GameObject.FindObjectOfType<ModelRenderEffect>().femaleController;
+            controller = GameObject.FindObjectOfType<ModelRenderEffect>().femaleController;
         }
 
-        getRootNodeObject().GetComponentInChildren<Animator>(true).runtimeAnimatorController = tmpController;
+        getRootNodeObject().GetComponentInChildren<Animator>(true).runtimeAnimatorController = controller;
 
         ContextToolsMain.getModule<IUI2DManager>().updateProgress(GetType().Name, 1);
 
