@@ -56,8 +56,8 @@ public class CameraManager : MonoBehaviour
                 0);
             // Scales the pan step by its distance from the camera, relative to mMaxDistance, so
             // panning is faster when far away.
-            float radio = Vector3.Distance(tempDeltaPosition, Camera.main.transform.position) / CurCameraParams.mMaxDistance;
-            tempDeltaPosition *= radio * 0.5f;
+            float ratio = Vector3.Distance(tempDeltaPosition, Camera.main.transform.position) / CurCameraParams.mMaxDistance;
+            tempDeltaPosition *= ratio * 0.5f;
             mCameraDistance.CameraMove(tempDeltaPosition, CurCamera, mCameraRotate.Rotation);
         }
         else

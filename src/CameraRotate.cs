@@ -50,9 +50,7 @@ public class CameraRotate : IRotateInterface
         y = y * mCameraParams.mRotateSpeed;
         if (Mathf.Abs(x) > 0 || Mathf.Abs(y) > 0)
         {
-            Vector3 tempEuler;
-            Quaternion angle = (curCamera.transform.localRotation);
-            tempEuler = angle.eulerAngles;
+            Vector3 tempEuler = curCamera.transform.localRotation.eulerAngles;
             // Caps yaw per call at 100 degrees to avoid large jumps from a single input.
             x = x > 100 ? 100 : x;
             x = x < -100 ? -100 : x;
