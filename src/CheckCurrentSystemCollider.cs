@@ -64,12 +64,12 @@ public class CheckCurrentSystemCollider : MonoBehaviour
 		}
 	}
 
-	private void doEffectChange(SystemIconEffectController smallerController)
+	private void doEffectChange(SystemIconEffectController nearestController)
 	{
-		currEnableSys = smallerController.name;
+		currEnableSys = nearestController.name;
         // This is a substring test against one string, so any name found inside the list, such as
         // "other" or "Status", also matches.
-        if ("generalStatus,healthHistory,other".Contains(smallerController.name))
+        if ("generalStatus,healthHistory,other".Contains(nearestController.name))
         {
             spcecialEffect.restoreHiddenstat();
             spcecialEffect.restoreDefaultMtrs(null);
@@ -83,7 +83,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
 		AnatomySystemType stype;
 		// Icon names that do not parse as an AnatomySystemType are ignored, and currEnableSys
 		// keeps the new name anyway.
-		if(!Enum.TryParse(smallerController.name, out stype))
+		if(!Enum.TryParse(nearestController.name, out stype))
 		{
 			return;
 		}
@@ -110,7 +110,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
         spcecialEffect.restoreDefaultMtrs(modelnames);
 
         //模型框的切换
-        stencilController.moveTo(smallerController.name);
+        stencilController.moveTo(nearestController.name);
 
 	}
 
