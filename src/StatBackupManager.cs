@@ -67,23 +67,23 @@ public class StatBackupManager
         switch (type)
         {
             case OperationType.ChangeMTR:
-                foreach (var i in command.changeTargets)
+                foreach (var target in command.changeTargets)
                 {
-                    i.GetComponent<UnityEngine.Renderer>().materials = command.backupMaterials;
+                    target.GetComponent<UnityEngine.Renderer>().materials = command.backupMaterials;
                 }
                 break;
             case OperationType.ChangeActive:
                 //恢复所有的子项正常显示
-                foreach (var i in command.changeTargets)
+                foreach (var target in command.changeTargets)
                 {
-                    i.gameObject.SetActive(true);
+                    target.gameObject.SetActive(true);
                 }
                 break;
             case OperationType.Isolate:
                 //恢复所有的子项正常显示
-                foreach (var i in command.changeTargets)
+                foreach (var target in command.changeTargets)
                 {
-                    i.gameObject.SetActive(true);
+                    target.gameObject.SetActive(true);
                 }
                 break;
             default:
