@@ -56,7 +56,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
 
 			// The effect changes only when the nearest icon differs by name from the last one, so
 			// the same system is not re-applied every frame.
-			if (prevController == null || ((currController != null) && (prevController.name != currController.name)))
+			if (prevController == null || ((currController != null) && (prevController.systemName != currController.systemName)))
 			{
 				prevController = currController;
 				doEffectChange(currController);
@@ -66,10 +66,10 @@ public class CheckCurrentSystemCollider : MonoBehaviour
 
 	private void doEffectChange(SystemIconEffectController smallerController)
 	{
-		currEnableSys = smallerController.name;
+		currEnableSys = smallerController.systemName;
         // This is a substring test against one string, so any name found inside the list, such as
         // "other" or "Status", also matches.
-        if ("generalStatus,healthHistory,other".Contains(smallerController.name))
+        if ("generalStatus,healthHistory,other".Contains(smallerController.systemName))
         {
             spcecialEffect.restoreHiddenstat();
             spcecialEffect.restoreDefaultMtrs(null);
@@ -83,7 +83,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
 		AnatomySystemType stype;
 		// Icon names that do not parse as an AnatomySystemType are ignored, and currEnableSys
 		// keeps the new name anyway.
-		if(!Enum.TryParse(smallerController.name, out stype))
+		if(!Enum.TryParse(smallerController.systemName, out stype))
 		{
 			return;
 		}
@@ -110,7 +110,7 @@ public class CheckCurrentSystemCollider : MonoBehaviour
         spcecialEffect.restoreDefaultMtrs(modelnames);
 
         //模型框的切换
-        stencilController.moveTo(smallerController.name);
+        stencilController.moveTo(smallerController.systemName);
 
 	}
 

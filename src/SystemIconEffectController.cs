@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SystemIconEffectController : MonoBehaviour
 {
-    public string name;
+    public string systemName;
     private GameObject markTextImg;
     private GameObject markText;
     private GameObject helix;
@@ -101,7 +101,7 @@ public class SystemIconEffectController : MonoBehaviour
             expand = false;
         }
 
-        MyLog.log.DebugFormat("点击螺旋线UI抬起，系统为：{0}", name);
+        MyLog.log.DebugFormat("点击螺旋线UI抬起，系统为：{0}", systemName);
         //使用系统角度的父元素即空子系统
         if (EmptyMarkRoot == null)
         {
@@ -110,16 +110,16 @@ public class SystemIconEffectController : MonoBehaviour
             EmptyMarkRoot = GameObject.Find("EmptyMarkRoot");
         }
         //找到系统角度对应的父元素
-        GameObject SystemEmptyMarkRoot = SearchObject.FindChild(EmptyMarkRoot.transform, name)?.gameObject;
+        GameObject SystemEmptyMarkRoot = SearchObject.FindChild(EmptyMarkRoot.transform, systemName)?.gameObject;
         if (SystemEmptyMarkRoot != null)
         {
             //系统差异化距离
-            float Distance = Setting.GetComponent<SystemCameraDistance>().GetSystemDistance(name);
+            float Distance = Setting.GetComponent<SystemCameraDistance>().GetSystemDistance(systemName);
             Vector3 focusOffset = Vector3.zero;
             // This is a substring test on one joined string, not a list lookup. Any name that
             // occurs inside that text keeps a zero offset, so these systems aim the camera at the
             // mark root itself.
-            if (!"generalStatus,wholeBody,healthHistory,other".Contains(name))
+            if (!"generalStatus,wholeBody,healthHistory,other".Contains(systemName))
             {
                 focusOffset = Setting.GetComponent<SystemCameraDistance>().focusOffset;
             }
@@ -133,15 +133,15 @@ public class SystemIconEffectController : MonoBehaviour
 
         // These three systems open their own panels rather than highlighting models. Their names
         // may also fail the enum parse below and end the method there.
-        if (name == "healthHistory")
+        if (systemName == "healthHistory")
         {
             OnHistoryTargetClick();
         }
-        else if (name == "generalStatus")
+        else if (systemName == "generalStatus")
         {
             OnStausTargetClick();
         }
-        else if (name.Contains("other"))
+        else if (systemName.Contains("other"))
         {
             OnOtherTargetClick();
         }
@@ -161,7 +161,7 @@ public class SystemIconEffectController : MonoBehaviour
         AnatomySystemType Sys;
 
         // Only names that parse as AnatomySystemType go on to isolate and highlight models.
-        if (!Enum.TryParse(name, out Sys))
+        if (!Enum.TryParse(systemName, out Sys))
         {
             return;
         }
@@ -185,9 +185,9 @@ public class SystemIconEffectController : MonoBehaviour
 
         //显示选中模型颜色
         IssuePointDataStructure dataStructure = ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDateStructure();
-        if (dataStructure.GetSpecificDiseaseInfoDic.ContainsKey(name))
+        if (dataStructure.GetSpecificDiseaseInfoDic.ContainsKey(systemName))
         {
-            List<IssuePointDataStructure.DiseaseList> diseaseList = dataStructure.GetSpecificDiseaseInfoDic[name];
+            List<IssuePointDataStructure.DiseaseList> diseaseList = dataStructure.GetSpecificDiseaseInfoDic[systemName];
             List<string> highlightModelNames = new List<string>();
             for (int i = 0; i < diseaseList.Count; i++)
             {
@@ -210,13 +210,13 @@ public class SystemIconEffectController : MonoBehaviour
         {  
             // Passes the count last set by showMarkText, so the top button shows the same number
             // as the red mark.
-            System=name,
+            System=systemName,
             IssueCount=issuePointCount,
             HelixRoot=helix,
         }.show();
 
         //显示对应问题点
-        NullObjectController.toggleIssueMarkShow(name, true);
+        NullObjectController.toggleIssueMarkShow(systemName, true);
 
         if (modelroot_real == null)
         {

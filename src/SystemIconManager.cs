@@ -34,7 +34,7 @@ public class SystemIconManager : MonoBehaviour, ISystemIconManager
             // Icons start hidden until showAllSysIcon turns them on.
             tmpBtn.SetActive(false);
 
-            tmpController.name = tmpsysName;
+            tmpController.systemName = tmpsysName;
 
             iconlist.Add(tmpBtn.transform);
         }
@@ -68,32 +68,32 @@ public class SystemIconManager : MonoBehaviour, ISystemIconManager
 
 
             // State and history icons never show a count, whatever data exists.
-            if ((tmpController.name.Contains("generalStatus") || tmpController.name.Contains("healthHistory")))
+            if ((tmpController.systemName.Contains("generalStatus") || tmpController.systemName.Contains("healthHistory")))
             {
-                tmpController.showButtonImg(true, tmpController.name);
+                tmpController.showButtonImg(true, tmpController.systemName);
                 tmpController.showMarkText(0);
             }
             else
             {
                 // Systems with no disease entry get the plain image and a zero count.
-                if (!issueData.GetSpecificDiseaseInfoDic.ContainsKey(tmpController.name))
+                if (!issueData.GetSpecificDiseaseInfoDic.ContainsKey(tmpController.systemName))
                 {
-                    tmpController.showButtonImg(true, tmpController.name);
+                    tmpController.showButtonImg(true, tmpController.systemName);
                     tmpController.showMarkText(0);
                     continue;
                 }
 
-                var diseaseFullList = issueData.GetSpecificDiseaseInfoDic[tmpController.name];
+                var diseaseFullList = issueData.GetSpecificDiseaseInfoDic[tmpController.systemName];
 
                 // Only a nonzero count switches to the marked image.
                 if (diseaseFullList.Count > 0)
                 {
-                    tmpController.showButtonImg(false, tmpController.name);
+                    tmpController.showButtonImg(false, tmpController.systemName);
                     tmpController.showMarkText(diseaseFullList.Count);
                 }
                 else
                 {
-                    tmpController.showButtonImg(true, tmpController.name);
+                    tmpController.showButtonImg(true, tmpController.systemName);
                     tmpController.showMarkText(diseaseFullList.Count);
                 }
             }
