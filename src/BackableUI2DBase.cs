@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public abstract class BackableUI2DBase : UI2DBase
 {
     protected IssuePointDataStructure issuePointData =
-            ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDateStructure();
+            ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDataStructure();
     public GameObject HelixRoot;
     private IDisposable focusBackHandler;
 

@@ -3,7 +3,7 @@ using System;
 
 public interface IIssuePointDataManager : IDisposable
 {
-    IssuePointDataStructure getIssuePointDateStructure();
+    IssuePointDataStructure getIssuePointDataStructure();
     Dictionary<string, ModelNodeBaseDisease> getModelBaseDiseaseDataDic();
     void setFakeInfo(string s);
     void webGetIssuePointData();

@@ -18,7 +18,7 @@ public class IssuePointDataManager : MonoBehaviour, IIssuePointDataManager
         return issuePointDataDic;
     }
 
-    public IssuePointDataStructure getIssuePointDateStructure()
+    public IssuePointDataStructure getIssuePointDataStructure()
     {
         return IssuePointDataStructure;
     }

@@ -184,7 +184,7 @@ public class SystemIconEffectController : MonoBehaviour
         Setting.restoreDefaultMtrs(ModelList);
 
         //显示选中模型颜色
-        IssuePointDataStructure dataStructure = ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDateStructure();
+        IssuePointDataStructure dataStructure = ContextToolsMain.getModule<IIssuePointDataManager>().getIssuePointDataStructure();
         if (dataStructure.GetSpecificDiseaseInfoDic.ContainsKey(systemName))
         {
             List<IssuePointDataStructure.DiseaseList> diseaseList = dataStructure.GetSpecificDiseaseInfoDic[systemName];

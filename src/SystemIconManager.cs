@@ -64,7 +64,7 @@ public class SystemIconManager : MonoBehaviour, ISystemIconManager
         {
             var tmpController = i.gameObject.GetComponent<SystemIconEffectController>();
 
-            var issueData = issueputController.getIssuePointDateStructure();
+            var issueData = issueputController.getIssuePointDataStructure();
 
 
             // State and history icons never show a count, whatever data exists.
