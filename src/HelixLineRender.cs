@@ -48,7 +48,7 @@ public class HelixLineRender : MonoBehaviour
 	/// <summary>
 	/// 输入管理
 	/// </summary>
-	private InputManager Input;
+	private InputManager inputManager;
 
 	// Use this for initialization
 	private void Awake()
@@ -61,7 +61,7 @@ public class HelixLineRender : MonoBehaviour
 
 	private void Start()
 	{
-		Input = FindObjectOfType<InputManager>();
+		inputManager = FindObjectOfType<InputManager>();
 		enableControlByInput();
 		syncChildrenLayer();
 	}
@@ -97,7 +97,7 @@ public class HelixLineRender : MonoBehaviour
 	{
 		// Horizontal camera rotation shifts all sockets along the helix parameter, so the icons
 		// slide along the line as the camera turns.
-		socketMoveDeltaT += Input.m_Rx * iconmoveSpeed;
+		socketMoveDeltaT += inputManager.m_Rx * iconmoveSpeed;
 	}
 
 	private void createAll()
