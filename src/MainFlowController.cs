@@ -25,7 +25,7 @@ public class MainFlowController:IMainFlowController,IDisposable
     private Transform individualRoot;
     private Transform modelroot_real;
     private Transform HelixLineRoot;
-    private GameObject StencilMaskBallController;
+    private GameObject stencilMaskBall;
     public bool IndividualSceneFinish
     {
         get;
@@ -41,7 +41,7 @@ public class MainFlowController:IMainFlowController,IDisposable
         individualRoot = GameObject.Find("modelroot").transform;
         modelroot_real = GameObject.Find("modelroot_real").transform;
         HelixLineRoot = GameObject.Find("HelixLineRoot").transform;
-        StencilMaskBallController = GameObject.Find("StencilMaskBall");
+        stencilMaskBall = GameObject.Find("StencilMaskBall");
         IndividualSceneFinish = true;
         registMessages();
         startApplyDeformCondition = 2;
@@ -272,8 +272,8 @@ public class MainFlowController:IMainFlowController,IDisposable
             startShowStencilMaskCondition = 2;
             GlobalStatManager gsm = GameObject.FindObjectOfType<GlobalStatManager>();
             gsm.isFirstStart = false;
-            StencilMaskBallController.GetComponent<StencilMaskBallController>().show(true);
-            StencilMaskBallController.GetComponent<StencilMaskBallController>().moveTo("wholeBody");
+            stencilMaskBall.GetComponent<StencilMaskBallController>().show(true);
+            stencilMaskBall.GetComponent<StencilMaskBallController>().moveTo("wholeBody");
             // The finish notice is sent a frame later, after the stencil ball has been shown and
             // moved.
             InvokeHelper.InvokeNextFrame(InformIndividualFinishLater);
