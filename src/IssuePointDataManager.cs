@@ -92,30 +92,30 @@ public class IssuePointDataManager : MonoBehaviour, IIssuePointDataManager
     {
         modelBaseDiseaseDataDic.Clear();
 
-        foreach (var keyValuePair in StaticDataFileManager.PartDefineDataDic)
+        foreach (var partPair in StaticDataFileManager.PartDefineDataDic)
         {
-            foreach (var keyValuePair2 in issuePointDataDic)
+            foreach (var systemPair in issuePointDataDic)
             {
-                var sysCode = keyValuePair2.Value.sysCode;
+                var sysCode = systemPair.Value.sysCode;
 
-                foreach (var keyValuePair3 in keyValuePair2.Value.sysDiseaseList)
+                foreach (var disease in systemPair.Value.sysDiseaseList)
                 {
-                    if (keyValuePair3.modelMark == keyValuePair.Value.NodeName)
+                    if (disease.modelMark == partPair.Value.NodeName)
                     {
-                        if (modelBaseDiseaseDataDic.ContainsKey(keyValuePair.Value.NullObjectName))
+                        if (modelBaseDiseaseDataDic.ContainsKey(partPair.Value.NullObjectName))
                         {
-                            modelBaseDiseaseDataDic[keyValuePair.Value.NullObjectName].diseaseData.Add(keyValuePair3);
+                            modelBaseDiseaseDataDic[partPair.Value.NullObjectName].diseaseData.Add(disease);
                             // Codes are appended with no separator, so two records "A" and "B"
                             // give "AB".
-                            modelBaseDiseaseDataDic[keyValuePair.Value.NullObjectName].syscode += keyValuePair3.sysCode;
+                            modelBaseDiseaseDataDic[partPair.Value.NullObjectName].syscode += disease.sysCode;
                         }
                         else
                         {
                             ModelNodeBaseDisease mb = new ModelNodeBaseDisease();
                             mb.diseaseData = new List<Sysdiseaselist>();
-                            mb.diseaseData.Add(keyValuePair3);
-                            mb.nullModelMark = keyValuePair.Value.NullObjectName;
-                            mb.partdefine = keyValuePair.Value;
+                            mb.diseaseData.Add(disease);
+                            mb.nullModelMark = partPair.Value.NullObjectName;
+                            mb.partdefine = partPair.Value;
                             mb.syscode = sysCode;
 
                             modelBaseDiseaseDataDic.Add(mb.nullModelMark, mb);
