@@ -119,12 +119,12 @@ public class IssuePointDataStructure
     /// </summary>
     private void ProcessDisease(KeyValuePair<string, IssuePointData> item, Sysdiseaselist[] sysDiseaseList, int i)
     {
-        var modelMask = sysDiseaseList[i].modelMark;
-        MyLog.log.DebugFormat("modelMark is  " + modelMask);
+        var modelMark = sysDiseaseList[i].modelMark;
+        MyLog.log.DebugFormat("modelMark is  " + modelMark);
         // A modelMark missing from the part table takes the else branch below.
-        StaticDataFileManager.PartDefineDataDic.TryGetValue(modelMask, out var tmpPartDefine);
+        StaticDataFileManager.PartDefineDataDic.TryGetValue(modelMark, out var tmpPartDefine);
 
-        if (tmpPartDefine.NodeName == modelMask) //模型名字匹配
+        if (tmpPartDefine.NodeName == modelMark) //模型名字匹配
         {
             // Systems in the other list share the "other" key, so their counts merge into one
             // icon.
@@ -154,7 +154,7 @@ public class IssuePointDataStructure
         }
         else
         {
-            MyLog.log.DebugFormat("未找到" + modelMask + "对应的空物体");
+            MyLog.log.DebugFormat("未找到" + modelMark + "对应的空物体");
         }
     }
 
