@@ -47,18 +47,18 @@ public class MainDebugManager : MonoBehaviour
         getInputData();
         //生成模型数据按钮点击事件绑定
         GameObject PG_GetDeformData_btn = GameObject.Find("PG_GetDeformData_btn");
-        Button btn = PG_GetDeformData_btn.GetComponent<Button>();
-        btn.onClick.AddListener(OnGetDeformDataClick);
+        Button getDeformDataBtn = PG_GetDeformData_btn.GetComponent<Button>();
+        getDeformDataBtn.onClick.AddListener(OnGetDeformDataClick);
 
         //清空存储按钮点击事件绑定
         GameObject PG_ClearPrefenceBtn = GameObject.Find("PG_ClearPrefenceBtn");
-        Button btn3 = PG_ClearPrefenceBtn.GetComponent<Button>();
-        btn3.onClick.AddListener(OnClearAllPrefClick);
+        Button clearPrefBtn = PG_ClearPrefenceBtn.GetComponent<Button>();
+        clearPrefBtn.onClick.AddListener(OnClearAllPrefClick);
 
         //加载静态数据
         GameObject PG_LoadStaticDataBtn = GameObject.Find("PG_LoadStaticDataBtn");
-        Button btn4 = PG_LoadStaticDataBtn.GetComponent<Button>();
-        btn4.onClick.AddListener(OnLoadStaticDataClick);
+        Button loadStaticDataBtn = PG_LoadStaticDataBtn.GetComponent<Button>();
+        loadStaticDataBtn.onClick.AddListener(OnLoadStaticDataClick);
         //聚焦系统方法
         GameObject FocusSystemBtn = GameObject.Find("FocusSystemBtn");
         Button FocusSystemBtn_btn = FocusSystemBtn.GetComponent<Button>();
@@ -100,8 +100,8 @@ public class MainDebugManager : MonoBehaviour
 
         //主界面返回场景按钮事件绑定
         GameObject MainReturnBtn = GameObject.Find("PG_MainReturnBtn");
-        Button btn2 = MainReturnBtn.GetComponent<Button>();
-        btn2.onClick.AddListener(OnMainReturnBtnClick);
+        Button MainReturnBtn_btn = MainReturnBtn.GetComponent<Button>();
+        MainReturnBtn_btn.onClick.AddListener(OnMainReturnBtnClick);
     }
 
     private void OnFocusSystemBtn()
@@ -302,11 +302,11 @@ public class MainDebugManager : MonoBehaviour
     /// </summary>
     private void OnLoadStaticDataClick()
     {
-        Dictionary<string, Historycontent> dic = StaticDataFileManager.LifeAndHistoryDic;
+        Dictionary<string, Historycontent> lifeAndHistoryDic = StaticDataFileManager.LifeAndHistoryDic;
 
-        SysModelDefinetion dd = StaticDataFileManager.SysModelDefData;
+        SysModelDefinetion sysModelDef = StaticDataFileManager.SysModelDefData;
 
-        Dictionary<string, Partdefine> ddddd = StaticDataFileManager.PartDefineDataDic;
+        Dictionary<string, Partdefine> partDefineDic = StaticDataFileManager.PartDefineDataDic;
 
         string[] models = StaticDataFileManager.GetSysModelList(Gender.Male, AnatomySystemType.nerve);
 

@@ -177,7 +177,7 @@ public class MainSceneStarter : MonoBehaviour {
         NullObjectController.loadEmptyPrefabs();
 
         // 加载模型坐标表
-        var aaa = StaticDataFileManager.SysModelDefData;
+        var sysModelDef = StaticDataFileManager.SysModelDefData;
 
 
         // 获取全局数据管理器
