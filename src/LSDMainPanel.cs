@@ -185,11 +185,11 @@ public class LSDMainPanel : UI2DBase_M
         ContextToolsMain.getModule<IDeformDataManager>().checkAndPrepareData(defomrDataParam);
 
         //发布问题点假数据
-        string password = "{ \"code\":\"0\",\"data\":[ ],\"msg\":\"成功\",\t\"success\":true}";
-        ContextToolsMain.getModule<IIssuePointDataManager>().setFakeInfo(password);
+        string fakeJson = "{ \"code\":\"0\",\"data\":[ ],\"msg\":\"成功\",\t\"success\":true}";
+        ContextToolsMain.getModule<IIssuePointDataManager>().setFakeInfo(fakeJson);
         //发布调查结果假数据
-        password ="{\"data\":{\"sleep\":67,\"total\":100,\"habit\":83,\"createTime\":\"2020 - 03 - 26 19:02:37\",\"isEmpty\":\"1\",\"mental\":81,\"diet\":87,\"body\":67,\"sport\":77}}";
-        ContextToolsMain.getModule<ISurveyResultDataManager>().setFakeInfo(password);
+        fakeJson ="{\"data\":{\"sleep\":67,\"total\":100,\"habit\":83,\"createTime\":\"2020 - 03 - 26 19:02:37\",\"isEmpty\":\"1\",\"mental\":81,\"diet\":87,\"body\":67,\"sport\":77}}";
+        ContextToolsMain.getModule<ISurveyResultDataManager>().setFakeInfo(fakeJson);
     }
 
     private void OnRefreshBtnClick()
