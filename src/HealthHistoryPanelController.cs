@@ -36,13 +36,13 @@ public class HealthHistoryPanelController : BackableUI2DBase {
             SearchObject.FindChild(Content.GetChild(childNum), "Text").GetComponent<Text>().text = "";
         }
         // An absent "healthHistory" key leaves the list empty, so every row keeps the placeholder.
-        List<IssuePointDataStructure.StateList> cods = new List<IssuePointDataStructure.StateList>();
+        List<IssuePointDataStructure.StateList> historyList = new List<IssuePointDataStructure.StateList>();
         if (issuePointData.GetStateAndHistoryInfoDic.ContainsKey("healthHistory"))
         {
-            cods = issuePointData.GetStateAndHistoryInfoDic["healthHistory"];
+            historyList = issuePointData.GetStateAndHistoryInfoDic["healthHistory"];
         }
 
-        for (int cod = 0; cod < cods.Count; cod++)
+        for (int i = 0; i < historyList.Count; i++)
         {
             JsonData json = FileRead.GetJson(Path.Combine(Application.streamingAssetsPath, "DataFiles", "LifeAndHistory.json"));
             for (int childNum = 0; childNum < Content.childCount; childNum++)
@@ -54,12 +54,12 @@ public class HealthHistoryPanelController : BackableUI2DBase {
 
                 // An entry lands in a row only when its icdCode is a key in the JSON file and that
                 // key's "title2" equals the row's title text; unknown codes are skipped.
-                if (json.ContainsKey(cods[cod].icdCode) && childTitle.text == json[cods[cod].icdCode]["title2"].ToString())
+                if (json.ContainsKey(historyList[i].icdCode) && childTitle.text == json[historyList[i].icdCode]["title2"].ToString())
                 {
                     content_normal.GetComponent<Text>().text = "";
                     // Diseases are appended space-separated, so several entries for one category
                     // build up in one row.
-                    contentText.text = contentText.text+" "+cods[cod].disease;
+                    contentText.text = contentText.text+" "+historyList[i].disease;
                     // An appended disease named "无" turns the row back into the placeholder and
                     // clears all text gathered so far for it.
                     if (contentText.text.Contains(" 无")) {

@@ -33,14 +33,14 @@ public class OtherSystemPanelController : BackableUI2DBase
     {
         var parentTran = SearchObject.FindChild(root.transform, "Content");
 
-        List<IssuePointDataStructure.DiseaseList> jsondata = new List<IssuePointDataStructure.DiseaseList>();
+        List<IssuePointDataStructure.DiseaseList> diseaseList = new List<IssuePointDataStructure.DiseaseList>();
 
         if (issuePointData.GetSpecificDiseaseInfoDic.ContainsKey("other"))
         {
-            jsondata = issuePointData.GetSpecificDiseaseInfoDic["other"];
+            diseaseList = issuePointData.GetSpecificDiseaseInfoDic["other"];
         }
 
-        if (jsondata.Count == 0)
+        if (diseaseList.Count == 0)
         {
             if (sysnormalui == null)
             {
@@ -51,11 +51,11 @@ public class OtherSystemPanelController : BackableUI2DBase
             sysnormalui.show();
         }
 
-        for (int i = 0; i < jsondata.Count; i++)
+        for (int i = 0; i < diseaseList.Count; i++)
         {
             // Contains here is a substring test on the comma-joined OtherSys string, so a
             // subSystem that is only part of a listed name also passes.
-            if (!OtherSys.Contains(jsondata[i].subSystem)) continue;
+            if (!OtherSys.Contains(diseaseList[i].subSystem)) continue;
 
 
             var item = Instantiate(Resources.Load<GameObject>("Prefeb/UI/MainUI/OtherItem"), parentTran.transform);
@@ -64,7 +64,7 @@ public class OtherSystemPanelController : BackableUI2DBase
 
             var btn = subItem.GetComponent<Button>();
             //设置子项文字内容
-            if (jsondata[i].diseaseType == "0")
+            if (diseaseList[i].diseaseType == "0")
             {
                 SearchObject.FindChild(btn.transform, "TextDisease").gameObject.SetActive(true);
             }
@@ -73,9 +73,9 @@ public class OtherSystemPanelController : BackableUI2DBase
                 SearchObject.FindChild(btn.transform, "Text").gameObject.SetActive(true);
             }
 
-            SearchObject.FindChild(item.transform, "title").GetComponent<Text>().text = jsondata[i].subSystem;
+            SearchObject.FindChild(item.transform, "title").GetComponent<Text>().text = diseaseList[i].subSystem;
             var contentText = SearchObject.FindChild(item.transform, "content").GetComponent<Text>();
-            var itemDiseaseName = jsondata[i].disease;
+            var itemDiseaseName = diseaseList[i].disease;
             // Names longer than 7 characters keep the first 6 plus "...", e.g. 9 characters become
             // 6 + "...". A 7-character name is shown whole.
             if (itemDiseaseName.Length > 7)
@@ -84,16 +84,16 @@ public class OtherSystemPanelController : BackableUI2DBase
             }
 
             contentText.text = itemDiseaseName;
-            var itemSpr = Resources.Load<Sprite>("Sprite/MainUI/other/" + jsondata[i].subSystem);
+            var itemSpr = Resources.Load<Sprite>("Sprite/MainUI/other/" + diseaseList[i].subSystem);
             // Falls back to the 其他 sprite when no sprite is named after the subSystem.
             itemSpr = itemSpr == null ? Resources.Load<Sprite>("Sprite/MainUI/other/其他") : itemSpr;
-            Debug.Log("Prefeb/Sprite/MainUI/other/" + jsondata[i].subSystem);
+            Debug.Log("Prefeb/Sprite/MainUI/other/" + diseaseList[i].subSystem);
             var image = SearchObject.FindChild(item.transform, "Icon").GetComponent<Image>();
             image.sprite = itemSpr;
             // Copied into locals so each listener keeps this item's values instead of reading
-            // jsondata later.
-            var diseaseType = jsondata[i].diseaseType;
-            var icd = jsondata[i].icdCode;
+            // diseaseList later.
+            var diseaseType = diseaseList[i].diseaseType;
+            var icd = diseaseList[i].icdCode;
             btn.onClick.AddListener(() => { ToPrimaryAPI.OnDetailButtonClick(icd, diseaseType); });
         }
     }
