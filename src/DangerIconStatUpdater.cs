@@ -35,8 +35,8 @@ public class DangerIconStatUpdater
     {
         root = GameObject.Find("modelroot_HighSuger");
         particle = SearchObject.FindChild(root.transform, "BlooSugar").GetComponent<ParticleSystem>();
-        var f = particle.main;
-        f.maxParticles = 1000;
+        var main = particle.main;
+        main.maxParticles = 1000;
     }
 
     /// <summary>

@@ -108,8 +108,8 @@ public class DebugUIMain : MonoBehaviour
     }
     private void OnSearchMoedelClick()
     {
-        string srarch_str = GameObject.Find("P_ModelName").GetComponent<InputField>().text;
-        MessageManager.getInstance().Publish(new SearchConretePartMessage(this, srarch_str));
+        string search_str = GameObject.Find("P_ModelName").GetComponent<InputField>().text;
+        MessageManager.getInstance().Publish(new SearchConretePartMessage(this, search_str));
     }
 
     private void OnChangeSceneClick()

@@ -58,13 +58,13 @@ public class SystemIconManager : MonoBehaviour, ISystemIconManager
 
     public void update3DIconStat()
     {
-        var issueputController = ContextToolsMain.getModule<IIssuePointDataManager>();
+        var issuePointDataManager = ContextToolsMain.getModule<IIssuePointDataManager>();
 
         foreach (var i in iconlist)
         {
             var tmpController = i.gameObject.GetComponent<SystemIconEffectController>();
 
-            var issueData = issueputController.getIssuePointDataStructure();
+            var issueData = issuePointDataManager.getIssuePointDataStructure();
 
 
             // State and history icons never show a count, whatever data exists.
