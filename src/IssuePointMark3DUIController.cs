@@ -25,7 +25,7 @@ public class IssuePointMark3DUIController
     public void create(Transform _parent, ModelNodeBaseDisease disease)
     {
 
-        var res = Resources.Load<GameObject>("Prefeb/UI/Canvas_Scroll_2D");
+        var res = Resources.Load<GameObject>(resPath);
         if (_parent != null)
         {
             this.rootnode = GameObject.Instantiate(res, _parent).transform;

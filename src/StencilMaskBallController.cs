@@ -60,7 +60,6 @@ public class StencilMaskBallController : MonoBehaviour
         msghandler = messenger.Subscribe<ScreenLongPushReleaseMessage>(OnScreenLongPushRelease);
         handlerList.Add(msghandler);
 
-        string path = Path.Combine(Application.streamingAssetsPath, "DataFiles/FullBodySystemAtlas.json");
         isFrezing = false;
     }
 
