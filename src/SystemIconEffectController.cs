@@ -300,18 +300,18 @@ public class SystemIconEffectController : MonoBehaviour
         // Enum.Parse throws if systemname is not a UI3DSystemType name.
         UI3DSystemType type = (UI3DSystemType)Enum.Parse(typeof(UI3DSystemType), systemname);
         string imgname = getImgName(type);
-        Sprite normalimg ;
+        Sprite mainImg ;
         if (isNormal)
         {
              // Sprite names are the base name followed by "B" for normal and "R" for abnormal. The
              // text sprite uses "T".
-             normalimg = SpriteAtlasTools.getSystemIcon(imgname + "B");
+             mainImg = SpriteAtlasTools.getSystemIcon(imgname + "B");
         }
         else
         {
-            normalimg = SpriteAtlasTools.getSystemIcon(imgname + "R");
+            mainImg = SpriteAtlasTools.getSystemIcon(imgname + "R");
         }
-        transform.Find("BtnMainImg").GetComponent<SpriteRenderer>().sprite = normalimg;
+        transform.Find("BtnMainImg").GetComponent<SpriteRenderer>().sprite = mainImg;
         showText(imgname);
 
     }
@@ -336,10 +336,10 @@ public class SystemIconEffectController : MonoBehaviour
     //切换文字贴图的方法
     public void showText(string imgname )
     {
-       var normalimg = SpriteAtlasTools.getSystemIcon(imgname + "T");
+       var textImg = SpriteAtlasTools.getSystemIcon(imgname + "T");
       
        
-        SearchObject.FindChild(transform, "BtnShowText").GetComponent<SpriteRenderer>().sprite = normalimg;
+        SearchObject.FindChild(transform, "BtnShowText").GetComponent<SpriteRenderer>().sprite = textImg;
     }
     /// <summary>
     /// Stores the count for Update and for the top button. Zero or a negative count hides the mark
