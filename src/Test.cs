@@ -10,12 +10,12 @@ public class Test : MonoBehaviour
 {
 	void Start () 
     {
-        string[] str = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath,"1.txt"));
-        JsonData aa = new JsonData();
-        for (int i = 0; i < str.Length; i++)
+        string[] lines = File.ReadAllLines(Path.Combine(Application.streamingAssetsPath,"1.txt"));
+        JsonData jsonArray = new JsonData();
+        for (int i = 0; i < lines.Length; i++)
         {
-            aa.Add(str[i]);//添加元素
+            jsonArray.Add(lines[i]);//添加元素
         }
-        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "1.json"), aa.ToJson());//输出文件
+        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "1.json"), jsonArray.ToJson());//输出文件
     }
  }
