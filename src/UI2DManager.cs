@@ -87,9 +87,7 @@ public class UI2DManager : MonoBehaviour, IUI2DManager
         messageHandlers.Clear();
 
 
-        var s = MessageManager.getInstance().Subscribe<ShowProgressPanelMessage>(OnShowProgressPanel);
-
-        messageHandlers.Add(s);
+        messageHandlers.Add(MessageManager.getInstance().Subscribe<ShowProgressPanelMessage>(OnShowProgressPanel));
     }
 
     public void showBackgroundProgress()
