@@ -19,7 +19,7 @@ public class CMedMainStart : MonoBehaviour
 		FindObjectOfType<PediaContextManager>().AddContext(context);
 
 		//获取服务容器
-		IServiceRegistry container = (IServiceRegistry)context.GetContainer ();
+		IServiceRegistry container = context.GetContainer ();
 		//将各个服务注册到服务容器
 		container.Register<IModelController> (new ModelControllerZhongYi ());
 		// The MonoBehaviour-backed services are created as children of this object, so destroying
@@ -39,7 +39,7 @@ public class CMedMainStart : MonoBehaviour
 	{
 		// Awake registers every service first and Start initialises them after that, so an init
 		// that resolves another service finds it already registered.
-		IServiceLocator locator = (IServiceLocator)context.GetContainer();
+		IServiceLocator locator = context.GetContainer();
 		locator.Resolve<IAtlasDataManager>().init();
 		locator.Resolve<IFileDownloadManager>().init();
 		// The bundle loader is initialised after the download manager and before the model

@@ -26,7 +26,7 @@ public class PediaMainStart : MonoBehaviour
         // registered, so other components can reach the same container.
         FindObjectOfType<PediaContextManager>().AddContext(context);
 
-        IServiceRegistry registry = (IServiceRegistry)context.GetContainer();
+        IServiceRegistry registry = context.GetContainer();
 
         registry.Register<IModelController>(new ModelController());
         registry.Register<IAtlasDataManager>(MonoServiceCreator.create<AtlasDataManager>(null, this.gameObject.transform));
@@ -40,7 +40,7 @@ public class PediaMainStart : MonoBehaviour
 
     void Start()
     {
-        IServiceLocator ctx = (IServiceLocator)context.GetContainer();
+        IServiceLocator ctx = context.GetContainer();
 
         // Atlas data and asset bundle managers are initialised before the model controller and
         // operation services that consume their output.
@@ -65,7 +65,7 @@ public class PediaMainStart : MonoBehaviour
         // Writes the data file before any atlas loads, so it is in place when model data is read.
         ToPrimaryAPI.WriteJson(NodeTools.Instance.PediaDataPath);
 
-        IServiceLocator ctx = (IServiceLocator)context.GetContainer();
+        IServiceLocator ctx = context.GetContainer();
         // The stat-init callback is installed before loadAtlasData so no loaded bundle misses it.
         ctx.Resolve<IAssetBundleManager>().setInitModelStatAction(ModelStatInitializer.OnModelNeedInitStat);
 

@@ -67,7 +67,7 @@ public class PediaSceneManager : MonoBehaviour
     {
         AsyncOperation Async = SceneManager.LoadSceneAsync(loadName, mode);
         Async.completed += OnFinish;
-        while (!(bool)(Async.isDone))
+        while (!Async.isDone)
         {
             yield return null;
         }
