@@ -43,13 +43,13 @@ public class SecondLevelUI : UI2DBase_DGuid
             //从第二级的子元素开始
             for (int i = 0; i < ParentDataTrs.childCount; i++)
             {
-                // Gender value 0 sees every node except female-only ones; Female users see every
-                // node whose sex value is not 0. Any other gender gets no items.
-                if ((int)userInfo.Gender == 0 && ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().sex != GuideNodeSex.Female)
+                // Male users see every node except female-only ones; Female users see every node
+                // except male-only ones. Any other gender gets no items.
+                if (userInfo.Gender == Gender.Male && ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().sex != GuideNodeSex.Female)
                 {
                     new ScrollViewItem2(content, ParentDataTrs.GetChild(i), OnTabBtnClick);
                 }
-                else if (userInfo.Gender == Gender.Female && (int)ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().sex != 0)
+                else if (userInfo.Gender == Gender.Female && ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().sex != GuideNodeSex.Male)
                 {
                     new ScrollViewItem2(content, ParentDataTrs.GetChild(i), OnTabBtnClick);
                 }
