@@ -31,11 +31,11 @@ public class DGuideDataManager : MonoBehaviour, IDGuideDataManager
     void StartAnalyzeJsonData()
     {
         // Throws if the scene has no object named XMindTreeRoot.
-        var rooot = GameObject.Find(DataTreeRootNode).transform;
-        Root = rooot.gameObject;
+        var treeRoot = GameObject.Find(DataTreeRootNode).transform;
+        Root = treeRoot.gameObject;
         // Parsing starts from the "topic" of the first array element. Every nested node becomes a
         // child GameObject.
-        analyzeJsonData(jsdata[0]["topic"], rooot);
+        analyzeJsonData(jsdata[0]["topic"], treeRoot);
     }
 
 
@@ -47,12 +47,12 @@ public class DGuideDataManager : MonoBehaviour, IDGuideDataManager
     /// </summary>
     void analyzeJsonData(JsonData data, Transform parent)
     {
-        GameObject obj = new GameObject();
+        GameObject node = new GameObject();
         if (parent != null)
         {
-            obj.transform.SetParent(parent);
+            node.transform.SetParent(parent);
         }
-        DGuideTreeNodeProperties properties = obj.AddComponent<DGuideTreeNodeProperties>();
+        DGuideTreeNodeProperties properties = node.AddComponent<DGuideTreeNodeProperties>();
         // Every node must have "title", or the indexer throws.
         var title = data["title"].ToString();
         properties.title = title;
@@ -68,11 +68,11 @@ public class DGuideDataManager : MonoBehaviour, IDGuideDataManager
             properties.note = data["note"].ToString();
             // When a note exists, the GameObject is named after the note rather than the title.
             // Collider and mark names must match this note.
-            obj.name = data["note"].ToString();
+            node.name = data["note"].ToString();
         }
         else
         {
-            obj.name = title;
+            node.name = title;
         }
 
 
@@ -83,12 +83,12 @@ public class DGuideDataManager : MonoBehaviour, IDGuideDataManager
             var subdata = data["topics"];
             foreach (JsonData js in subdata)
             {
-                analyzeJsonData(js, obj.transform);
+                analyzeJsonData(js, node.transform);
             }
         }
         else if (data.ContainsKey("topic"))
         {
-            analyzeJsonData(data["topic"], obj.transform);
+            analyzeJsonData(data["topic"], node.transform);
         }
 
 

@@ -23,14 +23,14 @@ public class DGuideFlowControl : MonoBehaviour, IDGuideFlowControl
     {
         // Clearing drops earlier handlers without disposing them.
         messageHandlers.Clear();
-        var msg = MessageManager.getInstance();
-        var handler = msg.Subscribe<DGuideABCompleteMessage>(OnDGuideABComplete);
+        var messenger = MessageManager.getInstance();
+        var handler = messenger.Subscribe<DGuideABCompleteMessage>(OnDGuideABComplete);
         messageHandlers.Add(handler);
 
-        handler = msg.Subscribe<DGuideModelLoadCompleteMessage>(OnModelLoadComplete);
+        handler = messenger.Subscribe<DGuideModelLoadCompleteMessage>(OnModelLoadComplete);
         messageHandlers.Add(handler);
 
-        handler = msg.Subscribe<CommonBackBtnClickedMessage>(OnCommonBackBtnClicked);
+        handler = messenger.Subscribe<CommonBackBtnClickedMessage>(OnCommonBackBtnClicked);
         messageHandlers.Add(handler);
 
     }
@@ -107,10 +107,10 @@ public class DGuideFlowControl : MonoBehaviour, IDGuideFlowControl
         MessageManager.getInstance().Publish(new MoveCameraMessage(this, true));
 
         //清空右下角列表
-        UILine lne = Camera.main.GetComponent<UILine>();
+        UILine uiLine = Camera.main.GetComponent<UILine>();
         // Empty arrays, not null, so UILine still has arrays to read.
-        lne.mainPoint = new GameObject[0];
-        lne.points = new GameObject[0];
+        uiLine.mainPoint = new GameObject[0];
+        uiLine.points = new GameObject[0];
         // Destroys every item first, then clears the static list, so no destroyed objects are left
         // in it.
         for (int i = 0; i < UILineItem.UIList.Count; i++)

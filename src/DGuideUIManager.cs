@@ -46,7 +46,7 @@ public class DGuideUIManager : MonoBehaviour, IDGuideUIManager
         // are dropped here without being disposed.
         messageHandlers.Clear();
 
-        var point = MessageManager.getInstance();
+        var messenger = MessageManager.getInstance();
         IDisposable handle;
 
 
@@ -56,19 +56,19 @@ public class DGuideUIManager : MonoBehaviour, IDGuideUIManager
         messageHandlers.Add(handle);
 
         //监听AB包下载完成消息
-        handle = point.Subscribe<DGuideABCompleteMessage>(OnStartProgressDown);
+        handle = messenger.Subscribe<DGuideABCompleteMessage>(OnStartProgressDown);
         messageHandlers.Add(handle);
 
         //监听模型加载完成消息
-        handle = point.Subscribe<DGuideModelLoadCompleteMessage>(OnStartProgressDown);
+        handle = messenger.Subscribe<DGuideModelLoadCompleteMessage>(OnStartProgressDown);
         messageHandlers.Add(handle);
 
         //打开向导界面
-        handle = point.Subscribe<DGuideScendLevelUIShowMessage>(OnLevelUIShow);
+        handle = messenger.Subscribe<DGuideScendLevelUIShowMessage>(OnLevelUIShow);
         messageHandlers.Add(handle);
 
         //设置主界面是否显示
-        handle = point.Subscribe<DGuideMainLevelUIShowMessage>(OnMainUIShow);
+        handle = messenger.Subscribe<DGuideMainLevelUIShowMessage>(OnMainUIShow);
         messageHandlers.Add(handle);
 
     }

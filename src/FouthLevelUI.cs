@@ -31,8 +31,8 @@ public class FouthLevelUI : UI2DBase_DGuid
         ClearItem(content);
         for (int i = 0; i < ParentDataTrs.childCount; i++)
         {
-            var m_guidenodetype = ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().guideNodeType;
-            if (m_guidenodetype == GuideNodeType.Abnormal)
+            var nodeType = ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>().guideNodeType;
+            if (nodeType == GuideNodeType.Abnormal)
             {
                 // Passes close as the callback, so choosing an item also shuts this panel.
                 new ScrollViewItem4(content, ParentDataTrs.GetChild(i), close);

@@ -36,8 +36,8 @@ public class ThirdLevelUI : UI2DBase_DGuid
 
         for (int i = 0; i < ParentDataTrs.childCount; i++)
         {
-            var temp = ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>();
-            if (temp.guideNodeType == GuideNodeType.UISelect)
+            var properties = ParentDataTrs.GetChild(i).GetComponent<DGuideTreeNodeProperties>();
+            if (properties.guideNodeType == GuideNodeType.UISelect)
             {
                 var newitem = new ScrollViewItem3(content, ParentDataTrs.GetChild(i));
                 //只有一个按钮时，自动点击它
@@ -47,7 +47,7 @@ public class ThirdLevelUI : UI2DBase_DGuid
                 }
             }
             //异常结点-没哪疼点，根据模型位置创建第四级
-            else if (temp.guideNodeType == GuideNodeType.Abnormal)
+            else if (properties.guideNodeType == GuideNodeType.Abnormal)
             {
                 // An Abnormal child makes one item for the whole parent and opens its fourth level
                 // at once; return stops any further items being built.
