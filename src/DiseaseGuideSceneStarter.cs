@@ -108,10 +108,10 @@ public class DiseaseGuideSceneStarter : MonoBehaviour
             ContextToolsForDiseaseGuide.getModule<IDGuideFlowControl>().ResetSceneState();
             MessageManager.getInstance(MessagerType.DGuide).Publish(new ShowProgressPanelMessage(this, true));
 
-            var tmpinfos = userInfoDataMgr.getUserInfoData();
+            var userInfo = userInfoDataMgr.getUserInfoData();
 
             // Gender must be set before the download so the matching bundle is chosen.
-            ContextToolsForDiseaseGuide.getModule<IDGuideABDownloader>().setGender(tmpinfos.Gender);
+            ContextToolsForDiseaseGuide.getModule<IDGuideABDownloader>().setGender(userInfo.Gender);
 
 
             ContextToolsForDiseaseGuide.getModule<IDGuideABDownloader>().startLoadCommonAB();

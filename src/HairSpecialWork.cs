@@ -28,22 +28,22 @@ public class HairSpecialWork : IModelSpecialWork
     public void doSpecialWork(params object[] data)
     {
         Vector3[] points = (Vector3[])data[0];
-        GameObject obj= (GameObject)data[1];
-        Mesh mm=obj.GetComponent<MeshFilter>().mesh;
+        GameObject model= (GameObject)data[1];
+        Mesh mesh=model.GetComponent<MeshFilter>().mesh;
         string modelname = (string)data[2];
-        Matrix4x4 rootm = obj.transform.localToWorldMatrix;
+        Matrix4x4 localToWorld = model.transform.localToWorldMatrix;
         if (modelname==modelname_male)
         {
             // Both positions are taken in world space so delta can be added to the hair's world
             // position.
-            Vector3 p1 = rootm.MultiplyPoint(points[2123]);
-            Vector3 p2 = rootm.MultiplyPoint(mm.vertices[2123]);
+            Vector3 p1 = localToWorld.MultiplyPoint(points[2123]);
+            Vector3 p2 = localToWorld.MultiplyPoint(mesh.vertices[2123]);
             delta = p1 - p2;
         }
         else if (modelname==modelname_female)
         {
-            Vector3 p1 = rootm.MultiplyPoint(points[508]);
-            Vector3 p2 = rootm.MultiplyPoint(mm.vertices[508]);
+            Vector3 p1 = localToWorld.MultiplyPoint(points[508]);
+            Vector3 p2 = localToWorld.MultiplyPoint(mesh.vertices[508]);
             delta = p1 - p2;
         }
     }

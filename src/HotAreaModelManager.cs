@@ -26,7 +26,7 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
     private List<IDisposable> messageHandlers = new List<IDisposable>();
 
     ModelRenderEffect Setting;
-    string stringbuff;
+    string firstLevelNames;
 
     bool canUse;
 
@@ -106,9 +106,9 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
             }
             sb.Append(node.name).Append(":");
         }
-        stringbuff = sb.ToString();
+        firstLevelNames = sb.ToString();
 
-        MyLog.log.DebugFormat("第一级区域选择对象名称列表：{0}", stringbuff); 
+        MyLog.log.DebugFormat("第一级区域选择对象名称列表：{0}", firstLevelNames); 
 
         //调整碰撞体索引
         var colliderObjs = SearchObject.FindChild(modelroot, "collider").GetComponentsInChildren<MeshFilter>();
@@ -143,7 +143,7 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
     {
         // Only colliders named after first-level body parts stay enabled. The walk is recursive,
         // so deeper colliders are disabled.
-        if (!stringbuff.Contains(":"+ trans.name + ":"))
+        if (!firstLevelNames.Contains(":"+ trans.name + ":"))
         {
             hideNode(trans.gameObject, false);
         }
@@ -161,11 +161,11 @@ public class HotAreaModelManager : MonoBehaviour, IHotAreaModelManager
     {
         foreach (var name in childnames)
         {
-            var tmp = SearchObject.FindChild(colliderroot, name);
+            var colliderNode = SearchObject.FindChild(colliderroot, name);
             // Tree children without a matching collider are skipped.
-            if(tmp != null)
+            if(colliderNode != null)
             {
-                hideNode(tmp.gameObject, true);
+                hideNode(colliderNode.gameObject, true);
             }
         }
         MyLog.log.DebugFormat("显示类型为2的子一级的模型(showSubColliders)");
