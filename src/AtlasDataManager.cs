@@ -185,18 +185,18 @@ public class AtlasDataManager : MonoBehaviour, IAtlasDataManager, IDisposable
         Dictionary<String,AtlasModelInfo> modellist = new Dictionary<string, AtlasModelInfo>();
         for (int i = 0; i < tmp_modlist.Count; i++)
         {
-            AtlasModelInfo info2 = new AtlasModelInfo();
-            info2.modelName = JsDataToString(tmp_modlist[i]["modelName"], "modelName");
-            info2.system = JsDataToString(tmp_modlist[i]["system"], "system");
-            info2.part = JsDataToString(tmp_modlist[i]["part"], "part");
-            info2.layer = ValueParser.parseInt(tmp_modlist[i]["layer"].ToString());
-            info2.isTransparent = ValueParser.parseBool(tmp_modlist[i]["isTransparent"].ToString());
-            info2.canOperate = ValueParser.parseBool(tmp_modlist[i]["canOperate"].ToString());
+            AtlasModelInfo modelInfo = new AtlasModelInfo();
+            modelInfo.modelName = JsDataToString(tmp_modlist[i]["modelName"], "modelName");
+            modelInfo.system = JsDataToString(tmp_modlist[i]["system"], "system");
+            modelInfo.part = JsDataToString(tmp_modlist[i]["part"], "part");
+            modelInfo.layer = ValueParser.parseInt(tmp_modlist[i]["layer"].ToString());
+            modelInfo.isTransparent = ValueParser.parseBool(tmp_modlist[i]["isTransparent"].ToString());
+            modelInfo.canOperate = ValueParser.parseBool(tmp_modlist[i]["canOperate"].ToString());
 
             // When a model name repeats, the first entry is kept and later ones are dropped.
-            if (!modellist.ContainsKey(info2.modelName))
+            if (!modellist.ContainsKey(modelInfo.modelName))
             {
-                modellist.Add(info2.modelName, info2);
+                modellist.Add(modelInfo.modelName, modelInfo);
             }
         }
         

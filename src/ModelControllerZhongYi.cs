@@ -113,11 +113,11 @@ public class ModelControllerZhongYi : IModelController, IDisposable
 
     void InitModelStat()
     {
-        Dictionary<string, AcuPointData> _currentData = AcuPointDataTools.Instance.JingMaidataDic;
+        Dictionary<string, AcuPointData> jingMaiData = AcuPointDataTools.Instance.JingMaidataDic;
 
-        foreach (string key in _currentData.Keys)
+        foreach (string key in jingMaiData.Keys)
         {
-            AcuPointData data = _currentData[key];
+            AcuPointData data = jingMaiData[key];
             GameObject target = GameObject.Find(key);
             // Meridian objects get their colliders disabled so clicks fall through to the
             // acupoints.
@@ -151,10 +151,10 @@ public class ModelControllerZhongYi : IModelController, IDisposable
 
         if (isModelLoadComplete)
         {
-            Dictionary<string, AcuPointData> _currentData = AcuPointDataTools.Instance.JingMaidataDic;
-            foreach (string key in _currentData.Keys)
+            Dictionary<string, AcuPointData> jingMaiData = AcuPointDataTools.Instance.JingMaidataDic;
+            foreach (string key in jingMaiData.Keys)
             {
-                AcuPointData data = _currentData[key];
+                AcuPointData data = jingMaiData[key];
                 GameObject target = GameObject.Find(key);
                 if (target != null)
                 {
