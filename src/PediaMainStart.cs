@@ -40,18 +40,18 @@ public class PediaMainStart : MonoBehaviour
 
     void Start()
     {
-        IServiceLocator ctx = context.GetContainer();
+        IServiceLocator locator = context.GetContainer();
 
         // Atlas data and asset bundle managers are initialised before the model controller and
         // operation services that consume their output.
-        ctx.Resolve<IAtlasDataManager>().init();
-        ctx.Resolve<IAssetBundleManager>().init();
-        ctx.Resolve<IFileDownloadManager>().init();
-        ctx.Resolve<IModelController>().init();
-        ctx.Resolve<IModelOperation>().init();
-        ctx.Resolve<IMobileDevoptAPI>().init();
-        ctx.Resolve<ICameraMessageManager>().init();
-        ctx.Resolve<IAdditiveAtlasLoader>().init();
+        locator.Resolve<IAtlasDataManager>().init();
+        locator.Resolve<IAssetBundleManager>().init();
+        locator.Resolve<IFileDownloadManager>().init();
+        locator.Resolve<IModelController>().init();
+        locator.Resolve<IModelOperation>().init();
+        locator.Resolve<IMobileDevoptAPI>().init();
+        locator.Resolve<ICameraMessageManager>().init();
+        locator.Resolve<IAdditiveAtlasLoader>().init();
 
         // Runs only after every service's init has returned, so the subscriptions made there exist
         // before loading starts.
@@ -65,15 +65,15 @@ public class PediaMainStart : MonoBehaviour
         // Writes the data file before any atlas loads, so it is in place when model data is read.
         ToPrimaryAPI.WriteJson(NodeTools.Instance.PediaDataPath);
 
-        IServiceLocator ctx = context.GetContainer();
+        IServiceLocator locator = context.GetContainer();
         // The stat-init callback is installed before loadAtlasData so no loaded bundle misses it.
-        ctx.Resolve<IAssetBundleManager>().setInitModelStatAction(ModelStatInitializer.OnModelNeedInitStat);
+        locator.Resolve<IAssetBundleManager>().setInitModelStatAction(ModelStatInitializer.OnModelNeedInitStat);
 
         // Atlas names and version come from the scene's SceneLoader_Pedia; that component must
         // exist or this throws.
         string[] abnames = FindObjectOfType<SceneLoader_Pedia>().PediaAtlasNames;
         string version = FindObjectOfType<SceneLoader_Pedia>().PediaVersion;
 
-        ctx.Resolve<IAtlasDataManager>().loadAtlasData(abnames, version);
+        locator.Resolve<IAtlasDataManager>().loadAtlasData(abnames, version);
     }
 }

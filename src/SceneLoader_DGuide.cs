@@ -39,12 +39,12 @@ public class SceneLoader_DGuide : SceneChangerBase
     /// </summary>
     private void clearContent(Scene scene)
     {
-        string ck = ContextToolsForDiseaseGuide.contextKey;
-        Loxodon.Framework.Contexts.Context ctx = Loxodon.Framework.Contexts.Context.GetContext(ck);
+        string contextKey = ContextToolsForDiseaseGuide.contextKey;
+        Loxodon.Framework.Contexts.Context ctx = Loxodon.Framework.Contexts.Context.GetContext(contextKey);
         if (ctx != null)
         {
             ctx.Dispose();
-            Loxodon.Framework.Contexts.Context.RemoveContext(ck);
+            Loxodon.Framework.Contexts.Context.RemoveContext(contextKey);
         }
 
         //此处清场游戏对象
