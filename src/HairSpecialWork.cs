@@ -48,9 +48,9 @@ public class HairSpecialWork : IModelSpecialWork
         }
     }
 
-    public bool isNeedDoSpecial(object param1)
+    public bool isNeedDoSpecial(object name)
     {
-        string modelname = (string)param1;
+        string modelname = (string)name;
         if (modelname==modelname_male)
             return true;
         else if (modelname==modelname_female)
