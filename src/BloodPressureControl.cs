@@ -12,8 +12,8 @@ using UnityEngine.UI;
 public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
 {
     //测试用的铺垫数据
-    Vector2 Anon_cur_val = new Vector2(145, 93);
-    Vector2 Anon_goal_val = new Vector2(130, 80);
+    Vector2 default_cur_val = new Vector2(145, 93);
+    Vector2 default_goal_val = new Vector2(130, 80);
 
     List<IDisposable> messageHandlers = new List<IDisposable>();
 
@@ -29,10 +29,10 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
     GameObject ModelRoot;
 
     //箭头材质球
-    Material arrowColor;
+    Material arrowMaterial;
 
     //血管材质球
-    Material pipColor;
+    Material pipeMaterial;
 
     //滑动点动画
     bool needAnimateSliderHandle;
@@ -110,18 +110,18 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
             // Slider 0 to 1 maps to animation speed 0.7 to 2.5, for example 0.5 gives 1.6.
             animator.SetFloat("speed", Mathf.Lerp(0.7f, 2.5f, val));
         }
-        if (arrowColor != null)//箭头变颜色
+        if (arrowMaterial != null)//箭头变颜色
         {
             Vector3 tmp = Vector3.Lerp(hsv_min, hsv_max, val);
 
-            arrowColor.SetColor("_Color", Color.HSVToRGB(tmp.x/360,tmp.y/100,tmp.z/100));
+            arrowMaterial.SetColor("_Color", Color.HSVToRGB(tmp.x/360,tmp.y/100,tmp.z/100));
         }
-        if (pipColor != null)//血管边线变色
+        if (pipeMaterial != null)//血管边线变色
         {
 
             // Values up to 0.4 give the minimum; from there the colour reaches the maximum at 1.0.
             Vector3 tmp = Vector3.Lerp(hsv_model_min, hsv_model_max, Mathf.InverseLerp(0.4f, 1f, val));
-            pipColor.SetColor("_Color", Color.HSVToRGB(tmp.x / 360, tmp.y / 100, tmp.z / 100));
+            pipeMaterial.SetColor("_Color", Color.HSVToRGB(tmp.x / 360, tmp.y / 100, tmp.z / 100));
         }
     }
 
@@ -155,11 +155,11 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
         // mode, even if real values came back.
         if(!message.hasValue || workmod == WorkMode_Blood.FakeData)//需要显示假数据的情况
         {
-            MyLog.log.DebugFormat("网络获取不到用户的血压值或者假数据模式，采用默认值：cur={0} goal={1}", Anon_cur_val, Anon_goal_val);
-            cur_val = calculatePercent(Anon_cur_val);
-            goal_val = calculatePercent(Anon_goal_val);
-            curPressTxt.text = "当前"+Anon_cur_val.x+"/"+Anon_cur_val.y;
-            goalPressTxt.text = "目标"+Anon_goal_val.x+"/"+Anon_goal_val.y;
+            MyLog.log.DebugFormat("网络获取不到用户的血压值或者假数据模式，采用默认值：cur={0} goal={1}", default_cur_val, default_goal_val);
+            cur_val = calculatePercent(default_cur_val);
+            goal_val = calculatePercent(default_goal_val);
+            curPressTxt.text = "当前"+default_cur_val.x+"/"+default_cur_val.y;
+            goalPressTxt.text = "目标"+default_goal_val.x+"/"+default_goal_val.y;
         }
         else
         {
@@ -186,13 +186,13 @@ public class BloodPressureControl : MonoBehaviour, IBloodPressureControl
         {
             animator = ModelRoot.transform.GetChild(0).GetComponent<Animator>();
 
-            arrowColor = SearchObject.FindChild(ModelRoot.transform, "pCube1").GetComponent<MeshRenderer>().sharedMaterial;
-            pipColor = SearchObject.FindChild(ModelRoot.transform, "xueGuan").GetComponent<SkinnedMeshRenderer>().sharedMaterial;
+            arrowMaterial = SearchObject.FindChild(ModelRoot.transform, "pCube1").GetComponent<MeshRenderer>().sharedMaterial;
+            pipeMaterial = SearchObject.FindChild(ModelRoot.transform, "xueGuan").GetComponent<SkinnedMeshRenderer>().sharedMaterial;
 
             // Colours the arrow right away from the current slider, which may be set before or
             // after the data arrives.
             Vector3 tmp = Vector3.Lerp(hsv_min, hsv_max, curvalSlider.value);
-            arrowColor.SetColor("_Color", Color.HSVToRGB(tmp.x / 360, tmp.y / 100, tmp.z / 100));
+            arrowMaterial.SetColor("_Color", Color.HSVToRGB(tmp.x / 360, tmp.y / 100, tmp.z / 100));
         }
         // Called even when the model root is missing, so the countdown still advances.
         updateModelAnimState();
