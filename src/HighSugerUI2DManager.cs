@@ -64,8 +64,7 @@ public class HighSugerUI2DManager : MonoBehaviour, IHighSugerUI2DManager
             MyLog.log.Error("没有全局场景");
             return;
         }
-        int curtype = GameObject.FindObjectOfType<SceneLoader_HighSuger>().type;
-        icon.type = curtype;
+        icon.type = GameObject.FindObjectOfType<SceneLoader_HighSuger>().type;
         icon.show();
     }
 
@@ -78,7 +77,7 @@ public class HighSugerUI2DManager : MonoBehaviour, IHighSugerUI2DManager
         mh = mms.Subscribe<ShowProgressPanelMessage>(OnShowProgressPanel);
         messageHandlers.Add(mh);
 
-        mh = mms.Subscribe<SliderHandlePointerEventMessage>(OnBloodPressSliderEventCome);
+        mh = mms.Subscribe<SliderHandlePointerEventMessage>(OnSugerSliderEventCome);
         messageHandlers.Add(mh);
     }
     private ProgressPanelController showProgressPanel()
@@ -94,7 +93,7 @@ public class HighSugerUI2DManager : MonoBehaviour, IHighSugerUI2DManager
         return progress;
     }
 
-    private void OnBloodPressSliderEventCome(SliderHandlePointerEventMessage message)
+    private void OnSugerSliderEventCome(SliderHandlePointerEventMessage message)
     {
         sugerbarui.OnControlHandleEvent(message.target,
             message.isRelease);
