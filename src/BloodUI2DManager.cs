@@ -47,8 +47,7 @@ public class BloodUI2DManager : MonoBehaviour, IBloodUI2DManager
             return;
         }
 
-        int type = GameObject.FindObjectOfType<SceneLoader_DiseasePlayer>().type;
-        icon.type = type;
+        icon.type = GameObject.FindObjectOfType<SceneLoader_DiseasePlayer>().type;
         icon.show();
     }
 
