@@ -58,8 +58,7 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
 
     public void OnDoButtonSelectWork(DoButtonSelectWorkMessage message)
     {
-        bloodShowType type = message.type;
-        doButtonWork(type);
+        doButtonWork(message.type);
     }
 
     public void doButtonWork(bloodShowType showtype)
@@ -148,17 +147,17 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
 
         WorkMode_Blood workmod = GameObject.FindObjectOfType<SceneLoader_DiseasePlayer>().workmode;
         // Hits on anything other than the three buttons are ignored.
-        string tagname = message.HitTarget.name;
+        string hitName = message.HitTarget.name;
 
-        if (tagname == btn1_name) //高血压
+        if (hitName == btn1_name) //高血压
         {
             doButtonWork(bloodShowType.xueya);
         }
-        else if (tagname == btn2_name)//血液
+        else if (hitName == btn2_name)//血液
         {
             doButtonWork(bloodShowType.xueye);
         }
-        else if (tagname == btn3_name)//血管
+        else if (hitName == btn3_name)//血管
         {
             doButtonWork(bloodShowType.xueguan);
         }
@@ -270,11 +269,11 @@ public class Blood3DUIManager : MonoBehaviour, IBlood3DUIManager
     private GameObject load3DUIPrefab()
     {
         GameObject prefab = Resources.Load<GameObject>("Prefeb/UI/3D/BloodShow3DBtn");
-        GameObject ga = GameObject.Instantiate<GameObject>(prefab);
+        GameObject btn = GameObject.Instantiate<GameObject>(prefab);
         // LookatCamera is added to the instance rather than the prefab, so the prefab asset stays
         // unchanged.
-        ga.AddComponent<LookatCamera>();
-        return ga;
+        btn.AddComponent<LookatCamera>();
+        return btn;
     }
 
     public void Dispose()
