@@ -80,23 +80,22 @@ public class DiseasePlayerIconController : UI2DBase
                    gender = data["data"]["gender"].ToString();
                    if (!string.IsNullOrEmpty(avatorUrl))
                    {
-                       string avatorUrl1 = avatorUrl;
-                       rootNode.GetComponentInChildren<ImageDownloader>().SetOnlineTexture(avatorUrl1);
+                       rootNode.GetComponentInChildren<ImageDownloader>().SetOnlineTexture(avatorUrl);
                    }
                    else
                    {
-                       Sprite s1;
+                       Sprite defaultpic;
                        // Gender "1" uses the female icon. Any other value, including empty, uses
                        // the male icon.
                        if (gender == "1")
                        {
-                           s1 = Resources.Load<Sprite>("Sprite/MainUI/other/icon_female");
+                           defaultpic = Resources.Load<Sprite>("Sprite/MainUI/other/icon_female");
                        }
                        else
                        {
-                           s1 = Resources.Load<Sprite>("Sprite/MainUI/other/icon_male");
+                           defaultpic = Resources.Load<Sprite>("Sprite/MainUI/other/icon_male");
                        }
-                       rootNode.GetComponentInChildren<RawImage>().texture = s1.texture;
+                       rootNode.GetComponentInChildren<RawImage>().texture = defaultpic.texture;
                    }
                }, null)
             );
@@ -111,20 +110,20 @@ public class DiseasePlayerIconController : UI2DBase
     /// </summary>
     public string getStr(string s, int l, string endStr)
     {
-        string temp1 = s.Substring(0, s.Length < l ? s.Length : l); //取前M位
+        string str = s.Substring(0, s.Length < l ? s.Length : l); //取前M位
         if (Regex.Replace(s, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l)
         {
-            return temp1;
+            return str;
         }
         else
         {
             // Each pass drops one more character until the text plus endStr fits in l.
-            for (int i = temp1.Length; i >= 0; i--)
+            for (int i = str.Length; i >= 0; i--)
             {
-                temp1 = temp1.Substring(0, i);
-                if (Regex.Replace(temp1, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l - endStr.Length) //在加上尾巴
+                str = str.Substring(0, i);
+                if (Regex.Replace(str, "[\u4e00-\u9fa5]", "zz", RegexOptions.IgnoreCase).Length <= l - endStr.Length) //在加上尾巴
                 {
-                    return temp1 + endStr;
+                    return str + endStr;
                 }
             }
         }
