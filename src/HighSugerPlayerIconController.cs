@@ -77,8 +77,7 @@ public class HighSugerPlayerIconController : UI2DBase
         rootNode.transform.Find("Icon/UserName").GetComponent<Text>().text = username;
         if (!string.IsNullOrEmpty(userinfodata.AvatorUrl))
         {
-            string avatorurl = userinfodata.AvatorUrl;
-            rootNode.GetComponentInChildren<ImageDownloader>().SetOnlineTexture(avatorurl);
+            rootNode.GetComponentInChildren<ImageDownloader>().SetOnlineTexture(userinfodata.AvatorUrl);
         }
         else
         {
