@@ -17,12 +17,12 @@ public class DPlayerDebugManager : MonoBehaviour
     /// </summary>
     private void InitDebugUI()
     {
-        var Object = Resources.Load<GameObject>("Prefeb/TestUI/DPlayer_TestPanel");
-        var go = Instantiate(Object);
+        var prefab = Resources.Load<GameObject>("Prefeb/TestUI/DPlayer_TestPanel");
+        var go = Instantiate(prefab);
         //挂载根节点
         var root = GameObject.Find("DPlayer_UILayer0");
         go.transform.SetParent(root.transform, false);
-        go.name = Object.name;
+        go.name = prefab.name;
 
         // Looked up by name across the scene, so the prefab must contain exactly one object named
         // BackToMainBtn.
