@@ -60,8 +60,7 @@ public class DiseasePlayerFlowController : MonoBehaviour, IDiseasePlayerFlowCont
             if (modelroot.transform.childCount > 0)
             {
                 modelroot.transform.GetChild(0).localPosition = new Vector3(0, 0, 0);
-                Quaternion r = Quaternion.identity;
-                modelroot.transform.GetChild(0).rotation = r;
+                modelroot.transform.GetChild(0).rotation = Quaternion.identity;
                 // 设置摄像机
                 Transform trans = SearchObject.FindChild(modelroot.transform, "target_initial");
                 MessageManager.getInstance().Publish(new MoveCameraMessage(this, trans.localPosition, 30f, trans.localRotation));

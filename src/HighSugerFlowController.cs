@@ -66,8 +66,7 @@ public class HighSugerFlowController : MonoBehaviour, IHighSugerFlowController
         if (modelroot != null && modelroot.transform.childCount > 0)
         {
             modelroot.transform.GetChild(0).localPosition = new Vector3(0f, 0f, 0f);
-            Quaternion q1 = Quaternion.identity;
-            modelroot.transform.GetChild(0).rotation = q1;
+            modelroot.transform.GetChild(0).rotation = Quaternion.identity;
 
             Transform target_initial = SearchObject.FindChild(modelroot.transform, "target_initial");
             MessageManager.getInstance().Publish(new MoveCameraMessage(this, target_initial.localPosition, 30f, target_initial.localRotation, false, 0f));
