@@ -11,8 +11,7 @@ public class HighbloodABDownloader : AssetBundleDownloaderBase, IHighbloodABDown
 
     public string getFullPath()
     {
-        string path = getFullABPath(abcode);
-        return path;
+        return getFullABPath(abcode);
     }
 
     protected override string getABCode()
