@@ -97,12 +97,12 @@ public class HighSugerValueBarController : UI2DBase
     private DangerIconStatUpdater updater;
     private void OnSliderChange(float val)
     {
-        float risk = HighSugerValueBarController.remapVal(areaPercentDef, areaValDef, val);
+        float sugerVal = HighSugerValueBarController.remapVal(areaPercentDef, areaValDef, val);
         if (updater==null)
         {
             updater = new DangerIconStatUpdater();
         }
-        updater.setIconStat(risk);
+        updater.setIconStat(sugerVal);
     }
 
     protected override void registEvent(GameObject root)
