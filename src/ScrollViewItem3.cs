@@ -30,10 +30,10 @@ public class ScrollViewItem3 : BaseScrollViewItem
         });
 
         // Needs an object named "ModelRenderEffect" in the scene when the item is registered.
-        Setting = GameObject.Find("ModelRenderEffect").GetComponent<ModelRenderEffect>();
+        modelRenderEffect = GameObject.Find("ModelRenderEffect").GetComponent<ModelRenderEffect>();
     }
 
-    private ModelRenderEffect Setting;
+    private ModelRenderEffect modelRenderEffect;
 
     public void OnItem3Click()
     {
@@ -73,6 +73,6 @@ public class ScrollViewItem3 : BaseScrollViewItem
         var objectIDs = new List<string>();
         objectIDs.Add(ModelObj.name);
 
-        Setting.highlightModels(objectIDs.ToArray());
+        modelRenderEffect.highlightModels(objectIDs.ToArray());
     }
 }
