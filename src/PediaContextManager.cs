@@ -9,7 +9,7 @@ public class PediaContextManager : MonoBehaviour
     {
         // The key is the scene loader's pediaType; the first context added for a key is kept.
         contextKey = FindObjectOfType<SceneLoader_Pedia>().pediaType;
-        if (!Context.ContainKey(contextKey.ToString()))
+        if (Context.GetContext(contextKey.ToString()) == null)
             Context.AddContext(contextKey.ToString(), context);
     }
     public Context getContext()

@@ -68,7 +68,6 @@ namespace Loxodon.Framework.Contexts
         public static void AddContext(string key, Context context) => s_Contexts[key] = context;
         public static Context GetContext(string key) => s_Contexts.TryGetValue(key, out var c) ? c : null;
         public static void RemoveContext(string key) => s_Contexts.Remove(key);
-        public static bool ContainKey(string key) => s_Contexts.ContainsKey(key);
         /// <summary>Disposes and removes every context; for a fresh start in tests.</summary>
         public static void ClearAll() { foreach (var c in s_Contexts.Values.ToList()) c.Dispose(); s_Contexts.Clear(); }
 
